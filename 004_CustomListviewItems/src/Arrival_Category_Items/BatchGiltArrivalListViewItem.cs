@@ -1,0 +1,22 @@
+/*
+ * Arrival event entry: Tag holds EventCode.BATCH_ARRIVAL, Text comes from the BatchGiltArrival
+ * language key, and the row shows image 6.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Arrival_Category_Items
+{
+    class BatchGiltArrivalListViewItem : baseEventListViewItem
+    {
+        public BatchGiltArrivalListViewItem()
+        {
+            Tag = EventCode.BATCH_ARRIVAL;
+
+            Text = Language.GetString("BatchGiltArrival");
+
+            ImageIndex = 6;
+        }
+    }
+}

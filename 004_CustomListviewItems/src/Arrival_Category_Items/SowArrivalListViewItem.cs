@@ -1,0 +1,22 @@
+/*
+ * Arrival event entry: Tag holds EventCode.SOW_PURCHASE, Text comes from the SowArrival language
+ * key, and the row shows image 45.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Arrival_Category_Items
+{
+    class SowArrivalListViewItem : baseEventListViewItem
+    {
+        public SowArrivalListViewItem()
+        {
+            Tag = EventCode.SOW_PURCHASE;
+
+            Text = Language.GetString("SowArrival");
+
+            ImageIndex = 45;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Farrowing event entry: Tag holds EventCode.FOSTER_MOVEMENT, Text comes from the Fostering
+ * language key, and the row shows image 22.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Farrowing_Category_Items
+{
+    class FosteringListViewItem : baseEventListViewItem
+    {
+        public FosteringListViewItem()
+        {
+            Tag = EventCode.FOSTER_MOVEMENT;
+
+            Text = Language.GetString("Fostering");
+            
+            ImageIndex = 22;
+        }
+    }
+}

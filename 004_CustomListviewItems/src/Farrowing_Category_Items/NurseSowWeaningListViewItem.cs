@@ -1,0 +1,22 @@
+/*
+ * Farrowing event entry: Tag holds EventCode.NURSE_WEANING, Text comes from the NurseSowWeaning
+ * language key, and the row shows image 37.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Farrowing_Category_Items
+{
+    class NurseSowWeaningListViewItem : baseEventListViewItem
+    {
+        public NurseSowWeaningListViewItem()
+        {
+            Tag = EventCode.NURSE_WEANING;
+
+            Text = Language.GetString("NurseSowWeaning");
+            
+            ImageIndex = 37;
+        }
+    }
+}

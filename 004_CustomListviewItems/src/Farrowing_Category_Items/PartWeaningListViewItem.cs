@@ -1,0 +1,22 @@
+/*
+ * Farrowing event entry: Tag holds EventCode.PARTIAL_WEANING, Text comes from the PartWeaning
+ * language key, and the row shows image 42.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Farrowing_Category_Items
+{
+    class PartWeaningListViewItem : baseEventListViewItem
+    {
+        public PartWeaningListViewItem()
+        {
+            Tag = EventCode.PARTIAL_WEANING;
+
+            Text = Language.GetString("PartWeaning");
+            
+            ImageIndex = 42;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Farrowing event entry: Tag holds EventCode.PIGLET_DEFECTS, Text comes from the PigletDefects
+ * language key, and the row shows image 15.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Farrowing_Category_Items
+{
+    class PigletDefectsListViewItem : baseEventListViewItem
+    {
+        public PigletDefectsListViewItem()
+        {
+            Tag = EventCode.PIGLET_DEFECTS;
+
+            Text = Language.GetString("PigletDefects");
+
+            ImageIndex = 15;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Health-treatment event entry: Tag holds EventCode.BATCH_BOAR_TREATMENT, Text comes from the
+ * BoarBatchTreatment language key, and the row shows image 2.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Health_Treatments_Category_Items
+{
+    class BoarBatchTreatmentListViewItem : baseEventListViewItem
+    {
+        public BoarBatchTreatmentListViewItem()
+        {
+            Tag = EventCode.BATCH_BOAR_TREATMENT;
+
+            Text = Language.GetString("BoarBatchTreatment");
+
+            ImageIndex = 2;
+        }
+    }
+}

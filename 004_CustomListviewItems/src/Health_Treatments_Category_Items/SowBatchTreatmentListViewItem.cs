@@ -1,0 +1,22 @@
+/*
+ * Health-treatment event entry: Tag holds EventCode.BATCH_FEMALE_TREATMENT, Text comes from the
+ * FemaleBatchTreatment language key, and the row shows image 16.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Health_Treatments_Category_Items
+{
+    class SowBatchTreatmentListViewItem : baseEventListViewItem
+    {
+        public SowBatchTreatmentListViewItem()
+        {
+            Tag = EventCode.BATCH_FEMALE_TREATMENT;
+
+            Text = Language.GetString("FemaleBatchTreatment");
+
+            ImageIndex = 16;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Mating event entry: Tag holds EventCode.BOAR_JOINING_BOAR_GROUP, Text comes from the
+ * BoarJoiningGroup language key, and the row shows image 7.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Mating_Category_Items
+{
+    class BoarJoiningGroupListViewItem : baseEventListViewItem
+    {
+        public BoarJoiningGroupListViewItem()
+        {
+            Tag = EventCode.BOAR_JOINING_BOAR_GROUP;
+
+            Text = Language.GetString("BoarJoiningGroup");
+            
+            ImageIndex = 7;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Mating event entry: Tag holds EventCode.BOAR_LEAVING_BOAR_GROUP, Text comes from the
+ * BoarLeavingBoarGroup language key, and the row shows image 8.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Mating_Category_Items
+{
+    class BoarLeavingBoarGroupListViewItem : baseEventListViewItem
+    {
+        public BoarLeavingBoarGroupListViewItem()
+        {
+            Tag = EventCode.BOAR_LEAVING_BOAR_GROUP;
+
+            Text = Language.GetString("BoarLeavingBoarGroup");
+            
+            ImageIndex = 8;
+        }
+    }
+}

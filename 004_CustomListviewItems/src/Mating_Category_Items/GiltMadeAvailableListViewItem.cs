@@ -1,0 +1,22 @@
+/*
+ * Mating event entry: Tag holds EventCode.GILT_MADE_AVAILABLE, Text comes from the
+ * GiltMadeAvailable language key, and the row shows image 28.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Mating_Category_Items
+{
+    class GiltMadeAvailableListViewItem : baseEventListViewItem
+    {
+        public GiltMadeAvailableListViewItem()
+        {
+            Tag = EventCode.GILT_MADE_AVAILABLE;
+
+            Text = Language.GetString("GiltMadeAvailable");
+
+            ImageIndex = 28;
+        }
+    }
+}

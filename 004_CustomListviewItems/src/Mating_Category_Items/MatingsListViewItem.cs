@@ -1,0 +1,22 @@
+/*
+ * Mating event entry: Tag holds EventCode.MATING, Text comes from the Mating language key, and the
+ * row shows image 35.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Mating_Category_Items
+{
+    class MatingsListViewItem : baseEventListViewItem
+    {
+        public MatingsListViewItem()
+        {
+            Tag = EventCode.MATING;
+
+            Text = Language.GetString("Mating");
+
+            ImageIndex = 35;
+        }
+    }
+}

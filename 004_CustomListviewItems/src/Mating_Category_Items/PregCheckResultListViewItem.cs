@@ -1,0 +1,22 @@
+/*
+ * Mating event entry: Tag holds EventCode.PREGNANCY_CHECK_RESULT, Text comes from the
+ * PregCheckResult language key, and the row shows image 39.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Mating_Category_Items
+{
+    class PregCheckResultListViewItem : baseEventListViewItem
+    {
+        public PregCheckResultListViewItem()
+        {
+            Tag = EventCode.PREGNANCY_CHECK_RESULT;
+
+            Text = Language.GetString("PregCheckResult");
+
+            ImageIndex = 39;
+        }
+    }
+}

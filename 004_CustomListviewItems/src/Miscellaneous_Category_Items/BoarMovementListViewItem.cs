@@ -1,0 +1,22 @@
+/*
+ * Miscellaneous event entry: Tag holds EventCode.BOAR_MOVEMENT, Text comes from the BoarMovement
+ * language key, and the row shows image 9.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Miscellaneous_Category_Items
+{
+    class BoarMovementListViewItem : baseEventListViewItem
+    {
+        public BoarMovementListViewItem()
+        {
+            Tag = EventCode.BOAR_MOVEMENT;
+
+            Text = Language.GetString("BoarMovement");
+            
+            ImageIndex = 9;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Miscellaneous event entry: Tag holds EventCode.BATCH_SOW_MOVEMENT, Text comes from the
+ * BatchMovement language key, and the row shows image 0.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.Miscellaneous_Category_Items
+{
+    class SowTransferListViewItem : baseEventListViewItem
+    {
+        public SowTransferListViewItem()
+        {
+            Tag = EventCode.BATCH_SOW_MOVEMENT;
+
+            Text = Language.GetString("BatchMovement");
+
+            ImageIndex = 0;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Notes/flags event entry: Tag holds EventCode.FEMALE_MARK_FOR_CULL, Text comes from the
+ * FemaleMarkforCull language key, and the row shows image 34.
+ */
+using System.Text;
+using CommonLibrary;
+using CommonLibrary.Enumerations;
+
+namespace CustomListviewItems.NotesFlags_Category_Items
+{
+    class SowMarkCullListViewItem : baseEventListViewItem
+    {
+        public SowMarkCullListViewItem()
+        {
+            Tag = EventCode.FEMALE_MARK_FOR_CULL;
+
+            Text = Language.GetString("FemaleMarkforCull");
+            
+            ImageIndex = 34;
+        }
+    }
+}
