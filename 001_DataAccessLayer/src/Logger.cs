@@ -9,7 +9,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using System.Data.SqlClient;
 
 namespace DataAccessLayer

@@ -15,7 +15,7 @@ using System.Windows.Forms;
 using System.Xml;
 using BusinessLayer.Pigs;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 
 namespace BusinessLayer

@@ -6,7 +6,7 @@ using System;
 using System.Text;
 using DataAccessLayer;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using BusinessLayer.Events;
 using BusinessLayer.Pigs;
 

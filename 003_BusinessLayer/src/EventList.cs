@@ -17,7 +17,7 @@ using BusinessLayer.Events;
 using BusinessLayer.Pigs;
 using DataAccessLayer;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 namespace BusinessLayer
 {

@@ -13,7 +13,7 @@ using BusinessLayer.Validation;
 using System.Net;
 using System.Data.SqlClient;
 using BusinessLayer;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using System.Diagnostics;
 
 namespace HDM

@@ -24,7 +24,7 @@ using BusinessLayer;
 using BusinessLayer.Pigs;
 using BusinessLayer.Events;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 namespace ControlLibrary
 {

@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using BusinessLayer.Pigs;
 using DataAccessLayer;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 
 namespace BusinessLayer.Events

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using CommonLibrary;
 using BusinessLayer.Pigs;
 using DataAccessLayer;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 namespace BusinessLayer.Events
 {

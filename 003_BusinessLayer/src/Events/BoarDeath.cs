@@ -4,7 +4,7 @@
  */
 using System;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 
 namespace BusinessLayer.Events

@@ -9,7 +9,7 @@ using System.Xml;
 using BusinessLayer.Pigs;
 using DataAccessLayer;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 /**********************************************************************************************   
    

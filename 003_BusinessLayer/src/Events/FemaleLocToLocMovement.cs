@@ -10,7 +10,7 @@ using System.Data;
 using System.Windows.Forms;
 using BusinessLayer.Pigs;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 
 namespace BusinessLayer.Events

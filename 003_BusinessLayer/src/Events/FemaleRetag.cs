@@ -11,7 +11,7 @@ using System.Xml;
 using BusinessLayer.Pigs;
 using DataAccessLayer;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 /**********************************************************************************************   
    

@@ -5,7 +5,7 @@
 using System;
 using DataAccessLayer;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using BusinessLayer.Pigs;
 
 namespace BusinessLayer.Events

@@ -8,7 +8,7 @@ using System;
 using BusinessLayer.Pigs;
 using DataAccessLayer;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 namespace BusinessLayer.Events
 {

@@ -7,7 +7,7 @@
 using System;
 using System.Windows.Forms;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 
 

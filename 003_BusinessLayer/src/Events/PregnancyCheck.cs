@@ -7,7 +7,7 @@ using System;
 
 using BusinessLayer.Pigs;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 
 namespace BusinessLayer.Events

@@ -6,7 +6,7 @@
  */
 using System;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using BusinessLayer.Pigs;
 using DataAccessLayer;
 using System.Windows.Forms;

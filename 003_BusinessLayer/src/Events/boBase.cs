@@ -13,7 +13,7 @@ using System.Data;
 using System.Xml;
 using System.Text;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 using BusinessLayer.Pigs;
 using BusinessLayer.Events.Planning;

@@ -14,7 +14,7 @@ using DataAccessLayer;
 using BusinessLayer.Events;
 
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 #endregion
 

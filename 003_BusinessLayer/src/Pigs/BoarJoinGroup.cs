@@ -7,7 +7,7 @@
  */
 using System;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using BusinessLayer.Events;
 using System.Data;
 using System.Data.Common;

@@ -13,7 +13,7 @@ using System.Data;
 using System.Xml;
 
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using BusinessLayer.Events;
 using System.Data.SqlServerCe;
 

@@ -11,7 +11,7 @@ using System.Text;
 using System.Windows.Forms;
 using BusinessLayer;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 
 

@@ -4,7 +4,7 @@
  */
 using System.Text;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 namespace CustomListviewItems.Health_Treatments_Category_Items
 {

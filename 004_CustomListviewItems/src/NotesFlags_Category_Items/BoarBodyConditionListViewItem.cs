@@ -4,7 +4,7 @@
  */
 using System.Text;
 using CommonLibrary;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 
 namespace CustomListviewItems.NotesFlags_Category_Items

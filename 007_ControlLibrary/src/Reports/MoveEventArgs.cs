@@ -2,7 +2,7 @@
  * Carries one flag that tells a move handler which direction to move a report item.
  */
 using System;
-using CommonLibrary.Enumerations;
+using static CommonLibrary.Enumerations;
 
 namespace ControlLibrary.Reports
 {
