@@ -25,9 +25,9 @@ namespace DataAccessLayer
         static String filePathMobilePath = @"\Application Data\Dorrilix IDS"+fileName;
         /// <summary>
         /// The log sits beside the running assembly: the directory of the CodeBase URI with its
-        /// file:\ prefix removed.
+        /// file:\ (file: on Unix) prefix removed.
         /// </summary>
-        static String filePathPCPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "") + fileName;
+        static String filePathPCPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "").Replace("file:", "") + fileName;
 
         public static void log2file(String className, String routine, String actionPerformed)
         {
