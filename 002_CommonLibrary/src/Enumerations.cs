@@ -148,6 +148,9 @@ namespace CommonLibrary
       GENERAL_NOTE = 9965,
       DELETE_PAST_MATING = 61,
       DELETE_PAST_REMOVAL = 62,
+      BatchBoarArrival = 9,
+      boarinformation = 151,
+      boarmark = 152,
     }
 
     /// <summary>
