@@ -173,7 +173,14 @@ namespace CommonLibrary
       datetimepicker,
       sowtextbox,
       location,
-      batchIdentity
+      batchIdentity,
+      ChartNo,
+      String,
+      LName,
+      EAN,
+      Time,
+      TextArea,
+      LongString
     }
 
     /// <summary>
