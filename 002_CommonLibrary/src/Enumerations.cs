@@ -149,6 +149,7 @@ namespace CommonLibrary
       DELETE_PAST_MATING = 61,
       DELETE_PAST_REMOVAL = 62,
       BatchBoarArrival = 9,
+      BatchSowArrival = 10,
       boarinformation = 151,
       boarmark = 152,
     }
