@@ -5,11 +5,8 @@ using System.Xml;
 using System.IO;
 using System.Text;
 using CommonLibrary;
-using CommonLibrary.Structures;
-using CommonLibrary.Resources;
 using DataAccessLayer;
 using BusinessLayer.Files;
-using BusinessLayer.Validation;
 using System.Net;
 using System.Data.SqlClient;
 using BusinessLayer;
@@ -77,7 +74,7 @@ namespace HDM
                 else if (chkSaveTo.Checked)
                 {
                     string str = txtsave.Text.Trim();
-                    bool flag1 = System.Text.RegularExpressions.Regex.IsMatch(str, "([a-z]:)?\\\\[^/:*?\"<>|\\r\\n]*", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    bool flag1 = System.Text.RegularExpressions.Regex.IsMatch(str, "([a-z]:)?\\" + Path.DirectorySeparatorChar + "[^/:*?\"<>|\\r\\n]*", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                     if (!flag1)
                     {
                         flag = false;
@@ -233,8 +230,8 @@ namespace HDM
                                     if (RecQty > 0)
                                     {
                                         MessageBox.Show("Handheld data was written to \n" + tag[0].InnerText + "\\" + farm);
-                                        log.log2file("frmMain", "exportToolStripMenuItem_Click", "htf exported to " + tag[0].InnerText + "\\" + farm);
-                                        LogBL.log2DBForHDMUser(HDMEventType.HandheldDataTransmission, "", "", RecQty, tag[0].InnerText + "\\" + farm, false);
+                                        Logger.log2file("frmMain", "exportToolStripMenuItem_Click", "htf exported to " + tag[0].InnerText + "\\" + farm);
+                                        LogBL.log2DBForHDMUser(HDMEventType.Export, "", "", RecQty, tag[0].InnerText + "\\" + farm, false);
                                         local = true;
                                        
                                     }
@@ -292,15 +289,15 @@ namespace HDM
                                             writer.WriteLine(line);
                                         }
                                         writer.Close();
-                                        log.log2file("ImportExport", "ExportHTFFile", "Total trans written to HTF file #" + RecQty);
+                                        Logger.log2file("ImportExport", "ExportHTFFile", "Total trans written to HTF file #" + RecQty);
                                         MessageBox.Show("Handheld data was written to \n" + ftpsite + "\\" + farm);
-                                        log.log2file("frmMain", "exportToolStripMenuItem_Click", "htf exported to " + ftpsite + "\\" + farm);
-                                        LogBL.log2DBForHDMUser(HDMEventType.HandheldDataTransmission, "", "", RecQty, ftpsite + "\\" + farm, false);
+                                        Logger.log2file("frmMain", "exportToolStripMenuItem_Click", "htf exported to " + ftpsite + "\\" + farm);
+                                        LogBL.log2DBForHDMUser(HDMEventType.Export, "", "", RecQty, ftpsite + "\\" + farm, false);
 
                                     }
                                     catch (Exception e)
                                     {
-                                        log.log2file("FrmMain", "synchronizeAll_Click", e.Message + " - " + e.GetType().GetProperty("Message").GetValue(e, null).ToString(), e.StackTrace);
+                                        Logger.log2file("FrmMain", "synchronizeAll_Click", e.Message + " - " + e.GetType().GetProperty("Message").GetValue(e, null).ToString(), e.StackTrace);
                                         MessageBox.Show("Could not save htf to the ftp site, please save it on the local machine");
                                         browseFolderDlg.SelectedPath = System.Environment.GetEnvironmentVariable("care_export", EnvironmentVariableTarget.User);
                                         browseFolderDlg.Description = "Save the DorriLix Mobile Transaction file\n" + farm + "\nto...";
@@ -317,10 +314,10 @@ namespace HDM
                                                 }
                                                 writer.Close();
                                                 fs.Close();
-                                                log.log2file("ImportExport", "ExportHTFFile", "Total trans written to HTF file #" + RecQty);
+                                                Logger.log2file("ImportExport", "ExportHTFFile", "Total trans written to HTF file #" + RecQty);
                                                 MessageBox.Show("Handheld data was written to \n" + browseFolderDlg.SelectedPath + "\\" + farm);
-                                                log.log2file("frmMain", "exportToolStripMenuItem_Click", "htf exported to " + browseFolderDlg.SelectedPath + "\\" + farm);
-                                                LogBL.log2DBForHDMUser(HDMEventType.HandheldDataTransmission, "", "", RecQty, browseFolderDlg.SelectedPath + "\\" + farm, false);
+                                                Logger.log2file("frmMain", "exportToolStripMenuItem_Click", "htf exported to " + browseFolderDlg.SelectedPath + "\\" + farm);
+                                                LogBL.log2DBForHDMUser(HDMEventType.Export, "", "", RecQty, browseFolderDlg.SelectedPath + "\\" + farm, false);
                                                 local = true;
                                             }
                                             else
@@ -328,7 +325,7 @@ namespace HDM
                                                 local = false;
                                                 if (MessageBox.Show("Cancelling the export will not let you export the new events again", "Are you sure?", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
                                                 {
-                                                    log.log2file("dlgMaintainancetool", "ExportHTF", "User chose not to export locally on failure to ftp site");
+                                                    Logger.log2file("dlgMaintainancetool", "ExportHTF", "User chose not to export locally on failure to ftp site");
                                                     break;
                                                 }
 
@@ -364,7 +361,7 @@ namespace HDM
             }
             catch (SqlException e)
             {
-                DataAccessLayer.log.log2file("frmMain", "getFarm", e.Message, e.StackTrace);
+                DataAccessLayer.Logger.log2file("frmMain", "getFarm", e.Message, e.StackTrace);
                 throw e;
             }
             finally

@@ -220,7 +220,7 @@ namespace HDM
             }
 
             //HDM to identify if running on Windows mobile or Laptop / Desktop
-            BusinessLayer.Database.SetHardwareType();
+            new DataAccessLayer.Database().SetHardwareType();
 
             // Filled by checkLicenseValid through ref and used to choose the error text when the
             // licence is not valid.
@@ -443,7 +443,7 @@ namespace HDM
                     ((Label)this.statusLabels[identifier]).BackColor = System.Drawing.Color.Firebrick;
                     // Refused or unreachable connections end up here; they are logged without a
                     // message box, unlike the other errors.
-                    log.log2file("frmMain", "VerifyHandheldsReady", se.Message);
+                    Logger.log2file("frmMain", "VerifyHandheldsReady", se.Message);
                 }
                 catch (Exception ex)
                 {
@@ -451,7 +451,7 @@ namespace HDM
                     ((Label)this.statusLabels[identifier]).BackColor = System.Drawing.Color.Firebrick;
                     MessageBox.Show("Error: " + ex.Message);
                     // Reads Message through reflection, which gives the same text as ex.Message.
-                    log.log2file("frmMain", "VerifyHandheldsReady", ex.GetType().GetProperty("Message").GetValue(ex, null).ToString());
+                    Logger.log2file("frmMain", "VerifyHandheldsReady", ex.GetType().GetProperty("Message").GetValue(ex, null).ToString());
                 }
             }
             return ready;
@@ -508,7 +508,7 @@ namespace HDM
 
             // The attempt is logged before any check, so refused and cancelled syncs are recorded
             // too.
-            BusinessLayer.LogBL.log2DBForHDMUser(Enumerations.HDMEventType.SYNC_ATTEMPT, "", "", 0, "", true);
+            BusinessLayer.LogBL.log2DBForHDMUser(Enumerations.HDMEventType.Sync, "", "", 0, "", true);
 
             // Only strictly more rows than licensed blocks the sync. With a limit of 3, three rows
             // sync and four are refused.
@@ -569,11 +569,11 @@ namespace HDM
                 }
             }
 
-            // With auto-generate "1" and no summary imported, the save folder is created if
-            // missing before any handheld is contacted, so a bad path ends the sync early. For
-            // example, flag "1" with HSFFlag 0 checks SavePath, while HSFFlag 1 skips this step
-            // entirely.
-            if ((autogenerateFlag == "1") && (HSFFlag == 0))
+            // With auto-generate "1", no summary imported and a save path given, the save folder
+            // is created if missing before any handheld is contacted, so a bad path ends the sync
+            // early. For example, flag "1" with HSFFlag 0 checks SavePath, while HSFFlag 1 or an
+            // empty path (FTP only) skips this step entirely.
+            if ((autogenerateFlag == "1") && (HSFFlag == 0) && savetoFlag != "")
             {
                 try
                 {
@@ -691,7 +691,7 @@ namespace HDM
                         int totalTrans = LogBL.numTransactionRecFromHDC(beginTransId);
                         // Records the per-handheld count of new transactions under the same event
                         // type as the opening attempt.
-                        LogBL.log2DBForHDMUser(Enumerations.HDMEventType.SYNC_ATTEMPT, identifier, ipAddress, totalTrans, "", false);
+                        LogBL.log2DBForHDMUser(Enumerations.HDMEventType.Sync, identifier, ipAddress, totalTrans, "", false);
                     }
                     else if (readByte == 9)
                     {
@@ -712,7 +712,7 @@ namespace HDM
                 //To catch the unreachable of hte handheld
                 MessageBox.Show(ex1.Message );
 
-                DataAccessLayer.log.log2file("FrmMain", "synchronizeAll_Click", ex1.Message + " - " + ex1.GetType().GetProperty("Message").GetValue(ex1, null).ToString(), ex1.StackTrace);
+                DataAccessLayer.Logger.log2file("FrmMain", "synchronizeAll_Click", ex1.Message + " - " + ex1.GetType().GetProperty("Message").GetValue(ex1, null).ToString(), ex1.StackTrace);
                 this.lblStatus.Visible = false;
                 this.toolStrip1.Enabled = true;
                 this.menuStrip1.Enabled = true;
@@ -999,8 +999,8 @@ namespace HDM
                 else
                 {
                     MessageBox.Show("Handheld data was written to \n" + exportFolderDlg.SelectedPath + "\\" + fileName);
-                    log.log2file("frmMain", "exportToolStripMenuItem_Click", "htf exported to " + exportFolderDlg.SelectedPath + "\\" + fileName);
-                    LogBL.log2DBForHDMUser(Enumerations.HDMEventType.EXPORT, "", "", result, exportFolderDlg.SelectedPath + "\\" + fileName , false);
+                    Logger.log2file("frmMain", "exportToolStripMenuItem_Click", "htf exported to " + exportFolderDlg.SelectedPath + "\\" + fileName);
+                    LogBL.log2DBForHDMUser(Enumerations.HDMEventType.Export, "", "", result, exportFolderDlg.SelectedPath + "\\" + fileName , false);
                 }
 
 
@@ -1073,9 +1073,9 @@ namespace HDM
 
                        
                        
-                        // Logs the path from its first backslash onward, so C:\data\farm.hsf is
+                        // Logs the path from its first directory separator onward, so C:\data\farm.hsf is
                         // recorded as \data\farm.hsf.
-                        LogBL.log2DBForHDMUser(Enumerations.HDMEventType.IMPORT, "", "", 0, "File: " + importFileDlg.FileName.Substring(importFileDlg.FileName.IndexOf("\\")), false);
+                        LogBL.log2DBForHDMUser(Enumerations.HDMEventType.Import, "", "", 0, "File: " + importFileDlg.FileName.Substring(importFileDlg.FileName.IndexOf(Path.DirectorySeparatorChar)), false);
                     }
                     else if (result == 1)
                         MessageBox.Show("This version of the hsf file is incompatible with this version of DorriLix Mobile");
@@ -1200,7 +1200,7 @@ namespace HDM
             }
             catch (SqlException exp)
             {
-                log.log2file("frmMain", "getFarm", exp.Message, exp.StackTrace);
+                Logger.log2file("frmMain", "getFarm", exp.Message, exp.StackTrace);
                 throw exp;
             }
             finally
