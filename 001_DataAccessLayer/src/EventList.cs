@@ -23,13 +23,13 @@ namespace DataAccessLayer
                 sbCmd.Append(" , t.last_update_date , t.is_female, t.identity_id, '' eventdate");
                 sbCmd.Append(" FROM [BH_EVENTS] t INNER JOIN [HDR_SOWS] s ON t.identity_id = s.identity_id");
                 sbCmd.Append(" WHERE (t.status=0 or t.status=1) and t.is_deleted = 0" +
-                    "   and t.event_type <> " + (short)Enumerations.EventCode.PregnancyCheckPositive + " and t.event_type <>" + (short)Enumerations.EventCode.BillDue);
+                    "   and t.event_type <> " + (short)Enumerations.EventCode.SOW_RETAG + " and t.event_type <>" + (short)Enumerations.EventCode.TRANSPONDER);
                 
                 sbCmd.Append(" UNION ");
                 /*********FOR Boars******************************/
                 sbCmd.Append(" SELECT t.transaction_id , b.primary_identity , t.event_type , t.event_date, t.creation_date, t.last_update_date, t.is_female, t.identity_id, '' eventdate");
                 sbCmd.Append(" FROM [BH_EVENTS] t INNER JOIN [HDR_BOARS] b ON t.identity_id = b.identity_id WHERE (t.status=0 or t.status=1)" +
-                    " and t.is_deleted = 0  and t.event_type <>" + (short)Enumerations.EventCode.BoarUsage + " and t.event_type <>" + (short)Enumerations.EventCode.BillDue);
+                    " and t.is_deleted = 0  and t.event_type <>" + (short)Enumerations.EventCode.BOAR_RETAG + " and t.event_type <>" + (short)Enumerations.EventCode.TRANSPONDER);
 
                 sbCmd.Append(" UNION ");
                 /*********For Semen Batches******************************/
@@ -79,18 +79,18 @@ namespace DataAccessLayer
 
                 sbCmd.Append("Select t.transaction_id as eventid," +
                    "s.primary_identity, " +
-                   "(case when t.event_type=" + (short)Enumerations.EventCode.Mated + " then 'Mating' ELSE 'Removal' END) as Event_Type, " + "t.xml_event_fields, event_date as Event_Date");
+                   "(case when t.event_type=" + (short)Enumerations.EventCode.MATINGS + " then 'Mating' ELSE 'Removal' END) as Event_Type, " + "t.xml_event_fields, event_date as Event_Date");
                 sbCmd.Append(" From [HDR_SOWS] s LEFT JOIN BH_EVENTS t " +
                     " on t.identity_id=s.identity_id  ");
 
                 sbCmd.Append(" where s.primary_identity=@identity" +
-                    " and ((event_type=" + (short)Enumerations.EventCode.Mated + " and date_disposed is null and event_date<" +
+                    " and ((event_type=" + (short)Enumerations.EventCode.MATINGS + " and date_disposed is null and event_date<" +
                     "DateAdd(d,5,date_last_served) ");
 
                 //Removal Rule
                 sbCmd.Append(" AND event_date>=date_last_served ) or (event_type in (" +
-                    (short)Enumerations.EventCode.Removal + "," +
-                    (short)Enumerations.EventCode.MassRemoval +
+                    (short)Enumerations.EventCode.SOW_DEATH + "," +
+                    (short)Enumerations.EventCode.SOW_TRANSFER +
                     ") and date_disposed is not null)) and (t.status=2 or t.status=3) and is_deleted=0 order by transaction_id");
 
                 cmd.CommandText = sbCmd.ToString();
@@ -149,7 +149,7 @@ namespace DataAccessLayer
                                      ", '' as cycle" +
                                      ", status" +
                                   " FROM [BH_EVENTS]" +
-                                 " WHERE event_type = " + (short)Enumerations.EventCode.Fostering + " and is_deleted=0");
+                                 " WHERE event_type = " + (short)Enumerations.EventCode.FOSTERING + " and is_deleted=0");
 
                 cmd.CommandText = sbCmd.ToString();
                 SqlCeDataAdapter da = new SqlCeDataAdapter(cmd);

@@ -64,12 +64,12 @@ namespace DataAccessLayer
             SqlConnection conn = ConnControl.ExpressConnection;
             SqlCommand cmd = conn.CreateCommand();
 
-            if (eType == HDMEventType.HH_BeforeSenderStart)
+            if (eType == HDMEventType.Import)
             {
                 cmd.CommandText = "INSERT INTO EventLog (eventType,hsf_Id,hhIP,hhID,message) SELECT " + ((int)eType) + ",ISNULL((SELECT max(hsf_Id) FROM EventLog),0)+1,@hhIP,@hhId,@message";
             }
             else
-                if (eType == HDMEventType.HH_SenderFinish)
+                if (eType == HDMEventType.Sync)
             { // sync event create new sync_id
                     // A new sync takes the next sync_id, so a maximum of 7 becomes 8. A finish row
                     // that is not a new sync reuses the current sync_id and records numTrans.
@@ -82,7 +82,7 @@ namespace DataAccessLayer
                                             + ",@hhIP,@hhId,@message" + "," + numTrans;
                 }
                 else
-                    if (eType == HDMEventType.HH_Exception)
+                    if (eType == HDMEventType.Export)
                     {
                         cmd.CommandText = "INSERT INTO EventLog (eventType,hsf_Id,hhIP,hhID,message,numTrans) SELECT " + ((int)eType) + ",ISNULL((SELECT max(hsf_Id) FROM EventLog),0),@hhIP,@hhId,@message," + numTrans;
                     }
