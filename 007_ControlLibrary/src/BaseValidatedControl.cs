@@ -106,7 +106,7 @@ namespace ControlLibrary {
 				// Choosing Date casts this instance to ValidatedLabelTextBox to turn on its
 				// calendar, so Date may only be set on that subclass.
 				controlType = value;
-				if (controlType == Enumerations.ControlType.Date)
+				if (controlType == Enumerations.ControlType.date)
 					((ValidatedLabelTextBox)this).EnableCalendar = true;
 			}
 		}
@@ -223,7 +223,7 @@ namespace ControlLibrary {
 							e.Handled = true;
 					}					
 					break;
-				case (Enumerations.ControlType.Numeric) :
+				case (Enumerations.ControlType.numeric) :
 					int numberDecPlaces = ((ValidatedLabelTextBox)this).NumberOfDecimalPlaces;
 					int decimalPointLoc = ((TextBox)sender).Text.IndexOf(".");
 					// When the existing decimal point lies inside the selection, it is treated as
@@ -261,8 +261,8 @@ namespace ControlLibrary {
 						e.Handled = true;
 					}
 					break;
-				case (Enumerations.ControlType.ShortDate) :
-				case (Enumerations.ControlType.Date) :
+				case (Enumerations.ControlType.diarydate) :
+				case (Enumerations.ControlType.date) :
 					string dateString = ((TextBox)sender).Text;
 					if(Char.IsNumber(e.KeyChar) || e.KeyChar == '\b' || e.KeyChar == '\r') {
 						int increment = 0;

@@ -195,9 +195,9 @@ namespace ControlLibrary {
 			calendar.Left = (this.Parent.Size.Width -calendar.Size.Width)/2;
 
 			calendar.Date = txtEventDate.Text;
-			// The current text seeds the calendar, and only a Yes result copies the picked date
+			// The current text seeds the calendar, and only an OK result copies the picked date
 			// back, which then fires TextChanged.
-			if(calendar.ShowDialog() == DialogResult.Yes)
+			if(calendar.ShowDialog() == DialogResult.OK)
 				txtEventDate.Text = calendar.Date;
 		}
 

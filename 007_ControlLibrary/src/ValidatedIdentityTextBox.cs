@@ -19,7 +19,7 @@ namespace ControlLibrary
         {
             InitializeComponent();
             focusControl = txtSowID;
-            ControlType = Enumerations.ControlType.IdentityControl;
+            ControlType = Enumerations.ControlType.identity;
             MaxLength = 15;
         }
 

@@ -13,7 +13,6 @@ using System.Windows.Forms;
 using CommonLibrary;
 using static CommonLibrary.Enumerations;
 using BusinessLayer;
-using BusinessLayer.Common;
 
 
 namespace ControlLibrary
@@ -164,7 +163,7 @@ namespace ControlLibrary
 			bool validatedOk = base.Validate();
 			if (validatedOk == true)
 			{
-				if (this.ControlType == ControlType.DATE)
+				if (this.ControlType == ControlType.date)
 				{
 					// A date is valid when Farm.StrToDate returns anything other than
 					// DateTime.MinValue.
@@ -172,7 +171,7 @@ namespace ControlLibrary
 						validatedOk = BusinessLayer.Farm.StrToDate(maskedTextBox1.Text) != DateTime.MinValue;
 				}
 
-				if (this.ControlType == ControlType.INTEGER)
+				if (this.ControlType == ControlType.numeric)
 				{
 					if (maskedTextBox1.Text != "")
 					{

@@ -174,15 +174,15 @@ namespace ControlLibrary
 
             // RFIDDevice is stored as the enum's integer written as a string, so each case
             // compares against that string form.
-            if (Configurations.RFIDDevice == ((int)CommonLibrary.RFIDDevice.AGRIDENT).ToString())
+            if (Configurations.RFIDDevice == ((int)Enumerations.RFIDDevice.AgridentReader).ToString())
                 rdAgridentReader.Checked = true;
-            else if (Configurations.RFIDDevice == ((int)CommonLibrary.RFIDDevice.BLUETOOTH).ToString())
+            else if (Configurations.RFIDDevice == ((int)Enumerations.RFIDDevice.AllFlexWand).ToString())
                 rdAllFlexWand.Checked = true;
-            else if (Configurations.RFIDDevice == ((int)CommonLibrary.RFIDDevice.SDID).ToString())
+            else if (Configurations.RFIDDevice == ((int)Enumerations.RFIDDevice.SDiDReader).ToString())
                 rdSDiDReader.Checked = true;
-            else if (Configurations.RFIDDevice == ((int)CommonLibrary.RFIDDevice.COMPACT).ToString())
+            else if (Configurations.RFIDDevice == ((int)Enumerations.RFIDDevice.CompactFlash).ToString())
                 rdCompact.Checked = true;
-            else if (Configurations.RFIDDevice == ((int)CommonLibrary.RFIDDevice.RUGGED).ToString())
+            else if (Configurations.RFIDDevice == ((int)Enumerations.RFIDDevice.RuggedReader).ToString())
                 rdRugged.Checked = true;
             else
                 rdNone.Checked = true;	  
@@ -245,7 +245,7 @@ namespace ControlLibrary
             }
             catch (SqlCeException sqlE)
             {
-                log.log2file("Operator", "SaveLanguage", sqlE.Message, sqlE.StackTrace);
+                Logger.log2file("Operator", "SaveLanguage", sqlE.Message, sqlE.StackTrace);
                 // Rethrown after logging, so the failure leaves the Closing handler and reaches
                 // whoever closes the form.
                 throw ;
@@ -253,7 +253,7 @@ namespace ControlLibrary
             catch (Exception e1)
             {
                 string s = e1.GetType().GetProperty("Message").GetValue(e1, null).ToString();
-                DataAccessLayer.log.log2file("Operator", "SaveLanguage", e1.Message + " " + s, e1.StackTrace);
+                DataAccessLayer.Logger.log2file("Operator", "SaveLanguage", e1.Message + " " + s, e1.StackTrace);
                 throw ;
             }
             finally
@@ -311,22 +311,22 @@ namespace ControlLibrary
 			// The chain's order gives the first checked button priority, with None as the
 			// fallback.
 			if (rdAgridentReader.Checked)
-				Configurations.RFIDDevice = ((int)CommonLibrary.RFIDDevice.AGRIDENT).ToString();
+				Configurations.RFIDDevice = ((int)Enumerations.RFIDDevice.AgridentReader).ToString();
 			else if (rdAllFlexWand.Checked)
 			{
-				Configurations.RFIDDevice = ((int)CommonLibrary.RFIDDevice.BLUETOOTH).ToString();
+				Configurations.RFIDDevice = ((int)Enumerations.RFIDDevice.AllFlexWand).ToString();
                 // Moving to the Bluetooth tab raises tcConfiguration_SelectedIndexChanged, which
                 // prepares the device and service lists.
                 tcConfiguration.SelectedIndex = 1;
 			}
             else if (rdSDiDReader.Checked)
-                Configurations.RFIDDevice = ((int)CommonLibrary.RFIDDevice.SDID).ToString();
+                Configurations.RFIDDevice = ((int)Enumerations.RFIDDevice.SDiDReader).ToString();
             else if (rdCompact.Checked)
-                Configurations.RFIDDevice = ((int)CommonLibrary.RFIDDevice.COMPACT).ToString();
+                Configurations.RFIDDevice = ((int)Enumerations.RFIDDevice.CompactFlash).ToString();
             else if (rdRugged.Checked)
-                Configurations.RFIDDevice = ((int)CommonLibrary.RFIDDevice.RUGGED).ToString();
+                Configurations.RFIDDevice = ((int)Enumerations.RFIDDevice.RuggedReader).ToString();
 			else
-				Configurations.RFIDDevice = ((int)CommonLibrary.RFIDDevice.NONE).ToString();
+				Configurations.RFIDDevice = ((int)Enumerations.RFIDDevice.None).ToString();
 		}
 
         #region Bluetooth
@@ -370,7 +370,7 @@ namespace ControlLibrary
                 // in RFIDDevice.
                 if (Configurations.CurrentBluetoothDevice == null || Configurations.CurrentBluetoothDevice == "")
                 {
-                    if (Configurations.RFIDDevice == ((int)CommonLibrary.RFIDDevice.BLUETOOTH).ToString())
+                    if (Configurations.RFIDDevice == ((int)Enumerations.RFIDDevice.AllFlexWand).ToString())
                         rdNone.Checked = true;
                 }
             }

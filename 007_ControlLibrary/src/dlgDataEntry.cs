@@ -684,7 +684,7 @@ namespace ControlLibrary
                                 layoutManager.UpdateControlLayout();
 
                                 // If it's an existing mating event, show its mating number
-                                if (busObj.EventType == (short)EventCode.Mating && eventId != 0)
+                                if (busObj.EventType == (short)EventCode.MATINGS && eventId != 0)
                                 {
                                         // For a stored mating the header shows X followed by the
                                         // sow's recorded mating number, so a MatingNumber of 2
@@ -865,7 +865,7 @@ namespace ControlLibrary
                         // key, 5 extensible flag, 8 required flag, 9 maximum length, 10 decimal
                         // places, 11 and 12 limits, 13 static list, 14 default text. Rows are
                         // built in table order, which becomes the screen and tab order.
-                        DataSet dsControls = DynamicControls.GetEventControls(eventCode);
+                        DataSet dsControls = BusinessLayer.DynamicControls.GetEventControls(eventCode);
 
                         try
                         {
@@ -900,9 +900,9 @@ namespace ControlLibrary
                                                 // Text has no body of its own and falls through, so
                                                 // plain and transparent text rows are built the same
                                                 // way.
-                                                case ControlType.Text:
+                                                case ControlType.alphaNumeric:
 
-                                                case ControlType.TransparentText:
+                                                case ControlType.textbox:
                                                         #region Textbox
                                                         {
                                                                 validatedControl = new ValidatedLabelTextBox();
@@ -926,7 +926,7 @@ namespace ControlLibrary
                                                                         // The same NewIdentity key means a second
                                                                         // transponder on Genetics screens and a new identity
                                                                         // everywhere else.
-                                                                        if(this.eventCode== EventCode.Genetics)
+                                                                        if(this.eventCode== EventCode.TRANSPONDER)
                                                                                 ctrlSecondTransponder = (ValidatedLabelTextBox)validatedControl;
                                                                         else
                                                                         ctrlNewIdentity = (ValidatedLabelTextBox)validatedControl;
@@ -944,7 +944,7 @@ namespace ControlLibrary
                                                         }
                                                         #endregion
 
-                                                case ControlType.DropDownList:
+                                                case ControlType.options:
                                                         #region Dropdown list
                                                         // A false column 5 means a list drawn from lookup
                                                         // data by the type in column 3. A true value means a
@@ -1061,7 +1061,7 @@ namespace ControlLibrary
                                                         }
                                                         break;
                                                         #endregion
-                                                case ControlType.YnBox:
+                                                case ControlType.yesno:
                                                         #region Yes/No combo box
                                                         {
                                                                 validatedControl = new ValidatedComboBox();
@@ -1078,7 +1078,7 @@ namespace ControlLibrary
                                                                 break;
                                                         }
                                                 #endregion
-                                                case ControlType.Number:
+                                                case ControlType.numeric:
                                                         #region Number
                                                         {
                                                                 validatedControl = new ValidatedLabelTextBox();
@@ -1116,7 +1116,7 @@ namespace ControlLibrary
                                                                 break;
                                                         }
                                                 #endregion
-                                                case ControlType.Date:
+                                                case ControlType.diarydate:
                                                         #region Date
                                                         {
                                                                 // The shared date control shows today's date for a
@@ -1130,8 +1130,8 @@ namespace ControlLibrary
                                                                         ctrlDiaryDate.EventDate = Farm.DateToStr(busObj.EventDate);
 
                                                                 // Only allow event date to be changed for Arrivals
-                                                                if ((int)dr[1] == (int)EventCode.Arrival
-                                                                    || (int)dr[1] == (int)EventCode.BatchArrival || (int)dr[1] == (int)EventCode.BatchGiltArrival)
+                                                                if ((int)dr[1] == (int)EventCode.GILT_ARRIVAL
+                                                                    || (int)dr[1] == (int)EventCode.BATCH_GILT_ARRIVAL || (int)dr[1] == (int)EventCode.BATCH_GILT_ARRIVAL)
                                                                         ctrlDiaryDate.Enabled = (this.busObj.EventId == 0);
 
                                                                 // The control is shared across reloads, so the
@@ -1139,14 +1139,14 @@ namespace ControlLibrary
                                                                 // Mating. This keeps a single subscription on mating
                                                                 // screens and none on any other screen.
                                                                 ctrlDiaryDate.GetMatingNo -= new EventHandler(ctrlIdentity_GetMatingNo);
-                                                                if ((int)dr[1] == (int)EventCode.Mating)
+                                                                if ((int)dr[1] == (int)EventCode.MATINGS)
                                                                 {
                                                                         ctrlDiaryDate.GetMatingNo += new EventHandler(ctrlIdentity_GetMatingNo);
                                                                 }
                                                                 break;
                                                         }
                                                 #endregion
-                                                case ControlType.TransparentLabel:
+                                                case ControlType.date:
                                                         #region Label
                                                         {
                                                                 // A label row gets a plain text box. When it is an
@@ -1156,7 +1156,7 @@ namespace ControlLibrary
                                                                 break;
                                                         }
                                                 #endregion
-                                                case ControlType.TransparentDateField:
+                                                case ControlType.datetimepicker:
                                                         #region Date as Transparent Text Box
                                                         {
                                                                 validatedControl = new ValidatedLabelTextBox();
@@ -1167,7 +1167,7 @@ namespace ControlLibrary
 
                                                                 break;
                                                         }
-                                                case ControlType.BatchTransparentTextBox:
+                                                case ControlType.batchIdentity:
                                                         {
                                                                 // The reference is kept so that the initial focus
                                                                 // and ResetControls can reach the batch identity
@@ -1178,7 +1178,7 @@ namespace ControlLibrary
                                                                 break;
                                                         }
                                                 #endregion
-                                                case ControlType.Identity:
+                                                case ControlType.identity:
                                                         #region Identity
                                                         {
                                                                 // A new identity box is made on every load, filled
@@ -1193,14 +1193,14 @@ namespace ControlLibrary
                                                                 validatedControl = ctrlIdentity;
 
                                                                 // For genetics events, populate the existing transponder field
-                                                                if ((int)dr[1] == (int)EventCode.Genetics)
+                                                                if ((int)dr[1] == (int)EventCode.TRANSPONDER)
                                                                 {
                                                                         // Removing before adding keeps exactly one
                                                                         // FillExistingTransponder subscription on the box.
                                                                         ctrlIdentity.FillExistingTransponder -= new EventHandler(ctrlIdentity_FillExistingTransponder);
                                                                         ctrlIdentity.FillExistingTransponder += new EventHandler(ctrlIdentity_FillExistingTransponder);
                                                                 }
-                                                                if ((int)dr[1] == (int)EventCode.Mating)
+                                                                if ((int)dr[1] == (int)EventCode.MATINGS)
                                                                 {
                                                                         // Typing an identity on a mating screen recomputes
                                                                         // the mating number through the same handler the
@@ -1242,7 +1242,7 @@ namespace ControlLibrary
                                                     {
                                                         if (validatedControl is ValidatedLabelTextBox)
                                                         {
-                                                            if (controlType == ControlType.TransparentLabel)
+                                                            if (controlType == ControlType.date)
                                                                 ((ValidatedLabelTextBox)validatedControl).ControlText =
                                                                     DateTime.ParseExact(this.busObj.CustomFields[((string)dr[0])], "yyyyMMdd", Language.provider) == DateTime.MinValue ?
                                                                     "" : Farm.DateToStr(DateTime.ParseExact(this.busObj.CustomFields[((string)dr[0])], "yyyyMMdd", Language.provider));
@@ -1269,7 +1269,7 @@ namespace ControlLibrary
                                                 // become required whatever column 8 says.
                                                 if ((int)eventCode == (int)EventCode.BatchSowArrival
                                                    || (int)eventCode == (int)EventCode.BatchBoarArrival
-                                                        || eventCode == EventCode.BatchTransferEvent)
+                                                        || eventCode == EventCode.BATCH_LOCATION_CHANGE)
                                                 {
                                                         if ((string)dr[0] == "Barn" || (string)dr[0] == "FromBarn"
                                                            || (string)dr[0] == "ToBarn")
@@ -1456,7 +1456,7 @@ namespace ControlLibrary
                                                                         {
                                                                                 if (c is ValidatedLabelTextBox)
                                                                                 {
-                                                                                    if (((BaseValidatedControl)c).ControlType == ControlType.TransparentLabel)
+                                                                                    if (((BaseValidatedControl)c).ControlType == ControlType.date)
                                                                                             busObj.CustomFields[((BaseValidatedControl)c).DataItemKey] = Farm.StrToDate(((ValidatedLabelTextBox)c).ControlText).ToString("yyyyMMdd");
                                                                                     else
                                                                                         busObj.CustomFields[((BaseValidatedControl)c).DataItemKey] = ((ValidatedLabelTextBox)c).ControlText;
@@ -1517,7 +1517,7 @@ namespace ControlLibrary
                                         // then shown with the event name as caption, and the
                                         // dialog stays open.
                                         String exceptionMessage = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                                        log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending data to failed, Message : " + ex.Message + " - " + exceptionMessage, ex.StackTrace);
+                                        Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending data to failed, Message : " + ex.Message + " - " + exceptionMessage, ex.StackTrace);
                                         MessageBox.Show(ex.Message.ToString(), eventName, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                                 }
                         }
@@ -1559,13 +1559,13 @@ namespace ControlLibrary
                                         {
                                                 // On mating screens, text values carry over to the
                                                 // next entry; all other events clear them.
-                                                if (busObj.EventType != Convert.ToInt16(EventCode.Mating))
+                                                if (busObj.EventType != Convert.ToInt16(EventCode.MATINGS))
                                                         ((ValidatedLabelTextBox)c).Clear();
 
                                                 // On farrowing screens the stillborn field, matched
                                                 // in any case, and the field keyed exactly Mummified
                                                 // default to 0 instead of blank.
-                                                if (busObj.EventType == Convert.ToInt16(EventCode.Farrowing) &&
+                                                if (busObj.EventType == Convert.ToInt16(EventCode.FARROWING) &&
                                                    (control.DataItemKey.ToUpper() == "STILLBORN" || control.DataItemKey == "Mummified"))
                                                         ((ValidatedLabelTextBox)c).ControlText = "0";
                                         }
@@ -1589,13 +1589,13 @@ namespace ControlLibrary
                                                         // If the front end changes so that dropdown
                                                         // boxes are not defaulted, remove this & just have -1 as the
                                                         // default.
-                                                        if (!(busObj.EventType == Convert.ToInt16(EventCode.LitterTreatment) &&
+                                                        if (!(busObj.EventType == Convert.ToInt16(EventCode.PIGLET_TREATMENT) &&
                                                       control.DataItemKey == "PigletCondition") &&
-                                                      !(busObj.EventType == Convert.ToInt16(EventCode.Culling) &&
+                                                      !(busObj.EventType == Convert.ToInt16(EventCode.SOW_SALE) &&
                                                       control.DataItemKey == "Destination") &&
-                                                      !((busObj is ArrivalBase || busObj.EventType == Convert.ToInt16(EventCode.BoarToFarm)
-                                                      || busObj.EventType == Convert.ToInt16(EventCode.Arrival)) && control.DataItemKey == "Genetics")
-                                                        && !(busObj.EventType == Convert.ToInt16(EventCode.Mating)))
+                                                      !((busObj is ArrivalBase || busObj.EventType == Convert.ToInt16(EventCode.BOAR_ARRIVAL)
+                                                      || busObj.EventType == Convert.ToInt16(EventCode.GILT_ARRIVAL)) && control.DataItemKey == "Genetics")
+                                                        && !(busObj.EventType == Convert.ToInt16(EventCode.MATINGS)))
                                                                 ((ValidatedComboBox)c).SelectedIndex = 0;
                                                 }
                                                 else
@@ -1617,7 +1617,7 @@ namespace ControlLibrary
 
                         // Only mating screens show a number, so only they clear it and repaint the
                         // header.
-                        if (busObj.EventType == Convert.ToInt16(EventCode.Mating))
+                        if (busObj.EventType == Convert.ToInt16(EventCode.MATINGS))
                         {
                                 lblMatingNo.Text = "";
                                 pbHeader.Refresh();

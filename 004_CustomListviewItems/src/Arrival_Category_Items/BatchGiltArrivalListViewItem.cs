@@ -1,5 +1,5 @@
 /*
- * Arrival event entry: Tag holds EventCode.BATCH_ARRIVAL, Text comes from the BatchGiltArrival
+ * Arrival event entry: Tag holds EventCode.BATCH_GILT_ARRIVAL, Text comes from the BatchGiltArrival
  * language key, and the row shows image 6.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Arrival_Category_Items
     {
         public BatchGiltArrivalListViewItem()
         {
-            Tag = EventCode.BATCH_ARRIVAL;
+            Tag = EventCode.BATCH_GILT_ARRIVAL;
 
             Text = Language.GetString("BatchGiltArrival");
 

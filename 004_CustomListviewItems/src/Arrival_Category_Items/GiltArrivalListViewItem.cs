@@ -1,5 +1,5 @@
 /*
- * Arrival event entry: Tag holds EventCode.GILT_PURCHASE, Text comes from the GiltArrival language
+ * Arrival event entry: Tag holds EventCode.GILT_ARRIVAL, Text comes from the GiltArrival language
  * key, and the row shows image 26.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Arrival_Category_Items
     {
         public GiltArrivalListViewItem()
         {
-            Tag = EventCode.GILT_PURCHASE;
+            Tag = EventCode.GILT_ARRIVAL;
 
             Text = Language.GetString("GiltArrival");
 

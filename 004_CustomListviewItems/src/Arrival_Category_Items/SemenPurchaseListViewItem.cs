@@ -1,5 +1,5 @@
 /*
- * Arrival event entry: Tag holds EventCode.SEMEN_PURCHASE, Text comes from the SemenPurchase
+ * Arrival event entry: Tag holds EventCode.SEMEN_DELIVERY, Text comes from the SemenPurchase
  * language key, and the row shows image 47.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Arrival_Category_Items
     {
         public SemenPurchaseListViewItem()
         {
-            Tag = EventCode.SEMEN_PURCHASE;
+            Tag = EventCode.SEMEN_DELIVERY;
 
             Text = Language.GetString("SemenPurchase");
 

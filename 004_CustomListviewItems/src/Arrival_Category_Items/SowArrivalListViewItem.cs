@@ -1,5 +1,5 @@
 /*
- * Arrival event entry: Tag holds EventCode.SOW_PURCHASE, Text comes from the SowArrival language
+ * Arrival event entry: Tag holds EventCode.SOW_ARRIVAL, Text comes from the SowArrival language
  * key, and the row shows image 45.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Arrival_Category_Items
     {
         public SowArrivalListViewItem()
         {
-            Tag = EventCode.SOW_PURCHASE;
+            Tag = EventCode.SOW_ARRIVAL;
 
             Text = Language.GetString("SowArrival");
 

@@ -1,5 +1,5 @@
 /*
- * Departures event entry: Tag holds EventCode.FEMALE_DEATH, Text comes from the FemaleDeath
+ * Departures event entry: Tag holds EventCode.SOW_DEATH, Text comes from the FemaleDeath
  * language key, and the row shows image 18.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Departures_Category_Items
     {
         public SowDeathListViewItem()
         {
-            Tag = EventCode.FEMALE_DEATH;
+            Tag = EventCode.SOW_DEATH;
 
             Text = Language.GetString("FemaleDeath");
 

@@ -1,5 +1,5 @@
 /*
- * Departures event entry: Tag holds EventCode.FEMALE_SALE, Text comes from the FemaleSale language
+ * Departures event entry: Tag holds EventCode.SOW_SALE, Text comes from the FemaleSale language
  * key, and the row shows image 23.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Departures_Category_Items
     {
         public SowSaleListViewItem()
         {
-            Tag = EventCode.FEMALE_SALE;
+            Tag = EventCode.SOW_SALE;
 
             Text = Language.GetString("FemaleSale");
 

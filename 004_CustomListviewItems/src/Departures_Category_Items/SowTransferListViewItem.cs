@@ -1,5 +1,5 @@
 /*
- * Departures event entry: Tag holds EventCode.FEMALE_TRANSFER, Text comes from the FemaleTransfer
+ * Departures event entry: Tag holds EventCode.SOW_TRANSFER, Text comes from the FemaleTransfer
  * language key, and the row shows image 48.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Departures_Category_Items
     {
         public SowTransferListViewItem()
         {
-            Tag = EventCode.FEMALE_TRANSFER;
+            Tag = EventCode.SOW_TRANSFER;
 
             Text = Language.GetString("FemaleTransfer");
 

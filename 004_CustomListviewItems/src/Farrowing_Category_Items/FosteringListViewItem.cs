@@ -1,5 +1,5 @@
 /*
- * Farrowing event entry: Tag holds EventCode.FOSTER_MOVEMENT, Text comes from the Fostering
+ * Farrowing event entry: Tag holds EventCode.FOSTERING, Text comes from the Fostering
  * language key, and the row shows image 22.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Farrowing_Category_Items
     {
         public FosteringListViewItem()
         {
-            Tag = EventCode.FOSTER_MOVEMENT;
+            Tag = EventCode.FOSTERING;
 
             Text = Language.GetString("Fostering");
             

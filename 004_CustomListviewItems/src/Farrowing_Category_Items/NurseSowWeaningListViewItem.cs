@@ -1,5 +1,5 @@
 /*
- * Farrowing event entry: Tag holds EventCode.NURSE_WEANING, Text comes from the NurseSowWeaning
+ * Farrowing event entry: Tag holds EventCode.NURSE_SOW, Text comes from the NurseSowWeaning
  * language key, and the row shows image 37.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Farrowing_Category_Items
     {
         public NurseSowWeaningListViewItem()
         {
-            Tag = EventCode.NURSE_WEANING;
+            Tag = EventCode.NURSE_SOW;
 
             Text = Language.GetString("NurseSowWeaning");
             

@@ -1,5 +1,5 @@
 /*
- * Farrowing event entry: Tag holds EventCode.PARTIAL_WEANING, Text comes from the PartWeaning
+ * Farrowing event entry: Tag holds EventCode.PART_WEANING, Text comes from the PartWeaning
  * language key, and the row shows image 42.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Farrowing_Category_Items
     {
         public PartWeaningListViewItem()
         {
-            Tag = EventCode.PARTIAL_WEANING;
+            Tag = EventCode.PART_WEANING;
 
             Text = Language.GetString("PartWeaning");
             

@@ -1,5 +1,5 @@
 /*
- * Farrowing event entry: Tag holds EventCode.PIGLET_DEATH, Text comes from the PigletDeath
+ * Farrowing event entry: Tag holds EventCode.PIGLET_LOSS, Text comes from the PigletDeath
  * language key, and the row shows image 40.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Farrowing_Category_Items
     {
         public PigletDeathListViewItem()
         {
-            Tag = EventCode.PIGLET_DEATH;
+            Tag = EventCode.PIGLET_LOSS;
 
             Text = Language.GetString("PigletDeath");
 

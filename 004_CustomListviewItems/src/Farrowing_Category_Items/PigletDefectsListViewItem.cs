@@ -1,5 +1,5 @@
 /*
- * Farrowing event entry: Tag holds EventCode.PIGLET_DEFECTS, Text comes from the PigletDefects
+ * Farrowing event entry: Tag holds EventCode.PIGLET_DEFECT, Text comes from the PigletDefects
  * language key, and the row shows image 15.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Farrowing_Category_Items
     {
         public PigletDefectsListViewItem()
         {
-            Tag = EventCode.PIGLET_DEFECTS;
+            Tag = EventCode.PIGLET_DEFECT;
 
             Text = Language.GetString("PigletDefects");
 

@@ -1,5 +1,5 @@
 /*
- * Health-treatment event entry: Tag holds EventCode.BATCH_BOAR_TREATMENT, Text comes from the
+ * Health-treatment event entry: Tag holds EventCode.BOAR_BATCH_TREATMENT, Text comes from the
  * BoarBatchTreatment language key, and the row shows image 2.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Health_Treatments_Category_Items
     {
         public BoarBatchTreatmentListViewItem()
         {
-            Tag = EventCode.BATCH_BOAR_TREATMENT;
+            Tag = EventCode.BOAR_BATCH_TREATMENT;
 
             Text = Language.GetString("BoarBatchTreatment");
 

@@ -1,5 +1,5 @@
 /*
- * Health-treatment event entry: Tag holds EventCode.BATCH_FEMALE_TREATMENT, Text comes from the
+ * Health-treatment event entry: Tag holds EventCode.SOW_BATCH_TREATMENT, Text comes from the
  * FemaleBatchTreatment language key, and the row shows image 16.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Health_Treatments_Category_Items
     {
         public SowBatchTreatmentListViewItem()
         {
-            Tag = EventCode.BATCH_FEMALE_TREATMENT;
+            Tag = EventCode.SOW_BATCH_TREATMENT;
 
             Text = Language.GetString("FemaleBatchTreatment");
 

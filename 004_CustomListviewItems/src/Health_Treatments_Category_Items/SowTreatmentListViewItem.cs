@@ -1,5 +1,5 @@
 /*
- * Health-treatment event entry: Tag holds EventCode.FEMALE_TREATMENT, Text comes from the
+ * Health-treatment event entry: Tag holds EventCode.SOW_TREATMENT, Text comes from the
  * FemaleTreatment language key, and the row shows image 24.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Health_Treatments_Category_Items
     {
         public SowTreatmentListViewItem()
         {
-            Tag = EventCode.FEMALE_TREATMENT;
+            Tag = EventCode.SOW_TREATMENT;
 
             Text = Language.GetString("FemaleTreatment");
             

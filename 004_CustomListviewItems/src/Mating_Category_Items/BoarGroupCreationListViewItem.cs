@@ -1,5 +1,5 @@
 /*
- * Mating event entry: Tag holds EventCode.BOAR_CREATION, Text comes from the BoarGroupCreation
+ * Mating event entry: Tag holds EventCode.BOAR_GROUP_CREATION, Text comes from the BoarGroupCreation
  * language key, and the row shows image 27.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Mating_Category_Items
     {
         public BoarGroupCreationListViewItem()
         {
-            Tag = EventCode.BOAR_CREATION;
+            Tag = EventCode.BOAR_GROUP_CREATION;
 
             Text = Language.GetString("BoarGroupCreation");
             

@@ -1,5 +1,5 @@
 /*
- * Mating event entry: Tag holds EventCode.BOAR_JOINING_BOAR_GROUP, Text comes from the
+ * Mating event entry: Tag holds EventCode.BOAR_GROUP_JOIN, Text comes from the
  * BoarJoiningGroup language key, and the row shows image 7.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Mating_Category_Items
     {
         public BoarJoiningGroupListViewItem()
         {
-            Tag = EventCode.BOAR_JOINING_BOAR_GROUP;
+            Tag = EventCode.BOAR_GROUP_JOIN;
 
             Text = Language.GetString("BoarJoiningGroup");
             

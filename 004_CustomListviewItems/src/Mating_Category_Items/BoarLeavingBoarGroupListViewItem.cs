@@ -1,5 +1,5 @@
 /*
- * Mating event entry: Tag holds EventCode.BOAR_LEAVING_BOAR_GROUP, Text comes from the
+ * Mating event entry: Tag holds EventCode.BOAR_GROUP_LEAVE, Text comes from the
  * BoarLeavingBoarGroup language key, and the row shows image 8.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Mating_Category_Items
     {
         public BoarLeavingBoarGroupListViewItem()
         {
-            Tag = EventCode.BOAR_LEAVING_BOAR_GROUP;
+            Tag = EventCode.BOAR_GROUP_LEAVE;
 
             Text = Language.GetString("BoarLeavingBoarGroup");
             

@@ -1,5 +1,5 @@
 /*
- * Mating event entry: Tag holds EventCode.GILT_MADE_AVAILABLE, Text comes from the
+ * Mating event entry: Tag holds EventCode.GILT_AVAILABLE, Text comes from the
  * GiltMadeAvailable language key, and the row shows image 28.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Mating_Category_Items
     {
         public GiltMadeAvailableListViewItem()
         {
-            Tag = EventCode.GILT_MADE_AVAILABLE;
+            Tag = EventCode.GILT_AVAILABLE;
 
             Text = Language.GetString("GiltMadeAvailable");
 

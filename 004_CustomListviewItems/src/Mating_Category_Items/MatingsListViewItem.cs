@@ -1,5 +1,5 @@
 /*
- * Mating event entry: Tag holds EventCode.MATING, Text comes from the Mating language key, and the
+ * Mating event entry: Tag holds EventCode.MATINGS, Text comes from the Mating language key, and the
  * row shows image 35.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Mating_Category_Items
     {
         public MatingsListViewItem()
         {
-            Tag = EventCode.MATING;
+            Tag = EventCode.MATINGS;
 
             Text = Language.GetString("Mating");
 

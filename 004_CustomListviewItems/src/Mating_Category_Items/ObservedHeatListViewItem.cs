@@ -1,5 +1,5 @@
 /*
- * Mating event entry: Tag holds EventCode.OBSERVED_HEAT, Text comes from the ObservedHeat language
+ * Mating event entry: Tag holds EventCode.HEAT_CHECK, Text comes from the ObservedHeat language
  * key, and the row shows image 38.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Mating_Category_Items
     {
         public ObservedHeatListViewItem()
         {
-            Tag = EventCode.OBSERVED_HEAT;
+            Tag = EventCode.HEAT_CHECK;
 
             Text = Language.GetString("ObservedHeat");
             

@@ -1,5 +1,5 @@
 /*
- * Mating event entry: Tag holds EventCode.PREGNANCY_CHECK_RESULT, Text comes from the
+ * Mating event entry: Tag holds EventCode.PREGNANCY_CHECK, Text comes from the
  * PregCheckResult language key, and the row shows image 39.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Mating_Category_Items
     {
         public PregCheckResultListViewItem()
         {
-            Tag = EventCode.PREGNANCY_CHECK_RESULT;
+            Tag = EventCode.PREGNANCY_CHECK;
 
             Text = Language.GetString("PregCheckResult");
 

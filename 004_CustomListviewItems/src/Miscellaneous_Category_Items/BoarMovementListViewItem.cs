@@ -1,5 +1,5 @@
 /*
- * Miscellaneous event entry: Tag holds EventCode.BOAR_MOVEMENT, Text comes from the BoarMovement
+ * Miscellaneous event entry: Tag holds EventCode.BOAR_LOCATION_CHANGE, Text comes from the BoarMovement
  * language key, and the row shows image 9.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Miscellaneous_Category_Items
     {
         public BoarMovementListViewItem()
         {
-            Tag = EventCode.BOAR_MOVEMENT;
+            Tag = EventCode.BOAR_LOCATION_CHANGE;
 
             Text = Language.GetString("BoarMovement");
             

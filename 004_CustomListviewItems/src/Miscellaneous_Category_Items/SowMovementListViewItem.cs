@@ -1,5 +1,5 @@
 /*
- * Miscellaneous event entry: Tag holds EventCode.FEMALE_MOVEMENT, Text comes from the
+ * Miscellaneous event entry: Tag holds EventCode.SOW_LOCATION_CHANGE, Text comes from the
  * FemaleMovement language key, and the row shows image 20.
  */
 using System.Text;
@@ -13,7 +13,7 @@ namespace CustomListviewItems.Miscellaneous_Category_Items
     {
         public SowMovementListViewItem()
         {
-            Tag = EventCode.FEMALE_MOVEMENT;
+            Tag = EventCode.SOW_LOCATION_CHANGE;
 
             Text = Language.GetString("FemaleMovement");
 

@@ -1,5 +1,5 @@
 /*
- * Miscellaneous event entry: Tag holds EventCode.FEMALE_RETAG, Text comes from the FemaleRetag
+ * Miscellaneous event entry: Tag holds EventCode.SOW_RETAG, Text comes from the FemaleRetag
  * language key, and the row shows image 44.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Miscellaneous_Category_Items
     {
         public SowRetagListViewItem()
         {
-            Tag = EventCode.FEMALE_RETAG;
+            Tag = EventCode.SOW_RETAG;
 
             Text = Language.GetString("FemaleRetag");
 

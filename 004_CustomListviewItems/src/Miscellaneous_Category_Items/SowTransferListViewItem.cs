@@ -1,5 +1,5 @@
 /*
- * Miscellaneous event entry: Tag holds EventCode.BATCH_SOW_MOVEMENT, Text comes from the
+ * Miscellaneous event entry: Tag holds EventCode.BATCH_LOCATION_CHANGE, Text comes from the
  * BatchMovement language key, and the row shows image 0.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.Miscellaneous_Category_Items
     {
         public SowTransferListViewItem()
         {
-            Tag = EventCode.BATCH_SOW_MOVEMENT;
+            Tag = EventCode.BATCH_LOCATION_CHANGE;
 
             Text = Language.GetString("BatchMovement");
 

@@ -1,5 +1,5 @@
 /*
- * Notes/flags event entry: Tag holds EventCode.BOAR_MARK_FOR_CULL, Text comes from the
+ * Notes/flags event entry: Tag holds EventCode.BOAR_MARK_CULL, Text comes from the
  * BoarMarkforCull language key, and the row shows image 33.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.NotesFlags_Category_Items
     {
         public BoarMarkCullListViewItem()
         {
-            Tag = EventCode.BOAR_MARK_FOR_CULL;
+            Tag = EventCode.BOAR_MARK_CULL;
 
             Text = Language.GetString("BoarMarkforCull");
 

@@ -1,5 +1,5 @@
 /*
- * Notes/flags event entry: Tag holds EventCode.FEMALE_BODY_CONDITION, Text comes from the
+ * Notes/flags event entry: Tag holds EventCode.SOW_BODY_CONDITION, Text comes from the
  * FemaleBodyCondition language key, and the row shows image 17.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.NotesFlags_Category_Items
     {
         public SowBodyConditionListViewItem()
         {
-            Tag = EventCode.FEMALE_BODY_CONDITION;
+            Tag = EventCode.SOW_BODY_CONDITION;
 
             Text = Language.GetString("FemaleBodyCondition");
             

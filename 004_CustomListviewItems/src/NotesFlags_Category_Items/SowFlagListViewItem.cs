@@ -1,5 +1,5 @@
 /*
- * Notes/flags event entry: Tag holds EventCode.FEMALE_FLAG, Text comes from the FemaleFlag
+ * Notes/flags event entry: Tag holds EventCode.SOW_FLAG, Text comes from the FemaleFlag
  * language key, and the row shows image 19.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.NotesFlags_Category_Items
     {
         public SowFlagListViewItem()
         {
-            Tag = EventCode.FEMALE_FLAG;
+            Tag = EventCode.SOW_FLAG;
 
             Text = Language.GetString("FemaleFlag");
 

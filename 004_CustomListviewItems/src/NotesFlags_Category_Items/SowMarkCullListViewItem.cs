@@ -1,5 +1,5 @@
 /*
- * Notes/flags event entry: Tag holds EventCode.FEMALE_MARK_FOR_CULL, Text comes from the
+ * Notes/flags event entry: Tag holds EventCode.SOW_MARK_CULL, Text comes from the
  * FemaleMarkforCull language key, and the row shows image 34.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.NotesFlags_Category_Items
     {
         public SowMarkCullListViewItem()
         {
-            Tag = EventCode.FEMALE_MARK_FOR_CULL;
+            Tag = EventCode.SOW_MARK_CULL;
 
             Text = Language.GetString("FemaleMarkforCull");
             

@@ -1,5 +1,5 @@
 /*
- * Notes/flags event entry: Tag holds EventCode.FEMALE_NOTE, Text comes from the FemaleNote
+ * Notes/flags event entry: Tag holds EventCode.SOW_NOTE, Text comes from the FemaleNote
  * language key, and the row shows image 21.
  */
 using System.Text;
@@ -12,7 +12,7 @@ namespace CustomListviewItems.NotesFlags_Category_Items
     {
         public SowNoteListViewItem()
         {
-            Tag = EventCode.FEMALE_NOTE;
+            Tag = EventCode.SOW_NOTE;
 
             Text = Language.GetString("FemaleNote");
             

@@ -43,7 +43,7 @@ namespace ControlLibrary.Reports
         {
             InitializeComponent();
 
-            cbxRetained.ControlType = Enumerations.ControlType.ComboBoxControl;
+            cbxRetained.ControlType = Enumerations.ControlType.combobox;
             cbxRetained.LabelText = Language.GetString("IncRetGilt");
             cbxRetained.DataSource = BusinessLayer.LookupItems.GetYesNoDataTable(true);
             cbxRetained.DisplayMember = "DisplayMember";
@@ -54,13 +54,13 @@ namespace ControlLibrary.Reports
             // which Convert.ToInt32 rounds to the even 52.
             cbxRetained.LabelHeight = Convert.ToInt32(35 * Configurations.screenHeightRatio);
     
-            txtOverdue.ControlType = Enumerations.ControlType.IntControl;
+            txtOverdue.ControlType = Enumerations.ControlType.numeric;
             ((ValidatedLabelTextBox)txtOverdue).MaxLength = 3;
             txtOverdue.ControlText = "60";
             txtOverdue.LabelText = Language.GetString("OverdueService");
             txtOverdue.LabelHeight = Convert.ToInt32(35 * Configurations.screenHeightRatio);
 
-            txtAcclimatization.ControlType = Enumerations.ControlType.IntControl;
+            txtAcclimatization.ControlType = Enumerations.ControlType.numeric;
             ((ValidatedLabelTextBox)txtAcclimatization).MaxLength = 3;
             txtAcclimatization.ControlText = "14";
             txtAcclimatization.LabelText = Language.GetString("AcclimaPeriod");

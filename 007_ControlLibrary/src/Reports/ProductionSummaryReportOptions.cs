@@ -46,8 +46,8 @@ namespace ControlLibrary.Reports
         public ProductionSummaryReportOptions()
         {
             InitializeComponent();
-            txtStartDate.ControlType = Enumerations.ControlType.DateControl;
-            txtEndDate.ControlType = Enumerations.ControlType.DateControl;
+            txtStartDate.ControlType = Enumerations.ControlType.date;
+            txtEndDate.ControlType = Enumerations.ControlType.date;
             txtStartDate.LabelText = Language.GetString("DateFrom");
             txtEndDate.LabelText = Language.GetString("DateTo");
             calendarDropdown = new MonthCalendar();
@@ -64,8 +64,8 @@ namespace ControlLibrary.Reports
 
         public override void RefreshControls()
         {
-            txtStartDate.ControlType = Enumerations.ControlType.DateControl;
-            txtEndDate.ControlType = Enumerations.ControlType.DateControl; 
+            txtStartDate.ControlType = Enumerations.ControlType.date;
+            txtEndDate.ControlType = Enumerations.ControlType.date; 
             // Today minus six through today is seven days inclusive, so if today is day 10 the
             // range runs from day 4 to day 10.
             txtStartDate.ControlText = Farm.DateToStr((DateTime.Today).AddDays(-6));

@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using BusinessLayer;
 using CommonLibrary;
 using static CommonLibrary.Enumerations;
-using CommonLibrary.EntityInfo;
 
 
 namespace ControlLibrary.Reports
@@ -173,8 +172,8 @@ namespace ControlLibrary.Reports
             // This call is required by the Windows.Forms Designer.
             InitializeComponent();
             
-            this.txtStartDate.ControlType = ControlType.Date;
-            this.txtEndDate.ControlType = ControlType.Date;
+            this.txtStartDate.ControlType = ControlType.date;
+            this.txtEndDate.ControlType = ControlType.date;
             this.txtStartDate.LabelText = Language.GetString("DueFarrowStart");
             this.txtStartDate.LabelFont = new Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);            
             // The label height scales with the screen, for example 35 * 1.5 = 52.5, which
@@ -184,7 +183,7 @@ namespace ControlLibrary.Reports
             this.txtEndDate.LabelText = Language.GetString("DueFarrowEnd");
             this.txtEndDate.LabelFont = new Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);  
           
-            this.txtDays.ControlType = ControlType.Integer;
+            this.txtDays.ControlType = ControlType.numeric;
             // Three characters cap the typed day count at 999.
             this.txtDays.MaxLength = 3;
             // 115 is the starting value, and SetControlValue puts the same value back.
@@ -193,7 +192,7 @@ namespace ControlLibrary.Reports
             this.txtDays.LabelFont = new Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
 
 
-            this.cbxAborted.ControlType = ControlType.Dropdown;
+            this.cbxAborted.ControlType = ControlType.combobox;
             this.cbxAborted.LabelText = Language.GetString("IncAbort");
             this.cbxAborted.LabelFont = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
             
@@ -205,7 +204,7 @@ namespace ControlLibrary.Reports
             this.cbxAborted.SelectedIndex = 0;
 
           
-            this.cbxPregCheckNeg.ControlType = ControlType.Dropdown;
+            this.cbxPregCheckNeg.ControlType = ControlType.combobox;
             this.cbxPregCheckNeg.LabelText = Language.GetString("IncPregNegOpen");
             this.cbxPregCheckNeg.LabelFont = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
             // Only this dropdown's label gets the scaled height, using the same 35 * ratio rule as
@@ -228,8 +227,8 @@ namespace ControlLibrary.Reports
         {
             // The date type is set again before the text is written, so both boxes handle the new
             // values as dates.
-            txtStartDate.ControlType = ControlType.Date;
-            txtEndDate.ControlType = ControlType.Date;
+            txtStartDate.ControlType = ControlType.date;
+            txtEndDate.ControlType = ControlType.date;
             // Starting six days back gives a range of seven days, counting both ends, that
             // finishes today.
             this.txtStartDate.ControlText = Farm.DateToStr(System.DateTime.Today.AddDays(-6));

@@ -34,7 +34,7 @@ namespace ControlLibrary.Reports
 		{
 			InitializeComponent();
 
-			textBox1.ControlType = CommonLibrary.Enumerations.ControlType.CHAR;
+			textBox1.ControlType = CommonLibrary.Enumerations.ControlType.identity;
 			textBox1.MaxLength = 15;
 			textBox1.ControlText = "";
 			textBox1.LabelText = CommonLibrary.Language.GetString("Identity");

@@ -46,14 +46,14 @@ namespace ControlLibrary.Reports
             InitializeComponent();
 
             // Due served
-            txtDueDate.ControlType = Enumerations.ControlType.DateBox;
+            txtDueDate.ControlType = Enumerations.ControlType.date;
             txtDueDate.LabelText = Language.GetString("DueServed");
             // The date label gets a taller, scaled height, for example 52 at a ratio of 1.5, since
             // Convert.ToInt32 rounds 52.5 to the even 52.
             txtDueDate.LabelHeight = Convert.ToInt32(35 * Configurations.screenHeightRatio);
 
             // days since served parm
-            txtDays.ControlType = Enumerations.ControlType.NormalNumeric;
+            txtDays.ControlType = Enumerations.ControlType.numeric;
             // Two characters cap the typed value at two digits.
             txtDays.MaxLength = 2;
             txtDays.ControlText = "5";
@@ -63,7 +63,7 @@ namespace ControlLibrary.Reports
         }
         public override void RefreshControls()
         {
-            txtDueDate.ControlType = Enumerations.ControlType.DateBox;
+            txtDueDate.ControlType = Enumerations.ControlType.date;
             txtDueDate.ControlText = Farm.DateToStr(DateTime.Today.AddDays(-6));
         }
         public override void SetControlValue()

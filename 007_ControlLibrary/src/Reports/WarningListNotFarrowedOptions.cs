@@ -34,10 +34,10 @@ namespace ControlLibrary.Reports
         {
             InitializeComponent();
 
-            txtDueDate.ControlType = Enumerations.ControlType.DateControl;
+            txtDueDate.ControlType = Enumerations.ControlType.date;
             txtDueDate.LabelText = Language.GetString("DueFarrow");
 
-            txtDays.ControlType = Enumerations.ControlType.IntControl;
+            txtDays.ControlType = Enumerations.ControlType.numeric;
             ((ValidatedLabelTextBox)txtDays).MaxLength = 3;
             txtDays.ControlText = "115";
             txtDays.LabelText = Language.GetString("DaysSinceServed");
@@ -45,7 +45,7 @@ namespace ControlLibrary.Reports
 
         public override void RefreshControls()
         {
-            ((ValidatedLabelTextBox)txtDueDate).ControlType = Enumerations.ControlType.DateControl;
+            ((ValidatedLabelTextBox)txtDueDate).ControlType = Enumerations.ControlType.date;
             ((ValidatedLabelTextBox)txtDueDate).ControlText =  Farm.DateToStr(DateTime.Today.AddDays(-6));
         }
 

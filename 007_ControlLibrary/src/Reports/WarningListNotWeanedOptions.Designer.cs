@@ -22,12 +22,12 @@ namespace ControlLibrary.Reports
 		{
 			InitializeComponent();
 
-			txtDueDate.ControlType = CommonLibrary.Enumerations.ControlType.DATE;
+			txtDueDate.ControlType = CommonLibrary.Enumerations.ControlType.date;
 			txtDueDate.LabelText = CommonLibrary.Language.GetString("DueWeaned");
 
 			txtDueDate.LabelHeight = System.Convert.ToInt32(35 * CommonLibrary.Configurations.screenHeightRatio);
 
-			txtDays.ControlType = CommonLibrary.Enumerations.ControlType.INTEGER;
+			txtDays.ControlType = CommonLibrary.Enumerations.ControlType.numeric;
 			txtDays.MaxLength = 2;
 			txtDays.ControlText = "21";
 			txtDays.LabelText = CommonLibrary.Language.GetString("DaysSinceFarrow");
@@ -36,7 +36,7 @@ namespace ControlLibrary.Reports
 
 		public override void RefreshControls()
 		{
-			txtDueDate.ControlType = CommonLibrary.Enumerations.ControlType.DATE;
+			txtDueDate.ControlType = CommonLibrary.Enumerations.ControlType.date;
 			txtDueDate.ControlText = BusinessLayer.Farm.DateToStr(DateTime.Today.AddDays(-6));
 		}
 
