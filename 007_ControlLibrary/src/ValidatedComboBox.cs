@@ -89,7 +89,8 @@ namespace ControlLibrary
 		public string DisplayMember
 		{
 			get { return comboBox1.DisplayMember; }
-			set { comboBox1.DisplayMember = value; }
+			// .NET keeps the old member when the bound list has no such member; Mono would take it.
+			set { if (comboBox1.DataSource == null || value == "" || ListBindingHelper.GetListItemProperties(comboBox1.DataSource).Find(value, true) != null) comboBox1.DisplayMember = value; }
 		}
 		public string ValueMember
 		{
