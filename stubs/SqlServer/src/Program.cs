@@ -1,9 +1,15 @@
 /*
- * Start of the SQL Server stand-in (see TdsServer.cs).
- * Usage: SqlServerStandIn.exe <data folder> <TCP port> <instance name>
+ * Start of the SQL Server stand-in (see TdsServer.cs), serving the instance that
+ * DataAccessLayer.ConnControl.instanceName names.
+ * Usage: SqlServerStandIn.exe [data folder] [TCP port]
+ * The data folder defaults to $SQLSERVER_STANDIN_DATA, else "data" beside the exe; the port
+ * defaults to CommonLibrary.Configurations.portSqlExpress.
  */
 using System;
+using System.IO;
 using System.Threading;
+using CommonLibrary;
+using DataAccessLayer;
 
 namespace SqlServerStandIn
 {
@@ -11,9 +17,11 @@ namespace SqlServerStandIn
     {
         static void Main(string[] args)
         {
-            TdsServer server = new TdsServer(args[0], int.Parse(args[1]), args[2]);
-            server.Start();
-            Console.WriteLine("SQL Server stand-in: instance " + args[2] + ", port " + args[1] + ", data " + args[0]);
+            string folder = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_DATA")
+                            ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+            int port = args.Length > 1 ? int.Parse(args[1]) : Configurations.portSqlExpress;
+            new TdsServer(folder, port, ConnControl.instanceName).Start();
+            Console.WriteLine("SQL Server stand-in: instance " + ConnControl.instanceName + ", port " + port + ", data " + Path.GetFullPath(folder));
             Thread.Sleep(Timeout.Infinite);
         }
     }

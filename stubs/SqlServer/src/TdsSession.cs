@@ -5,7 +5,8 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
+using System.Data.SqlServerCe;
+using Mono.Data.Sqlite;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
@@ -20,8 +21,8 @@ namespace SqlServerStandIn
         readonly TdsWriter w = new TdsWriter();
         int packetSize = 4096;
         string database = "master";
-        DbConnection conn;
-        DbTransaction tx;
+        SqliteConnection conn;
+        SqliteTransaction tx;
         long txId;
 
         internal TdsSession(TcpClient client, Databases databases)
@@ -153,39 +154,41 @@ namespace SqlServerStandIn
             if (nameLen == 0xFFFF) { proc = BitConverter.ToUInt16(msg, p) == 10 ? "sp_executesql" : "#" + BitConverter.ToUInt16(msg, p); p += 2; }
             else { proc = Encoding.Unicode.GetString(msg, p, nameLen * 2); p += nameLen * 2; }
             p += 2; // option flags
-            List<KeyValuePair<string, object>> args = new List<KeyValuePair<string, object>>();
+            List<string> names = new List<string>();
+            List<object> values = new List<object>();
             while (p < msg.Length && msg[p] != 0xFF && msg[p] != 0x80)
             {
                 string name = Encoding.Unicode.GetString(msg, p + 1, msg[p] * 2);
                 p += 1 + msg[p] * 2 + 1;
-                args.Add(new KeyValuePair<string, object>(name, TdsReader.Value(msg, ref p)));
+                names.Add(name.TrimStart('@'));
+                values.Add(TdsReader.Value(msg, ref p));
             }
-            if (!proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) || args.Count == 0)
+            if (!proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) || values.Count == 0)
             {
                 w.Error(2812, 16, "Could not find stored procedure '" + proc + "'.");
                 w.Done(0xFE, TdsWriter.DoneError, 0, 0);
                 return;
             }
-            Batch((string)args[0].Value, args.Count > 2 ? args.GetRange(2, args.Count - 2) : new List<KeyValuePair<string, object>>());
+            Dictionary<string, object> parameters = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            for (int i = 2; i < values.Count; i++) parameters[names[i]] = values[i];
+            Batch((string)values[0], parameters);
         }
 
         // Runs a batch (parameters == null) or an sp_executesql call and writes its results.
-        void Batch(string sql, List<KeyValuePair<string, object>> parameters)
+        void Batch(string sql, Dictionary<string, object> parameters)
         {
             bool rpc = parameters != null;
             int done = rpc ? 0xFF : 0xFD;
             try
             {
                 if (conn == null) conn = databases.Open(database);
-                DbDataReader r = databases.Execute(conn, tx, database, sql, parameters);
+                TSqlResult r = databases.Execute(conn, database, sql, parameters);
                 if (r != null)
-                    using (r)
-                    {
-                        do
-                            if (r.FieldCount > 0) w.ResultSet(r, done);
-                        while (r.NextResult());
-                        if (r.RecordsAffected >= 0) w.Done(done, TdsWriter.DoneMore | TdsWriter.DoneCount, 0, r.RecordsAffected);
-                    }
+                {
+                    foreach (TSqlResultSet set in r.ResultSets)
+                        if (set.Names.Length > 0) w.ResultSet(set, done);
+                    if (r.RowsAffected >= 0) w.Done(done, TdsWriter.DoneMore | TdsWriter.DoneCount, 0, r.RowsAffected);
+                }
                 if (rpc) { w.Byte(0x79); w.Int(0); w.Done(0xFE, 0, 0, 0); }
                 else w.Done(0xFD, 0, 0, 0);
             }

@@ -4,7 +4,7 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
+using System.Data.SqlServerCe;
 using System.IO;
 using System.Text;
 
@@ -61,29 +61,23 @@ namespace SqlServerStandIn
             });
         }
 
-        // One result set: COLMETADATA typed from the reader's field types, the rows, and a DONE
+        // One result set: COLMETADATA typed from the engine's column types, the rows, and a DONE
         // token with the row count.
-        internal void ResultSet(DbDataReader r, int doneToken)
+        internal void ResultSet(TSqlResultSet set, int doneToken)
         {
-            int n = r.FieldCount;
-            List<object[]> rows = new List<object[]>();
-            while (r.Read())
-            {
-                object[] row = new object[n];
-                r.GetValues(row);
-                rows.Add(row);
-            }
+            int n = set.Names.Length;
+            List<object[]> rows = set.Rows;
             Type[] types = new Type[n];
             bool[] max = new bool[n];
             byte[] scale = new byte[n];
             for (int i = 0; i < n; i++)
             {
-                types[i] = r.GetFieldType(i);
+                types[i] = set.Types[i];
                 if (types[i] == null || types[i] == typeof(object))
                 {
                     types[i] = typeof(string);
                     foreach (object[] row in rows)
-                        if (!(row[i] is DBNull)) { types[i] = row[i].GetType(); break; }
+                        if (!(row[i] is DBNull) && row[i] != null) { types[i] = row[i].GetType(); break; }
                 }
                 if (Kind(types[i]) == 0) types[i] = typeof(string);
                 foreach (object[] row in rows)
@@ -104,7 +98,7 @@ namespace SqlServerStandIn
                 Int(0);          // user type
                 UShort(0x0001);  // nullable
                 TypeInfo(types[i], max[i], scale[i]);
-                BVarChar(r.GetName(i) ?? "");
+                BVarChar(set.Names[i] ?? "");
             }
             foreach (object[] row in rows)
             {
