@@ -279,7 +279,7 @@ namespace BusinessLayer
                 // The event type number comes from the EventCode enumeration and is written into
                 // the SQL text, while the identity goes in as a parameter.
                 cmd.CommandText = @"Select xml_event_fields from BH_EVENTS 
-                                where identity_id=@identity And event_type = " + Convert.ToInt16(EventCode.BoarLocToLoc);
+                                where identity_id=@identity And event_type = " + Convert.ToInt16(EventCode.BOAR_LOCATION_CHANGE);
                 cmd.Parameters.Clear();
                 cmd.Parameters.Add(new SqlCeParameter("@identity", identity));
                 da = new SqlCeDataAdapter(cmd);

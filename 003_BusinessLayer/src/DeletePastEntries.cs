@@ -49,7 +49,7 @@ namespace BusinessLayer
             // CanNotDelete message.
             dictOfErrors.Clear();
             if (!pg.Exists())
-                dictOfErrors.Add("Error", Language.GetString("CantFind") + identity);
+                dictOfErrors.Add("Identity", Language.GetString("CantFind") + identity);
 
             try
             {

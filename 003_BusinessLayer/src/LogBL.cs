@@ -4,16 +4,16 @@ namespace BusinessLayer
     {
         public static void log2file(string className, string routine, string actionPerformed)
         {
-            DataAccessLayer.log.log2file(className, routine, actionPerformed);
+            DataAccessLayer.Logger.log2file(className, routine, actionPerformed);
         }
         public static void log2file(string className, string routine, string exception, string stacktrace)
         {
-            DataAccessLayer.log.log2file(className, routine, exception,stacktrace);
+            DataAccessLayer.Logger.log2file(className, routine, exception,stacktrace);
         }
 
         public static void log2DBForHDMUser(CommonLibrary.Enumerations.HDMEventType eType, string hhId, string hhIP, int numTrans, string content, bool isNewSync)
         {
-            DataAccessLayer.log.log2DB(eType, hhId, hhIP, numTrans, content, isNewSync);
+            DataAccessLayer.Logger.log2DB(eType, hhId, hhIP, numTrans, content, isNewSync);
         }
 
         public static int maxTransactionIdHDM()

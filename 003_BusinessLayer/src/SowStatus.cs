@@ -175,7 +175,7 @@ namespace BusinessLayer
 
 				//7th Row
 				if (sow.CurrentParityLastServiceDate != DateTime.MinValue &&
-					sow.Status == CommonLibrary.Enumerations.Status.Serviced)
+					sow.Status == CommonLibrary.Enumerations.Status.stInPig)
 				{
 					// The due farrow date is the last service date plus 115 days, and is computed
 					// only while the status is Serviced; e.g. a service on day 10 of a year gives
@@ -483,7 +483,7 @@ namespace BusinessLayer
 				// The LIKE pattern is a coarse filter: identity "12" also matches text containing
 				// "123", so the exact comparison in the loop decides what is counted.
 				command.CommandText = @"Select xml_event_fields from BH_EVENTS 
-                                where event_type = " + Convert.ToInt16(CommonLibrary.Enumerations.EventCode.EditSowGroup) + @" And event_date >= @lastFarrowedDate 
+                                where event_type = " + Convert.ToInt16(CommonLibrary.Enumerations.EventCode.FOSTERING) + @" And event_date >= @lastFarrowedDate 
                                     And event_date <= @lastWeanedDate And 
                                     xml_event_fields like '%IdentityOn%' + @identity + '%'";
 				// Null arguments are replaced by empty strings so each parameter always has a

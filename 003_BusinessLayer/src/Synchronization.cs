@@ -49,7 +49,7 @@ namespace BusinessLayer
                 System.Data.SqlClient.SqlConnection connExpress = ConnControl.ExpressConnection;
 
                 System.Data.SqlClient.SqlCommand cmd = connExpress.CreateCommand();
-                log.log2file("Syncronization", "ProcessEventsOnHDM", "Finding Duplicate Records, Build " + CommonLibrary.Release.VERSION_NUMBER);
+                Logger.log2file("Syncronization", "ProcessEventsOnHDM", "Finding Duplicate Records, Build " + CommonLibrary.Release.VERSION_NUMBER);
                 // Finds groups of pending (status 0) rows that share identity, type and date, and
                 // returns the highest transaction_id of each group. The event types listed in NOT
                 // IN are left out of this check, so repeated entries of those types on the same
@@ -85,7 +85,7 @@ namespace BusinessLayer
                 // here checking if there is any internal dupicates
                 if (dataAdapter.Fill(invalidCollectorEvents) > 0)
                 {
-                    log.log2file("Syncronization", "ProcessEventsOnHDM", invalidCollectorEvents.Tables[0].Rows.Count.ToString() + " duplicate records found");
+                    Logger.log2file("Syncronization", "ProcessEventsOnHDM", invalidCollectorEvents.Tables[0].Rows.Count.ToString() + " duplicate records found");
 
                    
                     // Removes every pending row of the group except the one with the largest
@@ -122,14 +122,14 @@ namespace BusinessLayer
 
                         cmd.ExecuteNonQuery();
 
-                        log.log2file("Syncronization", "ProcessEventsOnHDM", "duplicate deleted #" + r[0]);
+                        Logger.log2file("Syncronization", "ProcessEventsOnHDM", "duplicate deleted #" + r[0]);
 
 
                     }
                 }
                 else
                 {
-                    log.log2file("Syncronization", "ProcessEventsOnHDM", "No Duplicate Records found");
+                    Logger.log2file("Syncronization", "ProcessEventsOnHDM", "No Duplicate Records found");
 
                 }
                 // Starting at 1 forces the first pass to run. Each pass counts only the rows it
@@ -161,7 +161,7 @@ namespace BusinessLayer
                     DataTable eventsOnHDM = new DataTable();
 
                     dataAdapter.Fill(eventsOnHDM);
-                    log.log2file("Syncronization", "ProcessEventsOnHDM", "Total Transactions to process " + eventsOnHDM.Rows.Count.ToString());
+                    Logger.log2file("Syncronization", "ProcessEventsOnHDM", "Total Transactions to process " + eventsOnHDM.Rows.Count.ToString());
 
                     foreach (DataRow r in eventsOnHDM.Rows)
                     {
@@ -264,7 +264,7 @@ namespace BusinessLayer
                             // exception's runtime type, and both copies go into the log. The row
                             // is left unchanged, so a later pass can retry it.
                             string msg = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                            log.log2file("Syncronization", "ProcessEventsOnHDM", "Exception trand #"+transaction_id+", message - " + ex.Message+" - "+msg, ex.StackTrace);   
+                            Logger.log2file("Syncronization", "ProcessEventsOnHDM", "Exception trand #"+transaction_id+", message - " + ex.Message+" - "+msg, ex.StackTrace);   
                         }
                     }
 
@@ -309,7 +309,7 @@ namespace BusinessLayer
         /// </summary>
         public static void UpdateStatusOfEventsOnHDCSentInHTF()
         {
-            log.log2file("Syncronization","UpdateStatusOfEventsOnHDCSentInHTF","Start");
+            Logger.log2file("Syncronization","UpdateStatusOfEventsOnHDCSentInHTF","Start");
             try
             {
                 StringBuilder hdmTransactionIds = new StringBuilder(2000);
@@ -361,7 +361,7 @@ namespace BusinessLayer
                         servercmd.CommandText = "DECLARE @idsSentToCare varchar(2000);SET @idsSentToCare='';SELECT @idsSentToCare=@idsSentToCare+CAST(transaction_id AS VARCHAR)+',' FROM BH_EVENTS WHERE status=2 and transaction_id in (" + ids + ");SELECT @idsSentToCare";
                         ids = "";
                     }
-                    log.log2file("Syncronization","UpdateStatusOfEventsOnHDCSentInHTF","Sent Ids "+servercmd.CommandText);
+                    Logger.log2file("Syncronization","UpdateStatusOfEventsOnHDCSentInHTF","Sent Ids "+servercmd.CommandText);
                     object objIds = servercmd.ExecuteScalar();
                     // Each chunk's result is appended after trimming the running text. For
                     // example, "5,9," first gives ",5,9,"; then "12," gives "5,9,12,". The stray
@@ -377,7 +377,7 @@ namespace BusinessLayer
                     // SendEventsFromHDCtoHDM to send.
                     cmd.CommandText = "UPDATE BH_EVENTS SET status=2,is_updated=0,is_deleted=0 WHERE hdm_transaction_id in (" + hdcIds.Trim(',') + ")";
                     cmd.ExecuteNonQuery();
-                    log.log2file("Syncronization", "UpdateStatusOfEventsOnHDCSentInHTF", "Ids sent to care  " + hdcIds);
+                    Logger.log2file("Syncronization", "UpdateStatusOfEventsOnHDCSentInHTF", "Ids sent to care  " + hdcIds);
                 }
                 }
             }
@@ -387,14 +387,14 @@ namespace BusinessLayer
                 // SqlCeException and go to the general catch below. Rethrowing with throw sqlEx
                 // restarts the stack trace at this method, so the original trace exists only in
                 // the log.
-                log.log2file("Syncronization", "UpdateStatusOfEventsOnHDCSentInHTF", "SQLException : " + sqlEx.Message,sqlEx.StackTrace );
+                Logger.log2file("Syncronization", "UpdateStatusOfEventsOnHDCSentInHTF", "SQLException : " + sqlEx.Message,sqlEx.StackTrace );
                 MessageBox.Show (sqlEx.Message);
                 throw sqlEx;
             }
             catch (Exception ex)
             {
                 string msg = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                log.log2file("Syncronization", "UpdateStatusOfEventsOnHDCSentInHTF", "Exception : " + ex.Message + " - " + msg, ex.StackTrace);
+                Logger.log2file("Syncronization", "UpdateStatusOfEventsOnHDCSentInHTF", "Exception : " + ex.Message + " - " + msg, ex.StackTrace);
                 MessageBox.Show(ex.Message);
                 if (ex.InnerException != null)
                     MessageBox.Show(ex.InnerException.Message);
@@ -413,7 +413,7 @@ namespace BusinessLayer
         {
             int eventCount = 0;
             
-            log.log2file("Syncronization", "SendEventsFromHDCtoHDM", "SendEventsFromHDCtoHDM");
+            Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "SendEventsFromHDCtoHDM");
 
            
             System.Data.SqlServerCe.SqlCeConnection SSCEConnSync = ConnControl.ConnectionSynch;
@@ -566,7 +566,7 @@ namespace BusinessLayer
                             }
                         }
                         // Counts every Compact row read, both inserts and updates.
-                        log.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Total transactions sent to HDM " + eventCount.ToString());
+                        Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Total transactions sent to HDM " + eventCount.ToString());
 
                         // Removes deleted Compact rows of the listed event types once they are at
                         // status 2 or 3. It runs on the Compact connection before Commit, so these
@@ -577,7 +577,7 @@ namespace BusinessLayer
 
                         int deleted = cmdCEWrite.ExecuteNonQuery();
                         tranSQL.Commit();
-                        log.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Past events deldted #" + deleted.ToString());
+                        Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Past events deldted #" + deleted.ToString());
                     }
                     catch (Exception ex)
                     {
@@ -585,7 +585,7 @@ namespace BusinessLayer
                         // and deletions already written to the Compact database stay as they are.
                         tranSQL.Rollback();
                         string msg = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                        log.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Inner Sql Exception : "+msg, ex.StackTrace);
+                        Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Inner Sql Exception : "+msg, ex.StackTrace);
                         MessageBox.Show(ex.Message.ToString(), "DataToSyncStart(1)", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                         // The rethrown exception is caught by the catch just below, which logs it
                         // and does not rethrow. The caller therefore never sees failures from
@@ -602,7 +602,7 @@ namespace BusinessLayer
                     // Also handles a failure of BeginTransaction. It logs and swallows the
                     // exception, so SendEventsFromHDCtoHDM returns normally.
                     string msg = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                    log.log2file("Syncronization", "SendEventsFromHDCtoHDM", "outer Sql Exception : " + msg, ex.StackTrace);
+                    Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "outer Sql Exception : " + msg, ex.StackTrace);
                 }
 
                 finally
@@ -619,7 +619,7 @@ namespace BusinessLayer
                 // Reached only by failures before the inner try, such as the Compact select or
                 // command creation. These are shown in a message box and rethrown to the caller.
                 string msg = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                log.log2file("Syncronization", "SendEventsFromHDCtoHDM", "DataToSyncStart Exception : " + ex.Message + " - " + msg, ex.StackTrace);
+                Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "DataToSyncStart Exception : " + ex.Message + " - " + msg, ex.StackTrace);
                 MessageBox.Show(ex.Message.ToString(), "DataToSyncStart(2)", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 throw ex;
             }
@@ -642,7 +642,7 @@ namespace BusinessLayer
             bool hsfHasBeenUpdated = false;
             // The log text resolves this machine's first DNS address. If name resolution fails or
             // returns no address, this line throws before any comparison is made.
-            log.log2file("Syncronization", "HasHsfBeenImportedOnHDM", "Checking if new HSF has been exported" + System.Net.Dns.GetHostEntry(Dns.GetHostName()).AddressList[0]);
+            Logger.log2file("Syncronization", "HasHsfBeenImportedOnHDM", "Checking if new HSF has been exported" + System.Net.Dns.GetHostEntry(Dns.GetHostName()).AddressList[0]);
 
             System.Data.SqlClient.SqlConnection connExpress;
 
@@ -694,11 +694,11 @@ namespace BusinessLayer
 			{
 				// The value pairs labelled HDM come from the server and those labelled HDC come
 				// from the Compact database.
-				log.log2file("Syncronization", "HasHsfBeenImportedOnHDM", "New HSF HDM("+totalHSFInDTS+","+farmGUIDInDTS+") HDC("+totalHSFInHDM+","+farmGUIDInHDM+")");
+				Logger.log2file("Syncronization", "HasHsfBeenImportedOnHDM", "New HSF HDM("+totalHSFInDTS+","+farmGUIDInDTS+") HDC("+totalHSFInHDM+","+farmGUIDInHDM+")");
 			}
 			else
 			{
-                log.log2file("Syncronization", "HasHsfBeenImportedOnHDM", "HSF is same (" + totalHSFInHDM + "," + farmGUIDInDTS + ")");
+                Logger.log2file("Syncronization", "HasHsfBeenImportedOnHDM", "HSF is same (" + totalHSFInHDM + "," + farmGUIDInDTS + ")");
 			}
             return hsfHasBeenUpdated;
         }
@@ -718,7 +718,7 @@ namespace BusinessLayer
             System.Data.SqlServerCe.SqlCeCommand cmdCe = connCe.CreateCommand();
             cmdCe.CommandType = CommandType.Text;
             
-            log.log2file("Syncronization", "SendDataFromHDMtoHDC", "start");
+            Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "start");
             // The check runs before anything is cleared or copied, so it compares against the
             // Compact FARM row as it stood before this sync.
             bool hasHsfBeenUpdated = HasHsfBeenImportedOnHDM();
@@ -737,36 +737,36 @@ namespace BusinessLayer
                 if (sentSuccessfully) sentSuccessfully = SendTableData(cmdCe, cmdExpress, "FARM");
                 if (sentSuccessfully) 
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to FARM");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to FARM");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "PRODUCTION_SUMMARY");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to PRODUCTION_SUMMARY");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to PRODUCTION_SUMMARY");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "HDR_SOWS");
                 }
                 if (sentSuccessfully) 
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to HDR_SOWS");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to HDR_SOWS");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "HDR_SEMEN_BATCHES");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to HDR_SEMEN_BATCHES");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to HDR_SEMEN_BATCHES");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "HDR_BOARS");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to HDR_BOARS");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to HDR_BOARS");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "HDR_BOAR_GROUPS");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to HDR_BOAR_GROUPS");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to HDR_BOAR_GROUPS");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "COMMON_LOOKUPS");
 
                 }
@@ -774,27 +774,27 @@ namespace BusinessLayer
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to COMMON_LOOKUPS");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to COMMON_LOOKUPS");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "LOCATIONS");
                 }
 
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to LOCATIONS");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to LOCATIONS");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "SUPERVISORS");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to SUPERVISORS");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to SUPERVISORS");
                     sentSuccessfully = SendTableData(cmdCe, cmdExpress, "DATA_ENTRY_ITEMS");
                 }
-                if (sentSuccessfully) log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to DATA_ENTRY_ITEMS");
+                if (sentSuccessfully) Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sent data to DATA_ENTRY_ITEMS");
 
                 if (sentSuccessfully)
                 {
-                    log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending data to BH_EVENTS");
+                    Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending data to BH_EVENTS");
                     // New farm data means every server event is copied as a new Compact row.
                     // Otherwise status 3 rows are left out, and status 4 rows only update Compact
                     // rows that already exist.
@@ -927,12 +927,12 @@ namespace BusinessLayer
                                  cmdCe.ExecuteNonQuery();
                             }
                         }
-                        log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending data to BH_EVENTS complete(hsf) "+hasHsfBeenUpdated.ToString());
+                        Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending data to BH_EVENTS complete(hsf) "+hasHsfBeenUpdated.ToString());
                     }
                     catch (Exception sqlex)
                     {
                         string msg = sqlex.GetType().GetProperty("Message").GetValue(sqlex, null).ToString();
-                        log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending events Exception : " + sqlex.Message + " - " + msg, sqlex.StackTrace);   
+                        Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending events Exception : " + sqlex.Message + " - " + msg, sqlex.StackTrace);   
                         // Rethrowing means the clean-up on the !sentSuccessfully check is not
                         // reached for this failure. The outer catch logs and rethrows again, and
                         // rows inserted before the failure stay in the Compact tables.
@@ -961,7 +961,7 @@ namespace BusinessLayer
             catch (Exception er)
             {
                 string msg = er.GetType().GetProperty("Message").GetValue(er, null).ToString();
-                log.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending data to failed : " + er.Message + " - " + msg, er.StackTrace);   
+                Logger.log2file("Syncronization", "SendDataFromHDMtoHDC", "sending data to failed : " + er.Message + " - " + msg, er.StackTrace);   
                 throw er;
             }
             finally
@@ -988,7 +988,7 @@ namespace BusinessLayer
             System.Data.SqlServerCe.SqlCeCommand cmdCe = connCe.CreateCommand();
             cmdCe.CommandType = CommandType.Text;
             
-            log.log2file("Syncronization", "SendDataFromHDCtoHDM", "start"); 
+            Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "start"); 
 
             try
             {
@@ -998,36 +998,36 @@ namespace BusinessLayer
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "FARM");
                 if (sentSuccessfully) 
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to FARM");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to FARM");
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "PRODUCTION_SUMMARY");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to PRODUCTION_SUMMARY");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to PRODUCTION_SUMMARY");
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "HDR_SOWS");
                 }
                 if (sentSuccessfully) 
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to HDR_SOWS");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to HDR_SOWS");
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "HDR_SEMEN_BATCHES");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to HDR_SEMEN_BATCHES");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to HDR_SEMEN_BATCHES");
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "HDR_BOARS");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to HDR_BOARS");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to HDR_BOARS");
                         sentSuccessfully = SendTableData(cmdExpress, cmdCe, "HDR_BOAR_GROUPS");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to HDR_BOAR_GROUPS");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to HDR_BOAR_GROUPS");
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "COMMON_LOOKUPS");
 
                 }
@@ -1035,30 +1035,30 @@ namespace BusinessLayer
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to COMMON_LOOKUPS");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to COMMON_LOOKUPS");
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "LOCATIONS");
                 }
 
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to LOCATIONS");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to LOCATIONS");
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "SUPERVISORS");
                 }
                 if (sentSuccessfully)
                     
                 {
-                    log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to SUPERVISORS");
+                    Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to SUPERVISORS");
                     sentSuccessfully = SendTableData(cmdExpress, cmdCe, "DATA_ENTRY_ITEMS");
                 }
-                if (sentSuccessfully) log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to DATA_ENTRY_ITEMS");
+                if (sentSuccessfully) Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sent data to DATA_ENTRY_ITEMS");
 
             }
             catch (Exception er)
             {
                 MessageBox.Show(er.Message + " " +er.StackTrace);
                 string msg = er.GetType().GetProperty("Message").GetValue(er, null).ToString();
-                log.log2file("Syncronization", "SendDataFromHDCtoHDM", "sending data to failed : " + er.Message + " - " + msg, er.StackTrace);   
+                Logger.log2file("Syncronization", "SendDataFromHDCtoHDM", "sending data to failed : " + er.Message + " - " + msg, er.StackTrace);   
                 throw er;
             }
             finally
@@ -1105,7 +1105,7 @@ namespace BusinessLayer
             catch (Exception exsqlconnection)
             {
                 string msg = exsqlconnection.GetType().GetProperty("Message").GetValue(exsqlconnection, null).ToString();
-                log.log2file("Syncronization", "SendTableData", "Exception " + tableName + " Message : " + exsqlconnection.Message + " - " + msg, exsqlconnection.StackTrace);   
+                Logger.log2file("Syncronization", "SendTableData", "Exception " + tableName + " Message : " + exsqlconnection.Message + " - " + msg, exsqlconnection.StackTrace);   
                 MessageBox.Show("Sync to HH failed (" + tableName + "): ", exsqlconnection.Message.ToString());
                 return false;
             }
@@ -1157,7 +1157,7 @@ namespace BusinessLayer
             catch (Exception exsqlconnection)
             {
                 string msg = exsqlconnection.GetType().GetProperty("Message").GetValue(exsqlconnection, null).ToString();
-                log.log2file("Syncronization", "SendTableData", "Exception " + tableName + "Message : " + exsqlconnection.Message + " - " + msg, exsqlconnection.StackTrace);   
+                Logger.log2file("Syncronization", "SendTableData", "Exception " + tableName + "Message : " + exsqlconnection.Message + " - " + msg, exsqlconnection.StackTrace);   
                 MessageBox.Show("Sync to HH failed (" + tableName + "): ", exsqlconnection.Message.ToString());
                 return false;
             }
@@ -1175,13 +1175,13 @@ namespace BusinessLayer
         /// </summary>
         public static void  EmptyOldTransTable()
         {
-            log.log2file("Syncronization", "EmptyOldTransTable", "deleting all old transactions");
+            Logger.log2file("Syncronization", "EmptyOldTransTable", "deleting all old transactions");
             System.Data.SqlClient.SqlConnection conn = ConnControl.ExpressConnection;
             System.Data.SqlClient.SqlCommand cmdDTS = conn.CreateCommand();
             cmdDTS.CommandType = CommandType.Text;
             cmdDTS.CommandText = "DELETE FROM BH_ORIG_EVENTS";
             int deleted = cmdDTS.ExecuteNonQuery();  
-            log.log2file("Syncronization", "EmptyOldTransTable", "# " + deleted + " deleted");
+            Logger.log2file("Syncronization", "EmptyOldTransTable", "# " + deleted + " deleted");
             cmdDTS.Dispose();   
         }
     }

@@ -7,9 +7,7 @@
  */
 using System;
 using System.Text;
-using BusinessLayer.Farms;
 using CommonLibrary;
-using CommonLibrary.Classes;
 
 namespace BusinessLayer.Events
 {

@@ -108,7 +108,7 @@ namespace BusinessLayer.Events
         {
             // X is the code given to the batch as a whole. Each generated GiltArrival event
             // carries its own code.
-            base.EventType = Convert.ToInt16(EventCode.X);
+            base.EventType = Convert.ToInt16(EventCode.BATCH_GILT_ARRIVAL);
             base.sex = "S";
             base.Initialize();
         }

@@ -103,7 +103,7 @@ namespace BusinessLayer.Events
 
     protected override void Initialize()
     {
-      EventType = Convert.ToInt16(EventCode.Sow_batchWeaning);
+      EventType = Convert.ToInt16(EventCode.BATCH_WEANING);
       sex = "S";
       base.Initialize();
     }

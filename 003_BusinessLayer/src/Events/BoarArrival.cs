@@ -6,7 +6,6 @@ using System;
 using System.Text;
 using BusinessLayer.Pigs;
 using CommonLibrary;
-using CommonLibrary.Classes;
 
 namespace BusinessLayer.Events
 {
@@ -27,7 +26,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BoarArrival);
+            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BOAR_ARRIVAL);
             sex = "B";
             base.Initialize();
         }

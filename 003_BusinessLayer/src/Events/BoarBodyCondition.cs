@@ -32,7 +32,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            this.EventType = Convert.ToInt16(Enumerations.EventCode.BoarBodyConditionScoring);
+            this.EventType = Convert.ToInt16(Enumerations.EventCode.BOAR_BODY_CONDITION);
             sex = "B";
             base.Initialize();
         }

@@ -19,7 +19,7 @@ namespace BusinessLayer.Events
     { }
     protected override void Initialize()
     {
-      EventType = Convert.ToInt16(EventCode.Boar_Death);
+      EventType = Convert.ToInt16(EventCode.BOAR_DEATH);
       sex = "B";
       base.Initialize();
     }

@@ -23,7 +23,7 @@ namespace BusinessLayer.Events
         { }
         protected override void Initialize()
         {
-            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BoarGroupCreation);
+            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BOAR_GROUP_CREATION);
             this.sex = "G";
             base.Initialize();
         }

@@ -33,7 +33,7 @@ namespace BusinessLayer.Events
         protected override void Initialize()
         {
 
-            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BoarJoiningGroup);
+            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BOAR_GROUP_JOIN);
 
             sex = "B";
 

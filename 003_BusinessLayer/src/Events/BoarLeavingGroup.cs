@@ -44,7 +44,7 @@ namespace BusinessLayer.Events
 
     protected override void Initialize()
     {
-      EventType = Convert.ToInt16(EventCode.Boar_Leaving_Group);
+      EventType = Convert.ToInt16(EventCode.BOAR_GROUP_LEAVE);
       sex = "B";
       base.Initialize();
     }

@@ -36,7 +36,7 @@ namespace BusinessLayer.Events
         protected override void Initialize()
         {
             // BMC is the code that EventList maps to the localized "BoarMarkCull" label.
-            base.EventType = Convert.ToInt16(EventCode.BMC);
+            base.EventType = Convert.ToInt16(EventCode.BOAR_MARK_CULL);
             base.sex = "B";
             base.Initialize();
         }

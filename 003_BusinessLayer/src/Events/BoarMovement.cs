@@ -22,7 +22,7 @@ namespace BusinessLayer.Events
         protected override void Initialize()
         {
 
-            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BoarMovement);
+            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BOAR_LOCATION_CHANGE);
 
             // Both fields are assigned before base.Initialize is called, so they already hold
             // these values when the base initialization runs.

@@ -42,7 +42,7 @@ namespace BusinessLayer.Events
 
     protected override void Initialize()
     {
-      EventType = Convert.ToInt16(EventCode.Boar_Note);
+      EventType = Convert.ToInt16(EventCode.BOAR_NOTE);
       sex = "B";
       base.Initialize();
     }

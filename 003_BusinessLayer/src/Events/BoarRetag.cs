@@ -29,7 +29,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            this.EventType = Convert.ToInt16(Enumerations.EventCode.BoarRetag);
+            this.EventType = Convert.ToInt16(Enumerations.EventCode.BOAR_RETAG);
             sex = "B";
             
             base.Initialize();

@@ -73,7 +73,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(Enumerations.EventCode.BoarTreatment);
+            EventType = Convert.ToInt16(Enumerations.EventCode.BOAR_TREATMENT);
             sex = "B";
             base.Initialize();
         }

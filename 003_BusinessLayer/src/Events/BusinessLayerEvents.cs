@@ -99,7 +99,7 @@ namespace BusinessLayer.Events
         {
             // Sex "S" ties the event to sows; both values are set before base.Initialize() is
             // called.
-            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.femalebatchtreatment);
+            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.SOW_BATCH_TREATMENT);
             this.sex = "S";
             base.Initialize();
         }
@@ -333,7 +333,7 @@ namespace BusinessLayer.Events
         }
         protected override void Initialize()
         {
-            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.boarbatchtreatment);
+            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.BOAR_BATCH_TREATMENT);
             this.sex = "B";
             base.Initialize();
         }
@@ -487,7 +487,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.abortion);
+            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.ABORTION);
             this.sex = "S";
             base.Initialize();
         }
@@ -529,7 +529,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.femalemarkedcull);
+            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.SOW_MARK_CULL);
             this.sex = "S";
             base.Initialize();
         }
@@ -590,7 +590,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.femalebodycondition);
+            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.SOW_BODY_CONDITION);
             this.sex = "S";
             base.Initialize();
         }

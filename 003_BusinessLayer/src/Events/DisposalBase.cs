@@ -3,7 +3,6 @@
  * a destroyed marker to the XML fields that boBase saves and loads. It also exposes NewIdentity
  * for IChangeIdentity.
  */
-using BusinessLayer.Farms;
 using CommonLibrary;
 
 namespace BusinessLayer.Events

@@ -65,7 +65,7 @@ namespace BusinessLayer.Events
 					#region    logging
 					string line = "";
                     line = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                    log.log2file("boBase(EventDB)", "SaveEvent", "Exception : " + ex.Message + " - " + line, ex.StackTrace);
+                    Logger.log2file("boBase(EventDB)", "SaveEvent", "Exception : " + ex.Message + " - " + line, ex.StackTrace);
 					#endregion
                     // Rollback undoes whatever the inner SaveEvent managed to run before the
                     // failure; the exception then goes on to the outer catch.
@@ -85,7 +85,7 @@ namespace BusinessLayer.Events
 				// save writes two log entries, while a failure in BeginTransaction writes one.
 				string line = "";
                 line = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                log.log2file("boBase(EventDB)", "SaveEvent", "Exception : " + ex.Message + " - " + line, ex.StackTrace);
+                Logger.log2file("boBase(EventDB)", "SaveEvent", "Exception : " + ex.Message + " - " + line, ex.StackTrace);
 				#endregion
 				throw ex;
             }
@@ -391,14 +391,14 @@ namespace BusinessLayer.Events
                     {
                         //Update for OF semen 157(old id bris transmis to insémination Record) and Bris Semen Dose 185
                         //If event_type=157(Old identity bris transmis) then we need to UPDATE SEMEN_BATCHES primary identity
-                        if (Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) == (short)Enumerations.EventCode.OldIdentityBrisTrans)
+                        if (Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) == (short)Enumerations.EventCode.SEMEN_COLLECTION)
                         {
                             // For OldIdentityBrisTrans, the BK tag of the event XML names a semen
                             // identity whose header is updated with DateCollected set to
                             // DateTime.MinValue.
                             XmlDocument xml = new XmlDocument();
                             xml.LoadXml(dt.Rows[0]["xml_event_fields"].ToString());
-                            XmlNodeList boarIdentity = xml.GetElementsByTagName(Enumerations.TagName.BK.ToString());
+                            XmlNodeList boarIdentity = xml.GetElementsByTagName(XMLNames.BATCH_IDENTITY_KEY.ToString());
                             // GetElementsByTagName returns an empty list for a missing tag, and
                             // its indexer then returns null, so a missing or empty BK tag skips
                             // the update.
@@ -410,7 +410,7 @@ namespace BusinessLayer.Events
                                 SemenDB.UpdateHeaderDetails(sem);
                             }
                         }
-                        else if (Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) == (short)Enumerations.EventCode.BrisSemenDose)
+                        else if (Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) == (short)Enumerations.EventCode.FOSTERING)
                         {
                             // For BrisSemenDose, IdentityOff and IdentityOn name two sows, and the
                             // PG tag holds a count. That count is subtracted from the OF value of
@@ -418,12 +418,12 @@ namespace BusinessLayer.Events
                             // latest farrowing.
                             XmlDocument xml = new XmlDocument();
                             xml.LoadXml(dt.Rows[0]["xml_event_fields"].ToString());
-                            XmlNodeList oldIdentity = xml.GetElementsByTagName(Enumerations.TagName.IdentityOff.ToString());
+                            XmlNodeList oldIdentity = xml.GetElementsByTagName(XMLNames.IDENTITY_OFF.ToString());
                             string IdentityOff= oldIdentity[0]!=null?oldIdentity[0].InnerText:"";
                            
-                            XmlNodeList newIdentity = xml.GetElementsByTagName(Enumerations.TagName.IdentityOn.ToString());
+                            XmlNodeList newIdentity = xml.GetElementsByTagName(XMLNames.IDENTITY_ON.ToString());
                             string IdentityOn =newIdentity[0]!=null?newIdentity[0].InnerText:"";
-                            XmlNodeList ofRemoved = xml.GetElementsByTagName(Enumerations.TagName.PG.ToString());
+                            XmlNodeList ofRemoved = xml.GetElementsByTagName(XMLNames.PIGLETS.ToString());
                             // PG must be present: with no PG tag, ofRemoved[0] is null, this line
                             // throws and the delete ends with false.
                             string ofRemovedValue = ofRemoved[0].InnerText;
@@ -441,7 +441,7 @@ namespace BusinessLayer.Events
                                 // row read is the most recent one.
                                 cmd.CommandText =
                                     "SELECT transaction_id,xml_event_fields FROM BH_EVENTS WHERE identity_id=@identity_id AND event_type=" +
-                                    (short)Enumerations.EventCode.GestationFarrowing + " AND event_date<=@event_date order by event_date desc";
+                                    (short)Enumerations.EventCode.FARROWING + " AND event_date<=@event_date order by event_date desc";
                                 cmd.Parameters.Clear();
                                 AddParameter(cmd, "@identity_id", IdentityOff);
                                 AddParameter(cmd, "@event_date", dt.Rows[0]["event_date"].ToString());
@@ -451,7 +451,7 @@ namespace BusinessLayer.Events
                                     if (reader.Read())
                                     {
                                         xml.LoadXml(reader.GetString(1));
-                                        oldIdentity = xml.GetElementsByTagName(Enumerations.TagName.OF.ToString());
+                                        oldIdentity = xml.GetElementsByTagName(XMLNames.FOSTERED_OFF.ToString());
                                         // Example: a stored OF of 10 and a PG of 3 give originalOF
                                         // "<OF>10</OF>" and originalNew "<OF>7</OF>". A
                                         // non-numeric value makes Int32.Parse throw, and the
@@ -500,7 +500,7 @@ namespace BusinessLayer.Events
                             {
                                 cmd.CommandText =
                                     "SELECT transaction_id,xml_event_fields FROM BH_EVENTS WHERE identity_id=@identity_id AND event_type=" +
-                                    (short)Enumerations.EventCode.GestationFarrowing + " AND event_date<=@event_date order by event_date desc";
+                                    (short)Enumerations.EventCode.FARROWING + " AND event_date<=@event_date order by event_date desc";
                                 cmd.Parameters.Clear();
                                 AddParameter(cmd, "@identity_id", IdentityOn);
                                 AddParameter(cmd, "@event_date", dt.Rows[0]["event_date"].ToString());
@@ -512,7 +512,7 @@ namespace BusinessLayer.Events
                                         xml.LoadXml(reader.GetString(1));
                                         // Here the ON tag of IdentityOn's farrowing is lowered by
                                         // the same PG count, e.g. ON 8 and PG 3 give "<ON>5</ON>".
-                                        newIdentity = xml.GetElementsByTagName(Enumerations.TagName.ON.ToString());
+                                        newIdentity = xml.GetElementsByTagName(XMLNames.FOSTERED_ON.ToString());
                                         originalOF = "<ON>" + newIdentity[0].InnerText + "</ON>";
                                         originalNew = "<ON>" + (Int32.Parse(newIdentity[0].InnerText) - Int32.Parse(ofRemovedValue)) + "</ON>";
                                         eventDate = reader.GetString(1);
@@ -540,14 +540,14 @@ namespace BusinessLayer.Events
                             }
                         }
                         else if (
-                        Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) == (short)Enumerations.EventCode.NurseSowWeaning)
+                        Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) == (short)Enumerations.EventCode.NURSE_SOW)
                         {
                             // For NurseSowWeaning, the FO value of the deleted event is subtracted
                             // from the ON value of the same sow's latest farrowing on or before
                             // the event date.
                             XmlDocument xml = new XmlDocument();
                             xml.LoadXml(dt.Rows[0]["xml_event_fields"].ToString());
-                            XmlNodeList ofRemoved = xml.GetElementsByTagName(Enumerations.TagName.FO.ToString());
+                            XmlNodeList ofRemoved = xml.GetElementsByTagName(XMLNames.PIGLETS_ON.ToString());
                             // A missing FO tag makes ofRemoved[0] null, so this line throws and
                             // the delete returns false; an empty FO skips the adjustment.
                             string ofRemovedValue = ofRemoved[0].InnerText;
@@ -562,7 +562,7 @@ namespace BusinessLayer.Events
                             {
                                 cmd.CommandText =
                                     "SELECT transaction_id,xml_event_fields FROM BH_EVENTS WHERE identity_id=@identity_id AND event_type=" +
-                                    (short)Enumerations.EventCode.GestationFarrowing + " AND event_date<=@event_date order by event_date desc";
+                                    (short)Enumerations.EventCode.FARROWING + " AND event_date<=@event_date order by event_date desc";
                                 cmd.Parameters.Clear();
                                 AddParameter(cmd, "@identity_id", dt.Rows[0]["identity_id"].ToString());
                                 AddParameter(cmd, "@event_date", dt.Rows[0]["event_date"].ToString());
@@ -572,7 +572,7 @@ namespace BusinessLayer.Events
                                     if (reader.Read())
                                     {
                                         xml.LoadXml(reader.GetString(1));
-                                        XmlNodeList newIdentity = xml.GetElementsByTagName(Enumerations.TagName.ON.ToString());
+                                        XmlNodeList newIdentity = xml.GetElementsByTagName(XMLNames.FOSTERED_ON.ToString());
                                         originalOF = "<ON>" + newIdentity[0].InnerText + "</ON>";
                                         // Example: ON 12 on the farrowing and FO 4 on the weaning
                                         // give originalNew "<ON>8</ON>".
@@ -602,13 +602,13 @@ namespace BusinessLayer.Events
 
                         }
                         else if (Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) ==
-                            (short)Enumerations.EventCode.OldIdentityBrisTransToBoarGroup)
+                            (short)Enumerations.EventCode.MATINGS)
                         {
                             // For OldIdentityBrisTransToBoarGroup, the BS tag names a semen
                             // identity; UnUseDoses is called only when that semen exists.
                             XmlDocument xml = new XmlDocument();
                             xml.LoadXml(dt.Rows[0]["xml_event_fields"].ToString());
-                            XmlNodeList boarIdentity = xml.GetElementsByTagName(Enumerations.TagName.BS.ToString());
+                            XmlNodeList boarIdentity = xml.GetElementsByTagName(XMLNames.BOAR_OR_SEMEN_IDENTITY.ToString());
                             if (boarIdentity[0] != null && boarIdentity[0].InnerText != "")
                             {
                                 Semen sem = new Semen();

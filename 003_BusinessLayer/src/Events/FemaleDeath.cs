@@ -16,7 +16,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(Enumerations.EventCode.FemaleDeath);
+            EventType = Convert.ToInt16(Enumerations.EventCode.SOW_DEATH);
             sex = "S";
             base.Initialize();
         }

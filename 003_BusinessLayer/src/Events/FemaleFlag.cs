@@ -23,7 +23,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize() 
         {
-            EventType = Convert.ToInt16(Enumerations.EventCode.FemaleFlag);
+            EventType = Convert.ToInt16(Enumerations.EventCode.SOW_FLAG);
             sex = "S";
             base.Initialize();
         }

@@ -54,7 +54,7 @@ namespace BusinessLayer.Events
         #region Methods
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(EventCode.FemaleLocToLoc);
+            EventType = Convert.ToInt16(EventCode.BATCH_LOCATION_CHANGE);
             sex = "S"; 
             base.Initialize();
         }
@@ -95,7 +95,7 @@ namespace BusinessLayer.Events
                     {
                         foreach (KeyValuePair<string, string> item in fm.dictOfErrors)
                         {
-                            dictOfErrors.Add(item.Key, item.Value);
+                            dictOfErrors.Add(row[0] + " " + item.Key, item.Value);
                         }
                     }    
                 }

@@ -37,7 +37,7 @@ namespace BusinessLayer.Events
         {
             // FMo is the code that EventList.SetEventName maps to the localized "FemaleMovement"
             // label.
-            base.EventType = Convert.ToInt16(EventCode.FMo);
+            base.EventType = Convert.ToInt16(EventCode.SOW_LOCATION_CHANGE);
             base.sex = "S";
             base.Initialize();
         }

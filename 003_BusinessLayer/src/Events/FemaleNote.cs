@@ -18,7 +18,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            this.EventType = Convert.ToInt16(Enumerations.EventCode.FemaleNote);
+            this.EventType = Convert.ToInt16(Enumerations.EventCode.SOW_NOTE);
             sex = "S";
             base.Initialize();
         }

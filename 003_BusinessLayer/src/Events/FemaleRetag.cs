@@ -56,7 +56,7 @@ namespace BusinessLayer.Events
         /// </summary>
         protected override void Initialize()
         {
-            base.EventType = Convert.ToInt16(EventCode.FR);
+            base.EventType = Convert.ToInt16(EventCode.SOW_RETAG);
             base.sex = "S";
             base.Initialize();
         }

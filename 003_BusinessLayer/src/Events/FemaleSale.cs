@@ -3,7 +3,6 @@
  * destination and a cost to the disposal fields before the shared save and load.
  */
 using System;
-using BusinessLayer.Farms;
 
 namespace BusinessLayer.Events
 {
@@ -34,7 +33,7 @@ namespace BusinessLayer.Events
         {
             // Type and sex are set before the base initialization runs, so it runs with them
             // already in place.
-            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.FemaleSale);
+            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.SOW_SALE);
             sex = "S";
             base.Initialize();
         }

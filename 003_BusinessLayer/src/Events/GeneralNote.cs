@@ -33,7 +33,7 @@ namespace BusinessLayer.Events
         #region Methods
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(EventCode.GeneralNote);
+            EventType = Convert.ToInt16(EventCode.GENERAL_NOTE);
             base.Initialize();
         }
 

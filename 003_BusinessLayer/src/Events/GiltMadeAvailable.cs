@@ -31,7 +31,7 @@ namespace BusinessLayer.Events
     protected override void Initialize()
     {
       // The event code and sex "S" are set before base.Initialize is called.
-      EventType = Convert.ToInt16(EventCode.Sow_Gilt_Made_Available);
+      EventType = Convert.ToInt16(EventCode.GILT_AVAILABLE);
       sex = "S";
       base.Initialize();
     }

@@ -5,9 +5,7 @@
  */
 using System;
 using System.Text;
-using BusinessLayer.Farms;
 using CommonLibrary;
-using CommonLibrary.Classes;
 
 
 namespace BusinessLayer.Events
@@ -21,7 +19,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.GiltRetained);
+            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.GILT_RETAINED);
             sex = "S";
             base.Initialize();
         }

@@ -32,7 +32,7 @@ namespace BusinessLayer.Events
         /// </summary>
         protected override void Initialize()
         {
-            base.EventType = Convert.ToInt16(EventCode.LN);
+            base.EventType = Convert.ToInt16(EventCode.LITTER_NOTE);
             base.sex = "S";
             base.Initialize();
         }

@@ -9,7 +9,6 @@ using System;
 using System.Text;
 using BusinessLayer.Pigs;
 using CommonLibrary;
-using BusinessLayer.Farms;
 
 namespace BusinessLayer.Events
 {
@@ -88,7 +87,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.AI);
+            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.MATINGS);
             sex = "S";
             base.Initialize();
         }

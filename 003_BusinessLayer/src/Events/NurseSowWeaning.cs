@@ -240,7 +240,7 @@ namespace BusinessLayer.Events
         {
             // EventType and sex are set first, so they are already in place when base.Initialize
             // runs.
-            this.EventType = Convert.ToInt16(Enumerations.EventCode.NurseSowWeaning);
+            this.EventType = Convert.ToInt16(Enumerations.EventCode.NURSE_SOW);
             this.sex = "S";
             base.Initialize();
         }
@@ -366,40 +366,40 @@ namespace BusinessLayer.Events
             {
                 Pig pig = new Sow(sourceSow);
                 if(pig.Exists())
-                    AddXmlField(Enumerations.TagName.SourceSow, pig.IdentityKey);
+                    AddXmlField(XMLNames.SOURCE_SOW, pig.IdentityKey);
             }
            
             // A tag is added only for a non-empty field, so cleared fields produce no element.
             if (totalWeaned != "")
-                AddXmlField(Enumerations.TagName.TW, totalWeaned);
+                AddXmlField(XMLNames.TOTAL_WEANED, totalWeaned);
             
             // fosteredOn is stored under FO, the tag EventDB.DeleteEvent reads to lower the ON
             // value of the sow's farrowing event when this event is deleted.
             if (fosteredOn != "")
-                AddXmlField(Enumerations.TagName.FO, fosteredOn);
+                AddXmlField(XMLNames.PIGLETS_ON, fosteredOn);
            
             if (fosteredWeight != "")
-                AddXmlField(Enumerations.TagName.FosteredWeight, fosteredWeight);
+                AddXmlField(XMLNames.FOSTERED_WEIGHT, fosteredWeight);
             if (weanedWeight != "")
-                AddXmlField(Enumerations.TagName.AverageWeight, weanedWeight);
+                AddXmlField(XMLNames.AVERAGE_WEIGHT, weanedWeight);
             if (weanedBoar != "")
-                AddXmlField(Enumerations.TagName.WeanedBoar, weanedBoar);
+                AddXmlField(XMLNames.WEANED_BOAR, weanedBoar);
             if (weanedGilt != "")
-                AddXmlField(Enumerations.TagName.WeanedGilt, weanedGilt);
+                AddXmlField(XMLNames.WEANED_GILT, weanedGilt);
             if (subStandard != "")
-                AddXmlField(Enumerations.TagName.SS, subStandard);
+                AddXmlField(XMLNames.SUBSTANDARD, subStandard);
             if (destination != "")
-                AddXmlField(Enumerations.TagName.Destination, destination);
+                AddXmlField(XMLNames.DESTINATION, destination);
             if (trasportation != "")
-                AddXmlField(Enumerations.TagName.Transportation, trasportation);
+                AddXmlField(XMLNames.TRANSPORTATION, trasportation);
             if (totalWeight != "")
-                AddXmlField(Enumerations.TagName.Weight, totalWeight);
+                AddXmlField(XMLNames.WEIGHT, totalWeight);
             if (pigletIdentities != "")
-                AddXmlField(Enumerations.TagName.PigletIdentities, pigletIdentities);
+                AddXmlField(XMLNames.PIGLET_IDENTITIES, pigletIdentities);
             if (weanedGroup != "")
-                AddXmlField(Enumerations.TagName.WeanedGroup, weanedGroup);
+                AddXmlField(XMLNames.WEANED_GROUP, weanedGroup);
             if (ageOn != "")
-                AddXmlField(Enumerations.TagName.AgeOn, ageOn);
+                AddXmlField(XMLNames.PIGLET_AGE_ON, ageOn);
            
             
             // base.Save is called last, after every tag has been added.
@@ -415,28 +415,28 @@ namespace BusinessLayer.Events
             string source;
             // The XML holds the source sow's key, which is turned back into its primary identity
             // through HDR_SOWS, the reverse of what Save stores.
-            GetXmlField(Enumerations.TagName.SourceSow, out source);
+            GetXmlField(XMLNames.SOURCE_SOW, out source);
             if (source != "")
-                sourceSow = PigDB.GetPrimaryIdentity(source, Enumerations.Tables.HDR_SOWS);
+                sourceSow = PigDB.GetPrimaryIdentity(source, TableNames.TBL_SOWS);
             
             
-            GetXmlField(Enumerations.TagName.TW, out totalWeaned);
+            GetXmlField(XMLNames.TOTAL_WEANED, out totalWeaned);
             // The loaded total is kept separately so CheckEvent can reconcile an edited event
             // against the saved value even after totalWeaned is recomputed.
             totalWeanedOld = totalWeaned;
             
-            GetXmlField(Enumerations.TagName.FO, out fosteredOn);
-            GetXmlField(Enumerations.TagName.FosteredWeight, out fosteredWeight);
-            GetXmlField(Enumerations.TagName.AverageWeight, out weanedWeight);
-            GetXmlField(Enumerations.TagName.WeanedBoar, out weanedBoar);
-            GetXmlField(Enumerations.TagName.WeanedGilt, out weanedGilt);
-            GetXmlField(Enumerations.TagName.SS, out subStandard);
-            GetXmlField(Enumerations.TagName.Destination, out destination);
-            GetXmlField(Enumerations.TagName.Transportation, out trasportation);
-            GetXmlField(Enumerations.TagName.Weight, out totalWeight);
-            GetXmlField(Enumerations.TagName.PigletIdentities, out pigletIdentities);
-            GetXmlField(Enumerations.TagName.WeanedGroup, out weanedGroup);
-            GetXmlField(Enumerations.TagName.AgeOn, out ageOn);
+            GetXmlField(XMLNames.PIGLETS_ON, out fosteredOn);
+            GetXmlField(XMLNames.FOSTERED_WEIGHT, out fosteredWeight);
+            GetXmlField(XMLNames.AVERAGE_WEIGHT, out weanedWeight);
+            GetXmlField(XMLNames.WEANED_BOAR, out weanedBoar);
+            GetXmlField(XMLNames.WEANED_GILT, out weanedGilt);
+            GetXmlField(XMLNames.SUBSTANDARD, out subStandard);
+            GetXmlField(XMLNames.DESTINATION, out destination);
+            GetXmlField(XMLNames.TRANSPORTATION, out trasportation);
+            GetXmlField(XMLNames.WEIGHT, out totalWeight);
+            GetXmlField(XMLNames.PIGLET_IDENTITIES, out pigletIdentities);
+            GetXmlField(XMLNames.WEANED_GROUP, out weanedGroup);
+            GetXmlField(XMLNames.PIGLET_AGE_ON, out ageOn);
         
             
             // base.LoadEventXml runs after all fields of this event have been read.

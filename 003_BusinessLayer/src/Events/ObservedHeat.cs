@@ -21,7 +21,7 @@ namespace BusinessLayer.Events
         #region Methods
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(EventCode.ObservedHeat);
+            EventType = Convert.ToInt16(EventCode.HEAT_CHECK);
             sex = "S"; 
             base.Initialize();
         }

@@ -54,7 +54,7 @@ namespace BusinessLayer.Events
         protected override void Initialize()
         {
             // Event type and sex "S" are set before base.Initialize runs.
-            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.WeanDeath);
+            this.EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.PIGLET_LOSS);
             this.sex = "S";
             base.Initialize();
         }
@@ -70,7 +70,7 @@ namespace BusinessLayer.Events
             if (this.dictOfErrors.Count == 0)
             {
                 //If piglets are not present throw error along with field name.
-                if (piglets == "0" || Convert.ToInt16(piglets) == 0)
+                if (piglets == "" || Convert.ToInt16(piglets) == 0)
                     dictOfErrors.Add("Piglets", CommonLibrary.Language.GetString("PigletShdBeGrZero"));
                 else
                 {

@@ -46,7 +46,7 @@ namespace BusinessLayer.Events
         #region Methods
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(EventCode.DefectednonfatalPiglets);
+            EventType = Convert.ToInt16(EventCode.PIGLET_DEFECT);
             sex = "S"; 
             base.Initialize();
         }

@@ -98,7 +98,7 @@ namespace BusinessLayer.Events
         protected override void Initialize()
         {
             // EventList maps the PT code to the localized "PigletTreatment" label.
-            base.EventType = Convert.ToInt16(EventCode.PT);
+            base.EventType = Convert.ToInt16(EventCode.PIGLET_TREATMENT);
             base.sex = "S";
             base.Initialize();
         }

@@ -60,7 +60,7 @@ namespace BusinessLayer.Events
         /// </summary>
         protected override void Initialize()
         {
-            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.PregnancyCheck);
+            EventType = Convert.ToInt16(CommonLibrary.Enumerations.EventCode.PREGNANCY_CHECK);
             sex = "S";
             base.Initialize();
         }

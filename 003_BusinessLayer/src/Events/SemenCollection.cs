@@ -78,7 +78,7 @@ namespace BusinessLayer.Events
 
     protected override void Initialize()
     {
-      EventType = Convert.ToInt16(EventCode.Boar_Semen_Collected);
+      EventType = Convert.ToInt16(EventCode.SEMEN_COLLECTION);
       sex = "B";
       base.Initialize();
     }

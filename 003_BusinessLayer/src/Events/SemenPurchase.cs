@@ -68,7 +68,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            base.EventType = Convert.ToInt16(EventCode.SP);
+            base.EventType = Convert.ToInt16(EventCode.SEMEN_DELIVERY);
             // Uses "A" rather than the "S" or "B" values that the female and boar events use.
             base.sex = "A";
             base.Initialize();

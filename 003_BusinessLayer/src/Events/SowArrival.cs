@@ -9,7 +9,6 @@ using CommonLibrary;
 using static CommonLibrary.Enumerations;
 using BusinessLayer.Pigs;
 using DataAccessLayer;
-using BusinessLayer.Vectors;
 
 namespace BusinessLayer.Events
 {
@@ -81,7 +80,7 @@ namespace BusinessLayer.Events
 
     protected override void Initialize()
     {
-      EventType = Convert.ToInt16(EventCode.Sow_Arrival);
+      EventType = Convert.ToInt16(EventCode.SOW_ARRIVAL);
       sex = "S";
       base.Initialize();
     }

@@ -39,7 +39,7 @@ namespace BusinessLayer.Events
 
         protected override void Initialize()
         {
-            this.EventType = System.Convert.ToInt16(Enumerations.EventCode.T_ChangeIdentity);
+            this.EventType = System.Convert.ToInt16(Enumerations.EventCode.TRANSPONDER);
             // Sex defaults to S here; Save replaces it with S or B according to the loaded pig's
             // type.
             this.sex = "S";

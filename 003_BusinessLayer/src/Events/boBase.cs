@@ -16,7 +16,6 @@ using CommonLibrary;
 using static CommonLibrary.Enumerations;
 using DataAccessLayer;
 using BusinessLayer.Pigs;
-using BusinessLayer.Events.Planning;
 
 namespace BusinessLayer.Events
 {
@@ -347,107 +346,107 @@ namespace BusinessLayer.Events
             // DeletePastEntries. An unmatched code returns null.
             switch (eventCode)
             {
-                case EventCode.GiltArrival:
+                case EventCode.GILT_ARRIVAL:
                     return new GiltArrival(eventId);
-                case EventCode.BoarArrival:
+                case EventCode.BOAR_ARRIVAL:
                     return new BoarArrival(eventId);
-                case EventCode.SowArrival:
+                case EventCode.SOW_ARRIVAL:
                     return new SowArrival(eventId);
-                case EventCode.BatchGiltArrival:
+                case EventCode.BATCH_GILT_ARRIVAL:
                     return new BatchGiltArrival();
-                case EventCode.GiltRetained:
+                case EventCode.GILT_RETAINED:
                     return new GiltRetained(eventId);
-                case EventCode.GiltMadeAvailable:
+                case EventCode.GILT_AVAILABLE:
                     return new GiltMadeAvailable(eventId);
-                case EventCode.ObservedHeat:
+                case EventCode.HEAT_CHECK:
                     return new ObservedHeat(eventId);
-                case EventCode.PregnancyCheck:
+                case EventCode.PREGNANCY_CHECK:
                     return new PregnancyCheck(eventId);
-                case EventCode.Farrowing:
+                case EventCode.FARROWING:
                     return new Farrowing(eventId);
-                case EventCode.PartWeaning:
+                case EventCode.PART_WEANING:
                     return new PartWeaning(eventId);
-                case EventCode.BatchWeaning:
+                case EventCode.BATCH_WEANING:
                     return new BatchWeaning();
-                case EventCode.Fostering:
+                case EventCode.FOSTERING:
                     return new Fostering(eventId);
-                case EventCode.PigletDeath:
+                case EventCode.PIGLET_LOSS:
                     return new PigletDeath(eventId);
-                case EventCode.PigletDefect:
+                case EventCode.PIGLET_DEFECT:
                     return new PigletDefect(eventId);
-                case EventCode.BoarGroupCreation:
+                case EventCode.BOAR_GROUP_CREATION:
                     return new BoarGroupCreation(eventId);
-                case EventCode.BoarJoiningBoarGroup:
+                case EventCode.BOAR_GROUP_JOIN:
                     return new BoarJoiningGroup(eventId);
-                case EventCode.BoarLeavingBoarGroup:
+                case EventCode.BOAR_GROUP_LEAVE:
                     return new BoarLeavingGroup(eventId);
-                case EventCode.SemenCollection:
+                case EventCode.SEMEN_COLLECTION:
                     return new SemenCollection(eventId);
-                case EventCode.BoarTreatment:
+                case EventCode.BOAR_TREATMENT:
                     return new BoarTreatment(eventId);
-                case EventCode.FemaleTreatment:
+                case EventCode.SOW_TREATMENT:
                     return new FemaleTreatment(eventId);
-                case EventCode.PigletTreatment:
+                case EventCode.PIGLET_TREATMENT:
                     return new PigletTreatment(eventId);
-                case EventCode.BoarBatchTreatment:
+                case EventCode.BOAR_BATCH_TREATMENT:
                     return new BoarBatchTreatment();
-                case EventCode.FemaleBatchTreatment:
+                case EventCode.SOW_BATCH_TREATMENT:
                     return new FemaleBatchTreatment();
-                case EventCode.BoarRetag:
+                case EventCode.BOAR_RETAG:
                     return new BoarRetag(eventId);
-                case EventCode.FemaleRetag:
+                case EventCode.SOW_RETAG:
                     return new FemaleRetag(eventId);
-                case EventCode.FemaleLocToLocMovement:
+                case EventCode.BATCH_LOCATION_CHANGE:
                     return new FemaleLocToLocMovement(eventId);
-                case EventCode.LitterNote:
+                case EventCode.LITTER_NOTE:
                     return new LitterNote(eventId);
-                case EventCode.SemenPurchase:
+                case EventCode.SEMEN_DELIVERY:
                     return new SemenPurchase(eventId);
-                case EventCode.Transponder:
+                case EventCode.TRANSPONDER:
                     return new Transponder(eventId);
-                case EventCode.DeletePastEntries:
+                case EventCode.DELETE_PAST_MATING:
                     return new DeletePastEntries(eventId);
-                case EventCode.AgedBoars:
+                case EventCode.DELETE_PAST_REMOVAL:
                     return new DeletePastEntries(eventId);
-                case EventCode.FemaleDeath:
+                case EventCode.SOW_DEATH:
                     return new FemaleDeath(eventId);
-                case EventCode.BoarDeath:
+                case EventCode.BOAR_DEATH:
                     return new BoarDeath(eventId);
-                case EventCode.FemaleSale :
+                case EventCode.SOW_SALE :
                     return new FemaleSale(eventId);
-                case EventCode.BoarSale :
+                case EventCode.BOAR_SALE :
                     return new BoarSale(eventId);
-                case EventCode.FemaleTransfer:
+                case EventCode.SOW_TRANSFER:
                     return new FemaleTransfer(eventId);
-                case EventCode.MatingNaturalAI:
+                case EventCode.MATINGS:
                     return new MatingNaturalAI(eventId);
-                case EventCode.Abortion:
+                case EventCode.ABORTION:
                     return new Abortion(eventId);
-                case EventCode.CompleteWeaning:
+                case EventCode.COMPLETE_WEANING:
                     return new CompleteWeaning(eventId);
-                case EventCode.NurseSowWeaning:
+                case EventCode.NURSE_SOW:
                     return new NurseSowWeaning(eventId);
-                case EventCode.BoarMovement:
+                case EventCode.BOAR_LOCATION_CHANGE:
                     return new BoarMovement(eventId);
-                case EventCode.FemaleMovement:
+                case EventCode.SOW_LOCATION_CHANGE:
                     return new FemaleMovement(eventId);
-                case EventCode.BoarNote:
+                case EventCode.BOAR_NOTE:
                     return new BoarNote(eventId);
-                case EventCode.GeneralNote:
+                case EventCode.GENERAL_NOTE:
                     return new GeneralNote(eventId);
-                case EventCode.FemaleNote:
+                case EventCode.SOW_NOTE:
                     return new FemaleNote(eventId);
-                case EventCode.FemaleFlag:
+                case EventCode.SOW_FLAG:
                     return new FemaleFlag(eventId);
-                case EventCode.BoarFlag:
+                case EventCode.BOAR_FLAG:
                     return new BoarFlag(eventId);
-                case EventCode.BoarBodyCondition:
+                case EventCode.BOAR_BODY_CONDITION:
                     return new BoarBodyCondition(eventId);
-                case EventCode.FemaleBodyCondition:
+                case EventCode.SOW_BODY_CONDITION:
                     return new FemaleBodyCondition(eventId);
-                case EventCode.FemaleMarkedCull:
+                case EventCode.SOW_MARK_CULL:
                     return new FemaleMarkedCull(eventId);
-                case EventCode.BoarMarkedCull:
+                case EventCode.BOAR_MARK_CULL:
                     return new BoarMarkedCull(eventId);
                 default:
                     return null;
@@ -624,7 +623,7 @@ namespace BusinessLayer.Events
             dictOfErrors.Clear();
             // Pig-specific validation needs an identity and is skipped for the batch events and
             // general notes, which have no single target pig.
-            if (Identity != "" &&  ( EventType != Convert.ToInt16(EventCode.BatchGiltArrival) && EventType != Convert.ToInt16(EventCode.BatchWeaning) && EventType != Convert.ToInt16(EventCode.FemaleBatchTreatment) && EventType != Convert.ToInt16(EventCode.GeneralNote) && EventType != Convert.ToInt16(EventCode.BoarBatchTreatment)))
+            if (Identity != "" &&  ( EventType != Convert.ToInt16(EventCode.BATCH_GILT_ARRIVAL) && EventType != Convert.ToInt16(EventCode.BATCH_WEANING) && EventType != Convert.ToInt16(EventCode.SOW_BATCH_TREATMENT) && EventType != Convert.ToInt16(EventCode.GENERAL_NOTE) && EventType != Convert.ToInt16(EventCode.BOAR_BATCH_TREATMENT)))
             {
                 // A sow receives the new event's date before its identity is set.
                 if(pig is Sow) ((Sow)pig).DtNewEvent = this.EventDate;
@@ -636,9 +635,9 @@ namespace BusinessLayer.Events
             }
 
             //General warning and error checking...
-            if (EventDate == DateTime.MinValue && EventType != Convert.ToInt16(EventCode.FemaleLocToLocMovement))
+            if (EventDate == DateTime.MinValue && EventType != Convert.ToInt16(EventCode.BATCH_LOCATION_CHANGE))
                 dictOfErrors.Add("EventDate", Language.GetString("EventDateBlank"));
-            else if (((EventType == Convert.ToInt16(EventCode.PartWeaning)) || (EventType == Convert.ToInt16(EventCode.CompleteWeaning)) || (EventType == Convert.ToInt16(EventCode.BatchWeaning)) || (EventType == Convert.ToInt16(EventCode.NurseSowWeaning)) || (EventType == Convert.ToInt16(EventCode.FemaleTransfer)) || (EventType == Convert.ToInt16(EventCode.FemaleSale))))
+            else if (((EventType == Convert.ToInt16(EventCode.PART_WEANING)) || (EventType == Convert.ToInt16(EventCode.COMPLETE_WEANING)) || (EventType == Convert.ToInt16(EventCode.BATCH_WEANING)) || (EventType == Convert.ToInt16(EventCode.NURSE_SOW)) || (EventType == Convert.ToInt16(EventCode.SOW_TRANSFER)) || (EventType == Convert.ToInt16(EventCode.SOW_SALE))))
             {
                 // Weaning, transfer and sale events may be dated up to one day ahead; every other
                 // event may not be dated after today. For example, if today is day D, a weaning
@@ -694,8 +693,8 @@ namespace BusinessLayer.Events
             // For weaning, piglet death, fostering and piglet defect events, the piglets still
             // remaining are calculated once the pig has an identity. The cast assumes the pig is a
             // Sow.
-            if ((EventType == Convert.ToInt16(EventCode.PartWeaning) || EventType == Convert.ToInt16(EventCode.CompleteWeaning)
-                || EventType == Convert.ToInt16(EventCode.NurseSowWeaning) || EventType == Convert.ToInt16(EventCode.PigletDeath) || EventType == Convert.ToInt16(EventCode.Fostering) || EventType == Convert.ToInt16(EventCode.PigletDefect))
+            if ((EventType == Convert.ToInt16(EventCode.PART_WEANING) || EventType == Convert.ToInt16(EventCode.COMPLETE_WEANING)
+                || EventType == Convert.ToInt16(EventCode.NURSE_SOW) || EventType == Convert.ToInt16(EventCode.PIGLET_LOSS) || EventType == Convert.ToInt16(EventCode.FOSTERING) || EventType == Convert.ToInt16(EventCode.PIGLET_DEFECT))
                 && pig.Identity != null && pig.Identity != "")
             {
                 ((Sow)pig).GetPigletsRemaining();

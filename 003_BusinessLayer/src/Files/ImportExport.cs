@@ -53,7 +53,7 @@ namespace BusinessLayer.Files
 			List<string> txnsToExport = new List<string>();
 			string[] actArr = filePath.Split('|');
 			string htfFile = Path.GetFileName(actArr[1]);
-			log.log2file("ImportExport", "ExportHTFFile", "Exporting transactions to " + htfFile);
+			Logger.log2file("ImportExport", "ExportHTFFile", "Exporting transactions to " + htfFile);
 
             SqlConnection cn = ConnControl.ExpressConnection;
             //Create command
@@ -68,7 +68,7 @@ namespace BusinessLayer.Files
                                    and status = 1";
 
             int exportedTransCount = cmd.ExecuteNonQuery();
-            log.log2file("ImportExport", "ExportHTFFile", "total new transactions #" + exportedTransCount);
+            Logger.log2file("ImportExport", "ExportHTFFile", "total new transactions #" + exportedTransCount);
 
 			// Fetch list of those farrowings which are deleted but processed already 
 			//or those sow trasfer and group weaning are deleted but processed
@@ -123,7 +123,7 @@ namespace BusinessLayer.Files
                                    and event_type IN (270,298,300,295)";
 
             int totalPastFarrowingsDeleted = cmd.ExecuteNonQuery();
-            log.log2file("ImportExport", "ExportHTFFile", "Total Past Deleted From HDM #" + totalPastFarrowingsDeleted.ToString());
+            Logger.log2file("ImportExport", "ExportHTFFile", "Total Past Deleted From HDM #" + totalPastFarrowingsDeleted.ToString());
 
             /* Step 2.  Collect all the transactions & construct the horizon lines 
              *  and append them to the list */
@@ -142,7 +142,7 @@ namespace BusinessLayer.Files
 			da = new SqlDataAdapter(cmd);
 			dt = new DataTable();	
 			exportedTransCount += da.Fill(dt);
-            log.log2file("ImportExport", "ExportHTFFile", "total transactions including past excluding foster #" + exportedTransCount );
+            Logger.log2file("ImportExport", "ExportHTFFile", "total transactions including past excluding foster #" + exportedTransCount );
 
 			foreach (DataRow dr in dt.Rows)
             {
@@ -956,7 +956,7 @@ namespace BusinessLayer.Files
 			dt = new DataTable();
 			int foster = da.Fill(dt);
             exportedTransCount += foster;
-            log.log2file("ImportExport", "ExportHTFFile", "total transactions only foster #" + foster);
+            Logger.log2file("ImportExport", "ExportHTFFile", "total transactions only foster #" + foster);
 
             
 			foreach (DataRow dr in dt.Rows)
@@ -1054,7 +1054,7 @@ namespace BusinessLayer.Files
                 }
                 sw.Close();
                 fout.Close();
-                log.log2file("ImportExport", "ExportHTFFile", "Total trans written to HTF file #" + exportedTransCount.ToString());
+                Logger.log2file("ImportExport", "ExportHTFFile", "Total trans written to HTF file #" + exportedTransCount.ToString());
             }
             if (exportedTransCount != 0)
                 events = txnsToExport;
@@ -1092,7 +1092,7 @@ namespace BusinessLayer.Files
                                     + ds.Tables[0].DefaultView[iDataEntryitem][0].ToString()
                                     + "=" 
                                     + (nodes.Count == 0 ? "" : 
-                                      ( UDFType == ControlType.Date 
+                                      ( UDFType == ControlType.date 
                                      && DateTime.ParseExact(nodes[0].InnerText, "yyyyMMdd", Language.provider) == DateTime.MinValue )
                                       ? "" 
                                       : nodes[0].InnerText);
@@ -1126,7 +1126,7 @@ namespace BusinessLayer.Files
 			// flag to inform the import result to the Import Form is completed
 			int iReturn = 0;
 
-		    log.log2file("ImportExport", "ImportHSFFile", "Importing "+file );
+		    Logger.log2file("ImportExport", "ImportHSFFile", "Importing "+file );
 		
 		    // Establish the count now using the existing control in the Farm table
 		    int farmCount = 0;
@@ -1532,18 +1532,18 @@ namespace BusinessLayer.Files
 		    	
 			    }
 			    
-			    log.log2file("ImportExport", "Import", "Import complete");
+			    Logger.log2file("ImportExport", "Import", "Import complete");
 			}
             catch (SqlException oex)
             {
                 // perhaps the data is invalid!!!
-                log.log2file("ImportExport", "Import", "SqlException " + oex.Message, oex.StackTrace);
+                Logger.log2file("ImportExport", "Import", "SqlException " + oex.Message, oex.StackTrace);
                 throw oex;
             }
             catch (Exception ex)
             {
                 // perhaps the data is invalid!!!
-                log.log2file("ImportExport", "Import", "Exception " + ex.GetType().GetProperty("Message").GetValue(ex,null).ToString(), ex.StackTrace);
+                Logger.log2file("ImportExport", "Import", "Exception " + ex.GetType().GetProperty("Message").GetValue(ex,null).ToString(), ex.StackTrace);
                 throw ex;
             }
 			finally 

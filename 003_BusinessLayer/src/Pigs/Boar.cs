@@ -250,7 +250,7 @@ namespace BusinessLayer.Pigs
                 // as semen collection is on same date as all in, we need to be able to remove this
                 // only if there has only be semen collections on the day, as
                 // some people elect to record "all in" after entering in semen collections by mistake
-                if (Convert.ToInt16(events.Rows[events.Rows.Count - 1][1]) == (Int16)Enumerations.EventCode.SemenCollection)
+                if (Convert.ToInt16(events.Rows[events.Rows.Count - 1][1]) == (Int16)Enumerations.EventCode.SEMEN_COLLECTION)
                 {
                     // When the latest event is a semen collection, deletion is allowed only if the
                     // batch named in the event's BK field has no doses used. For example, a batch
@@ -272,7 +272,7 @@ namespace BusinessLayer.Pigs
 
                 // ok, this means that if they are trying to delete an all in, the event can be deleted
                 // if the animal is still in the farm, the animal can be deleted only if status is WearingEarTag
-                if (Convert.ToInt16(events.Rows[events.Rows.Count - 1][1]) == (Int16)Enumerations.EventCode.BoarArrival)
+                if (Convert.ToInt16(events.Rows[events.Rows.Count - 1][1]) == (Int16)Enumerations.EventCode.BOAR_ARRIVAL)
                 {
                     // When the latest event is the arrival, deletion depends on the arrived boar,
                     // looked up by the Identity field, still having status WearingEarTag. Any
@@ -285,7 +285,7 @@ namespace BusinessLayer.Pigs
                     if (nodeList[0] != null)
                     {
                         BusinessLayer.Pigs.Pig boar = Pig.GetMaleByKey(nodeList[0].InnerText);
-                        result = (((Boar)boar).status == Enumerations.Status.WearingEarTag);
+                        result = (((Boar)boar).status == Enumerations.Status.stUnworkedBoar);
                     }
                 }
             }
@@ -318,7 +318,7 @@ namespace BusinessLayer.Pigs
                 {
                     //if a boar is already marked for cull
                     //the event cannot be recorded again
-                    case (Int16)Enumerations.EventCode.MarkForCull:
+                    case (Int16)Enumerations.EventCode.BOAR_MARK_CULL:
                         // Only a new mark is refused. Re-saving an existing cull event (EventId
                         // not 0) is allowed even though the flag is already set.
                         if (ev.EventId == 0 && this.isMarkedForCull)
@@ -331,7 +331,7 @@ namespace BusinessLayer.Pigs
                     // day 11 passes and one on day 14 fails. For an edited death (EventId not 0),
                     // the limits are LastEventDateBeforeDisposal and the last mating date instead,
                     // since lastActualEventDate is then the death itself.
-                    case (Int16)Enumerations.EventCode.BoarDeath:
+                    case (Int16)Enumerations.EventCode.BOAR_DEATH:
                         if ((disposalDate == DateTime.MaxValue && this.lastActualEventDate > ev.EventDate) ||
                             (ev.EventId != 0 && ev.EventDate < this.LastEventDateBeforeDisposal))
                             ev.DictOfErrors.Add("Death", Language.GetString("EventAfterDeath"));
@@ -351,7 +351,7 @@ namespace BusinessLayer.Pigs
 
                     // Sale follows the same date rules as death but reports the sale message, and
                     // its date errors still use the key "Death".
-                    case (Int16)Enumerations.EventCode.BoarSale:
+                    case (Int16)Enumerations.EventCode.BOAR_SALE:
                         if ((disposalDate == DateTime.MaxValue && this.lastActualEventDate > ev.EventDate) ||
                             (ev.EventId != 0 && ev.EventDate < this.LastEventDateBeforeDisposal))
                             ev.DictOfErrors.Add("Death", Language.GetString("EventAfterSale"));
@@ -409,20 +409,20 @@ namespace BusinessLayer.Pigs
                 // lastActualEventDate ends as the date of the final row whatever its type, while
                 // lastEventDateBeforeDisposal skips sale and death rows. For example, rows on days
                 // 1, 10 and 15 with a death on day 15 give 15 and 10.
-                if ((Int16)events.Rows[cnt][1] != (Int16)Enumerations.EventCode.BoarSale && (Int16)events.Rows[cnt][1] != (Int16)Enumerations.EventCode.BoarDeath)
+                if ((Int16)events.Rows[cnt][1] != (Int16)Enumerations.EventCode.BOAR_SALE && (Int16)events.Rows[cnt][1] != (Int16)Enumerations.EventCode.BOAR_DEATH)
                 {
                     lastEventDateBeforeDisposal = (DateTime)events.Rows[cnt][0];
                 }
 
                 switch ((Int16)events.Rows[cnt][1])
                 {
-                    case (Int16)Enumerations.EventCode.BoarArrival:
+                    case (Int16)Enumerations.EventCode.BOAR_ARRIVAL:
                         RefreshArrivalDetails(xmlDoc);
 
                         // An arrival makes the boar active and sets arrivalDate, which Exists and
                         // CheckValid depend on.
                         arrivalDate = (DateTime)events.Rows[cnt][0];
-                        this.status = Enumerations.Status.Active;
+                        this.status = Enumerations.Status.stUnworkedBoar;
                         events.Rows[cnt][4] = "";
                         events.Rows[cnt][5] = Language.GetString("BoarArrival"); 
 
@@ -434,14 +434,14 @@ namespace BusinessLayer.Pigs
                             vasectomized = (nodeList[0].InnerText == "Yes") ? true : false;
                         break;
 
-                    case (Int16)Enumerations.EventCode.SemenCollection:
-                        status = Enumerations.Status.Active;
+                    case (Int16)Enumerations.EventCode.SEMEN_COLLECTION:
+                        status = Enumerations.Status.stUnworkedBoar;
                         events.Rows[cnt][4] = "";
                         events.Rows[cnt][5] = Language.GetString("SemenCollection"); 
                         break;
 
-                    case (Int16)Enumerations.EventCode.BoarDeath:
-                        this.status = Enumerations.Status.Disposed;
+                    case (Int16)Enumerations.EventCode.BOAR_DEATH:
+                        this.status = Enumerations.Status.stDisposedBoar;
                         // Death and sale both set disposalDate, so the date of the last disposal
                         // row wins. The CN text, when present, is appended to column 6.
                         this.disposalDate = (DateTime)events.Rows[cnt][0];
@@ -454,8 +454,8 @@ namespace BusinessLayer.Pigs
                             events.Rows[cnt][6] += nodeList[0].InnerText;
                         break;
 
-                    case (Int16)Enumerations.EventCode.BoarSale:
-                        this.status = Enumerations.Status.Disposed;
+                    case (Int16)Enumerations.EventCode.BOAR_SALE:
+                        this.status = Enumerations.Status.stDisposedBoar;
                         this.disposalDate = (DateTime)events.Rows[cnt][0];
                         events.Rows[cnt][5] = Language.GetString("Sold"); 
 
@@ -467,7 +467,7 @@ namespace BusinessLayer.Pigs
 
                     // Once a cull mark is replayed, the flag stays set for the rest of the replay,
                     // and CheckValid uses it to refuse a second new mark.
-                    case (Int16)Enumerations.EventCode.MarkForCull:
+                    case (Int16)Enumerations.EventCode.BOAR_MARK_CULL:
                         isMarkedForCull = true;
                         events.Rows[cnt][5] = Language.GetString("MarkforCull"); 
                         break;

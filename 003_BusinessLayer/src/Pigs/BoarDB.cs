@@ -424,7 +424,7 @@ namespace BusinessLayer.Pigs
                     // whose XML field text contains the boar's IdentityKey anywhere. The event
                     // code is written into the SQL as a number, and the key is passed as a LIKE
                     // pattern.
-                    cmd.CommandText = "select max(event_date) from BH_EVENTS where event_type=" + (System.Int16)CommonLibrary.Enumerations.EventCode.Breeding + " and xml_event_fields like @identity AND is_deleted=0";
+                    cmd.CommandText = "select max(event_date) from BH_EVENTS where event_type=" + (System.Int16)CommonLibrary.Enumerations.EventCode.MATINGS + " and xml_event_fields like @identity AND is_deleted=0";
                     // The key is wrapped in percent signs so it matches as a substring; for key K7
                     // the pattern is %K7%.
                     AddParameter(cmd, "@identity", "%" + boar.IdentityKey + "%");

@@ -422,17 +422,17 @@ namespace BusinessLayer.Pigs
             if (isLatestEvent)
             {
                 //for mating event
-                if ((short)newDr[1] == (short)EventCode.MatingNaturalAI)
+                if ((short)newDr[1] == (short)EventCode.MATINGS)
                 {
                     if ((Int32)events.Rows[events.Rows.Count - 1][2] == eventId)
                         return true;
 
                     for (int i = row + 1; i < events.Rows.Count; i++)
                     {
-                        if ((short)events.Rows[i][1] == (short)EventCode.Farrowing)
+                        if ((short)events.Rows[i][1] == (short)EventCode.FARROWING)
                             return false;
 
-                        if ((short)events.Rows[i][1] == (short)EventCode.PregnancyCheck)
+                        if ((short)events.Rows[i][1] == (short)EventCode.PREGNANCY_CHECK)
                         {
                             xDoc.LoadXml(events.Rows[i][3].ToString());
                             XmlNodeList xNodeList = xDoc.GetElementsByTagName("Result");
@@ -451,7 +451,7 @@ namespace BusinessLayer.Pigs
                     return true;
                 else
                 {
-                    if ((short)newDr[1] == (short)EventCode.MatingNaturalAI)
+                    if ((short)newDr[1] == (short)EventCode.MATINGS)
                     {
                         // The loop returns on its first pass, so only the row directly after the
                         // mating decides the outcome. For example, mating, negative pregnancy
@@ -459,10 +459,10 @@ namespace BusinessLayer.Pigs
                         // events that are not last are refused.
                         for (int i = row + 1; i < events.Rows.Count; i++)
                         {
-                            if ((short)events.Rows[i][1] == (short)EventCode.Farrowing)
+                            if ((short)events.Rows[i][1] == (short)EventCode.FARROWING)
                                 return false;
 
-                            if ((short)events.Rows[i][1] == (short)EventCode.PregnancyCheck)
+                            if ((short)events.Rows[i][1] == (short)EventCode.PREGNANCY_CHECK)
                             {
                                 xDoc.LoadXml(events.Rows[i][3].ToString());
                                 XmlNodeList xNodeList = xDoc.GetElementsByTagName("Result");

@@ -9,6 +9,7 @@
 using System;
 using System.Data.SqlServerCe;
 using System.Data;
+using System.Data.Common;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using DataAccessLayer;

@@ -101,11 +101,11 @@ namespace BusinessLayer.Pigs
                 switch (eventType)
                 {
                     // These event types need no further processing.
-                    case (Int16)Enumerations.EventCode.semencollection:
+                    case (Int16)Enumerations.EventCode.SEMEN_COLLECTION:
                     case (Int16)Enumerations.EventCode.boarinformation:
                     case (Int16)Enumerations.EventCode.boarmark:
                         break;
-                    case (Int16)Enumerations.EventCode.semenpurchase:
+                    case (Int16)Enumerations.EventCode.SEMEN_DELIVERY:
                         xmlNodeList = xmlDoc.GetElementsByTagName("Genetics");
                         if (xmlNodeList[0] != null) this.genetics = xmlNodeList[0].InnerText;
                         xmlNodeList = xmlDoc.GetElementsByTagName("ExpiryDate");
@@ -126,9 +126,9 @@ namespace BusinessLayer.Pigs
 
                         // set the status of the semen
                         if (DateExpires > System.DateTime.Today && dosesUsed < dosesCollected)
-                            this.status = CommonLibrary.Enumerations.Status.SemenAvailable;
+                            this.status = CommonLibrary.Enumerations.Status.stActiveSemenBatch;
                         else
-                            this.status = CommonLibrary.Enumerations.Status.SemenNotAvailable;
+                            this.status = CommonLibrary.Enumerations.Status.stExpiredSemenBatch;
 
                         // set the event instance details (only one event for semen batch - but repeated info to save having separate display)
                         this.dateCollected = (DateTime)events.Rows[i][0];

@@ -210,7 +210,7 @@ namespace BusinessLayer.Pigs
                         if (!Database.isPC)
                         {
                             string excMsgInner = exc.GetType().GetProperty("Message").GetValue(exc, null).ToString();
-                            log.log2file("SemenDB", "SaveEvent", "Exception : " + exc.Message + " - " + excMsgInner, exc.StackTrace);
+                            Logger.log2file("SemenDB", "SaveEvent", "Exception : " + exc.Message + " - " + excMsgInner, exc.StackTrace);
                         }
                         sqlServerTrans.Rollback();
                     }

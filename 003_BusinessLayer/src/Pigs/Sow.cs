@@ -1200,7 +1200,7 @@ namespace BusinessLayer.Pigs
                     // start of her herd time from here.
                     case 105: //gilt retained
                         lastMajorEvent = Language.GetString("GiltRetained");
-                        status = CommonLibrary.Enumerations.Status.RETAINED_GILT;
+                        status = CommonLibrary.Enumerations.Status.stRetainedGilt;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         arrivalDate = lastEventDate;
                         RefreshArrivalDetails(doc);
@@ -1212,7 +1212,7 @@ namespace BusinessLayer.Pigs
                     // to MARKED_FOR_AI; arrivalDate stays as it was.
                     case 160: //gilt marked for AI
                         lastMajorEvent = Language.GetString("GiltMA");
-                        status = CommonLibrary.Enumerations.Status.MARKED_FOR_AI;
+                        status = CommonLibrary.Enumerations.Status.stAvailableGilt;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         giltArrivalDate = lastEventDate;
                         events.Rows[i][5] = Language.GetString("GiltMA");
@@ -1234,7 +1234,7 @@ namespace BusinessLayer.Pigs
                         XmlNodeList servedDate = doc.GetElementsByTagName("DateLastServed");
                         if (weaningDate[0] != null && weaningDate[0].InnerText != "")
                         {
-                            status = CommonLibrary.Enumerations.Status.WEANED;
+                            status = CommonLibrary.Enumerations.Status.stDry;
                             lastEventDate = DateTime.ParseExact(weaningDate[0].InnerText, "yyyyMMdd", Language.provider);
                             lastWeanedDate = lastEventDate;
                             cplastWeanedDate = lastEventDate;
@@ -1242,7 +1242,7 @@ namespace BusinessLayer.Pigs
                         }
                         if (servedDate[0] != null && servedDate[0].InnerText != "")
                         {
-                            status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                            status = CommonLibrary.Enumerations.Status.stInPig;
                             lastEventDate = DateTime.ParseExact(servedDate[0].InnerText, "yyyyMMdd", Language.provider);
                             lastServiceDate = lastEventDate;
                             // Seeding lastServiceDate from the arrival means a mating within 125
@@ -1257,7 +1257,7 @@ namespace BusinessLayer.Pigs
                         break;
                     case 100: //gilt arrival
                         lastMajorEvent = Language.GetString("GiltArrival");
-                        status = CommonLibrary.Enumerations.Status.ARRIVED_GILT;
+                        status = CommonLibrary.Enumerations.Status.stMaidenGilt;
                         lastEventDate = (DateTime)events.Rows[i][0]; 
                         arrivalDate = lastEventDate;
                         giltArrivalDate = lastEventDate;
@@ -1274,7 +1274,7 @@ namespace BusinessLayer.Pigs
                     case 270: //mating
                         lastMajorEvent = Language.GetString("Mating");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                        status = CommonLibrary.Enumerations.Status.stInPig;
                         ltmatingNumber++;
                         // A new cycle first copies every current-parity value into the past-parity
                         // fields and only then clears them. ppplastFarrowedDate must take the old
@@ -1452,7 +1452,7 @@ namespace BusinessLayer.Pigs
                     case 272: //abortion
                         lastMajorEvent = Language.GetString("Abortion");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.ABORTED;
+                        status = CommonLibrary.Enumerations.Status.stAborted;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         events.Rows[i][5] = Language.GetString("Abortion");
                         break;
@@ -1464,7 +1464,7 @@ namespace BusinessLayer.Pigs
                     case 260: //nurse sows
                         lastMajorEvent = Language.GetString("NurseSows");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.NURSE; //nurse
+                        status = CommonLibrary.Enumerations.Status.stLactatingNurse; //nurse
                         cpNurseSow = true;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         nl3 = doc.GetElementsByTagName("TW");
@@ -1495,7 +1495,7 @@ namespace BusinessLayer.Pigs
                     case 265: //complete weaning
                         lastMajorEvent = Language.GetString("CompleteWeaning");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.WEANED;
+                        status = CommonLibrary.Enumerations.Status.stDry;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         lastWeanedDate = lastEventDate;
                         cplastWeanedDate = lastEventDate;
@@ -1550,7 +1550,7 @@ namespace BusinessLayer.Pigs
                     case 298: //sow died
                         lastMajorEvent = Language.GetString("Died");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.INACTIVE;
+                        status = CommonLibrary.Enumerations.Status.stDisposedSow;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         disposalDate = lastEventDate;
                         died = 1;
@@ -1566,7 +1566,7 @@ namespace BusinessLayer.Pigs
                     case 300: //sold
                         lastMajorEvent = Language.GetString("Sold");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.INACTIVE;
+                        status = CommonLibrary.Enumerations.Status.stDisposedSow;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         disposalDate = lastEventDate;
                         events.Rows[i][5] = Language.GetString("Sold");
@@ -1585,7 +1585,7 @@ namespace BusinessLayer.Pigs
                         lastMajorEvent = Language.GetString("FemaleTransfer");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
                         prevstatus = status;
-                        status = CommonLibrary.Enumerations.Status.INACTIVE;
+                        status = CommonLibrary.Enumerations.Status.stDisposedSow;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         disposalDate = lastEventDate;
                         died = 2;
@@ -1610,7 +1610,7 @@ namespace BusinessLayer.Pigs
                         events.Rows[i][5] = Language.GetString("TRANSFER_ON");
                         lastMajorEvent = Language.GetString("TRANSFER_ON");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        if (prevstatus != 0 && status != CommonLibrary.Enumerations.Status.IN_HEAT) status = prevstatus;
+                        if (prevstatus != 0 && status != CommonLibrary.Enumerations.Status.stInPig) status = prevstatus;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         disposalDate = System.DateTime.MaxValue;
                         nl3 = doc.GetElementsByTagName("Origin");
@@ -1641,11 +1641,11 @@ namespace BusinessLayer.Pigs
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
                         nl3 = doc.GetElementsByTagName("Result");
                         if (nl3[0].InnerText == "+" || nl3[0].InnerText == "Positive" || nl3[0].InnerText == "Unknown")
-                            status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                            status = CommonLibrary.Enumerations.Status.stInPig;
                         else
                             if (nl3[0].InnerText == "-" || nl3[0].InnerText == "O" || nl3[0].InnerText == "Open/NIP" || nl3[0].InnerText == "Negative")
                             {
-                                status = CommonLibrary.Enumerations.Status.OPEN;
+                                status = CommonLibrary.Enumerations.Status.stPregCheckNeg;
                                 lastEventDate = (DateTime)events.Rows[i][0];
                             }
                         events.Rows[i][5] = Language.GetString("PregCheckResult");
@@ -1660,7 +1660,7 @@ namespace BusinessLayer.Pigs
                         // After a service it marks the sow OPEN.
                         if (cycle > 0)
                         {
-                            status = CommonLibrary.Enumerations.Status.OPEN;
+                            status = CommonLibrary.Enumerations.Status.stPregCheckNeg;
                             lastEventDate = (DateTime)events.Rows[i][0];
                         }
                         else
@@ -1675,7 +1675,7 @@ namespace BusinessLayer.Pigs
                         lastMajorEvent = Language.GetString("Farrowing");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
                         countFarrowings++;
-                        status = CommonLibrary.Enumerations.Status.FARROWED;
+                        status = CommonLibrary.Enumerations.Status.stLactating;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         if (lastServiceDate != System.DateTime.MinValue)
                             sumGestationLength += lastMajorEventDate.Subtract(lastServiceDate).Days;
@@ -1910,7 +1910,7 @@ namespace BusinessLayer.Pigs
                         events.Rows[i][5] = Language.GetString("Farrowing");
                         break;
                     case 270: //mating
-                        status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                        status = CommonLibrary.Enumerations.Status.stInPig;
                         // Uses the same 125-day and 6-day thresholds as the full replay, so the
                         // snapshot's service labels match the ones written after the save.
                         if (lastServiceDate == System.DateTime.MinValue || (DateTime)events.Rows[i][0] > lastServiceDate.AddDays(125))
@@ -2052,10 +2052,12 @@ namespace BusinessLayer.Pigs
             room = "";
             pen = "";
             parity = 0;
+            cycle = 0;
             giltHeatChecks = 0;
             XmlNodeList nl;
             for (int i = 0; i < events.Rows.Count; i++)
             {
+                doc.LoadXml(events.Rows[i][3].ToString());
                 XmlNodeList barnNodes = doc.GetElementsByTagName("Barn");
                 XmlNodeList roomNodes = doc.GetElementsByTagName("Room");
                 XmlNodeList penNodes = doc.GetElementsByTagName("Pen");
@@ -2075,14 +2077,14 @@ namespace BusinessLayer.Pigs
                 switch ((short)events.Rows[i][1])
                 {
                     case 105: //gilt retained
-                        status = CommonLibrary.Enumerations.Status.RETAINED_GILT;
+                        status = CommonLibrary.Enumerations.Status.stRetainedGilt;
                         events.Rows[i][5] = Language.GetString("GiltRetained");
                         lastEventDate = (DateTime)events.Rows[i][0];
                         arrivalDate = lastEventDate;
                         break;
                     case 160: //gilt marked for AI
                         lastEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.MARKED_FOR_AI;
+                        status = CommonLibrary.Enumerations.Status.stAvailableGilt;
                         events.Rows[i][5] = Language.GetString("GiltMA");
                         break;
                     case 110: //sow arrival
@@ -2099,14 +2101,14 @@ namespace BusinessLayer.Pigs
                         // parity + 1. Both dates must be in yyyyMMdd form.
                         if (weaningDate[0] != null && weaningDate[0].InnerText != "")
                         {
-                            status = CommonLibrary.Enumerations.Status.WEANED;
+                            status = CommonLibrary.Enumerations.Status.stDry;
                             lastEventDate = DateTime.ParseExact(weaningDate[0].InnerText, "yyyyMMdd", Language.provider);
                             lastWeanedDate = lastEventDate;
                             cycle = parity;
                         }
                         if (servedDate[0] != null && servedDate[0].InnerText != "")
                         {
-                            status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                            status = CommonLibrary.Enumerations.Status.stInPig;
                             lastEventDate = DateTime.ParseExact(servedDate[0].InnerText, "yyyyMMdd", Language.provider);
                             lastServiceDate = lastEventDate;
                             cycle = parity + 1;
@@ -2117,7 +2119,7 @@ namespace BusinessLayer.Pigs
                         break;
                     case 100: //gilt arrival
                         lastEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.ARRIVED_GILT;
+                        status = CommonLibrary.Enumerations.Status.stMaidenGilt;
                         events.Rows[i][5] = Language.GetString("GiltArrival");
                         arrivalDate = lastEventDate;
                         break;
@@ -2128,11 +2130,11 @@ namespace BusinessLayer.Pigs
                         // gives IN_HEAT, and a negative or open result gives OPEN and moves
                         // lastEventDate.
                         if (nl[0].InnerText == "+" || nl[0].InnerText == "Positive" || nl[0].InnerText == "Unknown")
-                            status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                            status = CommonLibrary.Enumerations.Status.stInPig;
                         else
                             if (nl[0].InnerText == "-" || nl[0].InnerText == "O" || nl[0].InnerText == "Open/NIP" || nl[0].InnerText == "Negative")
                             {
-                                status = CommonLibrary.Enumerations.Status.OPEN;
+                                status = CommonLibrary.Enumerations.Status.stPregCheckNeg;
                                 lastEventDate = (DateTime)events.Rows[i][0];
                             }
                         events.Rows[i][5] = Language.GetString("PregCheckResult");
@@ -2140,7 +2142,7 @@ namespace BusinessLayer.Pigs
                     case 200: //observed heat
                         if (cycle > 0)
                         {
-                            status = CommonLibrary.Enumerations.Status.OPEN;
+                            status = CommonLibrary.Enumerations.Status.stPregCheckNeg;
                             lastEventDate = (DateTime)events.Rows[i][0];
                         }
                         else
@@ -2152,7 +2154,7 @@ namespace BusinessLayer.Pigs
                         lastFarrowedDate = lastEventDate;
                         parity++;
                         events.Rows[i][5] = Language.GetString("Farrowing");
-                        status = CommonLibrary.Enumerations.Status.FARROWED;
+                        status = CommonLibrary.Enumerations.Status.stLactating;
                         break;
                     case 210: //piglet death
                         events.Rows[i][5] = Language.GetString("PigletDeath");
@@ -2194,12 +2196,12 @@ namespace BusinessLayer.Pigs
                         // A transfer-on puts back the status saved by the last transfer-off unless
                         // a mating has since set IN_HEAT, and clears the disposal date so the sow
                         // counts as active again.
-                        if (prevstatus != 0 && status != CommonLibrary.Enumerations.Status.IN_HEAT) status = prevstatus;
+                        if (prevstatus != 0 && status != CommonLibrary.Enumerations.Status.stInPig) status = prevstatus;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         disposalDate = System.DateTime.MaxValue;
                         break;
                     case 270: //mating
-                        status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                        status = CommonLibrary.Enumerations.Status.stInPig;
                         // The same three-way split as RefreshHeaderDetails: a new cycle after more
                         // than 125 days, a repeat after more than 6 days, otherwise another mating
                         // of the same service.
@@ -2253,30 +2255,30 @@ namespace BusinessLayer.Pigs
                         }
                         break;
                     case 272: //abortion
-                        status = CommonLibrary.Enumerations.Status.ABORTED;  //abortion
+                        status = CommonLibrary.Enumerations.Status.stAborted;  //abortion
                         events.Rows[i][5] = Language.GetString("Abortion");
                         lastEventDate = (DateTime)events.Rows[i][0];
                         break;
                     case 260: //nurse sows
                         lastEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.NURSE; //nurse
+                        status = CommonLibrary.Enumerations.Status.stLactatingNurse; //nurse
                         events.Rows[i][5] = Language.GetString("NurseSows");
                         break;
                     case 265: //complete weaning
                         lastEventDate = (DateTime)events.Rows[i][0];
                         lastWeanedDate = lastEventDate;
                         events.Rows[i][5] = Language.GetString("CompleteWeaning");
-                        status = CommonLibrary.Enumerations.Status.WEANED;
+                        status = CommonLibrary.Enumerations.Status.stDry;
                         break;
                     case 298: //sow died
-                        status = CommonLibrary.Enumerations.Status.INACTIVE;
+                        status = CommonLibrary.Enumerations.Status.stDisposedSow;
                         events.Rows[i][5] = Language.GetString("Died");
                         lastEventDate = (DateTime)events.Rows[i][0];
                         disposalDate = lastEventDate;
                         died = 1;
                         break;
                     case 300: //sold
-                        status = CommonLibrary.Enumerations.Status.INACTIVE;
+                        status = CommonLibrary.Enumerations.Status.stDisposedSow;
                         events.Rows[i][5] = Language.GetString("Sold");
                         lastEventDate = (DateTime)events.Rows[i][0];
                         disposalDate = lastEventDate;
@@ -2287,7 +2289,7 @@ namespace BusinessLayer.Pigs
                     case 295: //female transfer
                         events.Rows[i][5] = Language.GetString("FemaleTransfer");
                         prevstatus = status;
-                        status = CommonLibrary.Enumerations.Status.INACTIVE;
+                        status = CommonLibrary.Enumerations.Status.stDisposedSow;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         disposalDate = lastEventDate;
                         died = 2;
@@ -2344,7 +2346,7 @@ namespace BusinessLayer.Pigs
                                 }
                                 break;
                             case 270:
-                                status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                                status = CommonLibrary.Enumerations.Status.stInPig;
                                 // For example, matings on days 0 and 3 and a busObj dated day 3
                                 // give lastServiceDate day 0 and matingNumber 2, since day 3 is
                                 // within 6 days of day 0.
@@ -2398,7 +2400,7 @@ namespace BusinessLayer.Pigs
                         }
                         break;
                     case 270:
-                        status = CommonLibrary.Enumerations.Status.IN_HEAT;
+                        status = CommonLibrary.Enumerations.Status.stInPig;
                         // Matings within 6 days of the last service leave lastServiceDate
                         // unchanged, so it always points at the first mating of the latest
                         // service.
@@ -2472,7 +2474,7 @@ namespace BusinessLayer.Pigs
                                 currentservice = DateTime.ParseExact(servedDate[0].InnerText, "yyyyMMdd", Language.provider);
                                 if (r != null)
                                 {
-                                    r[1] = CommonLibrary.Enumerations.EventCode.MATING_SERVICE;
+                                    r[1] = CommonLibrary.Enumerations.EventCode.MATINGS;
                                     events.Rows[i][0] = currentservice;
                                 }
                             }
@@ -2656,7 +2658,7 @@ namespace BusinessLayer.Pigs
                         lastMajorEvent = Language.GetString("Farrowing");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
                         countFarrowings++;
-                        status = CommonLibrary.Enumerations.Status.FARROWED;
+                        status = CommonLibrary.Enumerations.Status.stLactating;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         if (lastServiceDate != System.DateTime.MinValue)
                             sumGestationLength += lastMajorEventDate.Subtract(lastServiceDate).Days;
@@ -2742,7 +2744,7 @@ namespace BusinessLayer.Pigs
                     case 260: //nurse sows
                         lastMajorEvent = Language.GetString("NurseSows");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.NURSE; //nurse
+                        status = CommonLibrary.Enumerations.Status.stLactatingNurse; //nurse
                         cpNurseSow = true;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         nl = doc.GetElementsByTagName("TW");
@@ -2791,7 +2793,7 @@ namespace BusinessLayer.Pigs
                     case 265:  //complete weaning
                         lastMajorEvent = Language.GetString("CompleteWeaning");
                         lastMajorEventDate = (DateTime)events.Rows[i][0];
-                        status = CommonLibrary.Enumerations.Status.WEANED;
+                        status = CommonLibrary.Enumerations.Status.stDry;
                         lastEventDate = (DateTime)events.Rows[i][0];
                         lastWeanedDate = lastEventDate;
                         //current
@@ -2974,7 +2976,7 @@ namespace BusinessLayer.Pigs
                         // a gilt arrival, a sow arrival or an earlier marking.
                         if ((short)evBefore[1] == 105)
                         validBefore = true;
-                        else if (status == CommonLibrary.Enumerations.Status.RETAINED_GILT) 
+                        else if (status == CommonLibrary.Enumerations.Status.stRetainedGilt) 
                         validBefore = true;
                         else
                         if ((short)evBefore[1] == 100) ev.dictOfErrors.Add("Identity", Language.GetString("CanNotMAGiltArrived"));
@@ -3026,10 +3028,10 @@ namespace BusinessLayer.Pigs
                                                     if ((short)evBefore[1] == 105)
                                                         ev.dictOfErrors.Add("Sow Identity", Language.GetString("MatingOnRetainedGilt"));
                                                     else 
-                                                    if ((short)evBefore[1] == 294 && status == CommonLibrary.Enumerations.Status.RETAINED_GILT)
+                                                    if ((short)evBefore[1] == 294 && status == CommonLibrary.Enumerations.Status.stRetainedGilt)
                                                         ev.dictOfErrors.Add("Sow Identity", Language.GetString("MatingOnRetainedGilt"));
                                                     else
-                                                        if ((short)evBefore[1] == 294 && status != CommonLibrary.Enumerations.Status.RETAINED_GILT)
+                                                        if ((short)evBefore[1] == 294 && status != CommonLibrary.Enumerations.Status.stRetainedGilt)
                                                             validBefore = true;
                     }
                     break;
@@ -3104,7 +3106,7 @@ namespace BusinessLayer.Pigs
                                     ev.DictOfErrors.Add("Gestating", Language.GetString("FarrowingGr125Gestation"));
                                 else
                                 {
-                                    if (status == CommonLibrary.Enumerations.Status.OPEN)
+                                    if (status == CommonLibrary.Enumerations.Status.stPregCheckNeg)
                                         ev.DictOfWarnings.Add("Gestating", Language.GetString("PregNegaFarrowWarning"));
                                     validBefore = true;
                                 }

@@ -40,15 +40,15 @@ namespace BusinessLayer.Reports
                                         SELECT primary_identity as [Identity]
                                              , current_parity as [Parity]
                                              , CASE WHEN current_cycle = 0 THEN 'Gilt' ELSE 'Sow' END as [Sex]
-                                             , CASE WHEN current_status = "+(short)Enumerations.StatusCodeSow.Aborted+ @" THEN 'Aborted'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.GiltMA + @" THEN 'GiltMA'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.WeanedNotRebred + @" THEN 'WNDry'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.Lactating + @" THEN 'Lactating'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.Lost + @" THEN 'LactNS'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.MaidenGilt + @" THEN 'MaidenGilt'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.Served + @" THEN 'SIP'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.DryOpen + @" THEN 'PregNegOpen'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.RetainedGilt + @" THEN 'RetainedGilt'
+                                             , CASE WHEN current_status = "+(short)Enumerations.Status.stAborted+ @" THEN 'Aborted'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stAvailableGilt + @" THEN 'GiltMA'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stDry + @" THEN 'WNDry'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stLactating + @" THEN 'Lactating'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stLactatingNurse + @" THEN 'LactNS'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stMaidenGilt + @" THEN 'MaidenGilt'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stInPig + @" THEN 'SIP'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stPregCheckNeg + @" THEN 'PregNegOpen'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stRetainedGilt + @" THEN 'RetainedGilt'
                                                ELSE '' END as [Status]
                                              , genetics as [Genetics]
                                              , barn+CASE WHEN (room IS NULL) OR (room = '') THEN '' ELSE '-'+room END
@@ -59,8 +59,8 @@ namespace BusinessLayer.Reports
                                         SELECT primary_identity as [Identity]
                                              , '' [Parity]
                                              , 'Boar' as [Sex]
-                                             , CASE WHEN current_status = " + (short)Enumerations.StatusCodeBoar.UnworkedBoar + @" THEN 'UnworkedBoar'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeBoar.WorkingBoar + @" THEN 'WorkingBoar'
+                                             , CASE WHEN current_status = " + (short)Enumerations.Status.stUnworkedBoar + @" THEN 'UnworkedBoar'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stWorkingBoar + @" THEN 'WorkingBoar'
                                                ELSE '' END as [Status]
                                              , genetics as [Genetics]
                                              , '' as [Location]
@@ -74,15 +74,15 @@ namespace BusinessLayer.Reports
                                         SELECT primary_identity as [Identity]
                                              , current_parity as [Parity]
                                              , CASE WHEN current_cycle = 0 THEN 'Gilt' ELSE 'Sow' END as [Sex]
-                                             , CASE WHEN current_status = " + (short)Enumerations.StatusCodeSow.Aborted + @" THEN 'Aborted'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.GiltMA + @" THEN 'GiltMA'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.WeanedNotRebred + @" THEN 'WNDry'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.Lactating + @" THEN 'Lactating'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.Lost + @" THEN 'LactNS'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.MaidenGilt + @" THEN 'MaidenGilt'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.Served + @" THEN 'SIP'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.DryOpen + @" THEN 'PregNegOpen'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeSow.RetainedGilt + @" THEN 'RetainedGilt'
+                                             , CASE WHEN current_status = " + (short)Enumerations.Status.stAborted + @" THEN 'Aborted'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stAvailableGilt + @" THEN 'GiltMA'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stDry + @" THEN 'WNDry'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stLactating + @" THEN 'Lactating'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stLactatingNurse + @" THEN 'LactNS'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stMaidenGilt + @" THEN 'MaidenGilt'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stInPig + @" THEN 'SIP'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stPregCheckNeg + @" THEN 'PregNegOpen'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stRetainedGilt + @" THEN 'RetainedGilt'
                                                ELSE '' END as [Status]
                                              , genetics as [Genetics]
                                              , barn+CASE WHEN (room IS NULL) OR (room = '') THEN '' ELSE '-'+room END
@@ -96,8 +96,8 @@ namespace BusinessLayer.Reports
                                         SELECT primary_identity as [Identity]
                                              , '' [Parity]
                                              , 'Boar' as [Sex]
-                                             , CASE WHEN current_status = " + (short)Enumerations.StatusCodeBoar.UnworkedBoar + @" THEN 'UnworkedBoar'
-                                                    WHEN current_status = " + (short)Enumerations.StatusCodeBoar.WorkingBoar + @" THEN 'WorkingBoar'
+                                             , CASE WHEN current_status = " + (short)Enumerations.Status.stUnworkedBoar + @" THEN 'UnworkedBoar'
+                                                    WHEN current_status = " + (short)Enumerations.Status.stWorkingBoar + @" THEN 'WorkingBoar'
                                                ELSE '' END as [Status]
                                              , genetics as [Genetics]
                                              , '' as [Location]

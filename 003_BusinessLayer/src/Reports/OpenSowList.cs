@@ -22,6 +22,11 @@ namespace BusinessLayer.Reports
     public class OpenSowList : boReports
     {
         /// <summary>
+        /// Columns of the report table, in the order of the SELECT aliases
+        /// </summary>
+        private enum ColumnNames { Identity, Parity, Type, DaysOpen, Location }
+
+        /// <summary>
         /// Flag set to true if aborted sows need to be included in the report, else false
         /// </summary>
         private bool includeAborted;

@@ -76,11 +76,11 @@ namespace BusinessLayer.Reports
             // Builds a comma-separated list of status codes for the IN clause: Wean always, plus
             // Abort and PregCheckNeg when their flags are set. With both flags set, the list holds
             // three codes.
-            string statusString = ((short)Enumerations.Status.Wean).ToString();
+            string statusString = ((short)Enumerations.Status.stInPig).ToString();
             if (this.includeAborted)
-                statusString += "," + ((short)Enumerations.Status.Abort).ToString();
+                statusString += "," + ((short)Enumerations.Status.stAborted).ToString();
             if (this.includePregCheckNeg)
-                statusString += "," + ((short)Enumerations.Status.PregCheckNeg).ToString();
+                statusString += "," + ((short)Enumerations.Status.stPregCheckNeg).ToString();
 
             try
             {
