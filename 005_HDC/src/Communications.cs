@@ -115,7 +115,7 @@ namespace HDC
 
             if (SystemState.ConnectionsNetworkCount > 0 || SystemState.ConnectionsModemCount > 0)
             {
-                DataAccessLayer.log.log2file("Communications", "Start", "Setting listener up, Build" + Release.VERSION_NUMBER);
+                DataAccessLayer.Logger.log2file("Communications", "Start", "Setting listener up, Build" + Release.VERSION_NUMBER);
                 SetupListener();
             }
         }
@@ -146,7 +146,7 @@ namespace HDC
         static void TakeDownListener()
         {
             currentSyncState = SyncState.Disconnected;
-            if (tcpCommunicator.Server.Connected)
+            if (tcpCommunicator != null)
             {
                 tcpCommunicator.Stop();
             }
@@ -179,13 +179,13 @@ namespace HDC
             try
             {
                 tcpCommunicator = new TcpListener(IPAddress.Any, Configurations.portToSendData);
-                DataAccessLayer.log.log2file("Communication", "ListenerThread", "starting TcpListener");
+                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "starting TcpListener");
                 tcpCommunicator.Start();
-                DataAccessLayer.log.log2file("Communication", "ListenerThread", "TcpListener started");
+                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "TcpListener started");
             }
             catch (Exception ex)
             {
-                DataAccessLayer.log.log2file("Communication", "ListenerThread", "TCPException", ex.StackTrace);
+                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "TCPException", ex.StackTrace);
                 MessageBox.Show("ListenerThread first try/catch error: \n" + ex.Message);
             }
 
@@ -197,7 +197,7 @@ namespace HDC
                         return;
 
                     TcpClient client = tcpCommunicator.AcceptTcpClient();
-                    DataAccessLayer.log.log2file("Communication", "ListenerThread", "Connected to HDM");
+                    DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Connected to HDM");
 
                     string hdmIp = ((IPEndPoint)client.Client.RemoteEndPoint).Address.ToString();
                     Configurations.ipAddressHDM = hdmIp;
@@ -214,11 +214,11 @@ namespace HDC
                         try
                         {
                             direction = br.ReadByte();
-                            DataAccessLayer.log.log2file("Communication", "ListenerThread", "Read Byte" + direction.ToString());
+                            DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Read Byte" + direction.ToString());
                         }
                         catch (SocketException socketEx)
                         {
-                            DataAccessLayer.log.log2file("Communication", "ListenerThread", "Socket Exception", socketEx.StackTrace);
+                            DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Socket Exception", socketEx.StackTrace);
                             MessageBox.Show(Language.GetString("HDMDBError"),
                                 Language.GetString("NoResponsefromHDM"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                         }
@@ -226,7 +226,7 @@ namespace HDC
                         if (direction == 0)
                         {
                             HDC.Invoke(HDC.disbleAllDialogue);
-                            DataAccessLayer.log.log2file("Communication", "ListenerThread", "Disabling all HDC dialogues");
+                            DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Disabling all HDC dialogues");
                             try
                             {
 
@@ -236,23 +236,23 @@ namespace HDC
 
                                     BusinessLayer.Synchronization.SendEventsFromHDCtoHDM();
                                 }
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "Sending success flag to server");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Sending success flag to server");
 
                                 stream.WriteByte(SuccessFlag);
                             }
                             catch (Exception ex)
                             {
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "Sending error flag to server");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Sending error flag to server");
 
                                 string theErr1 = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
 
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "Exception proc 0, message : " + ex.Message + " - " + theErr1, ex.StackTrace);
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Exception proc 0, message : " + ex.Message + " - " + theErr1, ex.StackTrace);
                                 stream.WriteByte(ErrorFlag);
                                 HDC.Invoke(HDC.enableAllDialogue);
                             }
                             finally
                             {
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "enable all HDC dialogue");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "enable all HDC dialogue");
 
                             }
                         }
@@ -260,7 +260,7 @@ namespace HDC
                         {
                             String MsgBody = Language.GetString("Syncprocessfailed");
                             HDC.Invoke(HDC.disbleAllDialogue);
-                            DataAccessLayer.log.log2file("Communication", "ListenerThread", "Disabling all HDC dialogues");
+                            DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Disabling all HDC dialogues");
                             try
                             {
                                 // Send all new data.
@@ -269,22 +269,22 @@ namespace HDC
                                 LookupItems.RefreshAllLookupItems();
 
                                 stream.WriteByte(SuccessFlag);
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "Sending success flag to server");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Sending success flag to server");
                                 MsgBody = Language.GetString("Syncprocesscompleted");
                             }
                             catch (Exception ex)
                             {
                                 MsgBody = Language.GetString("Syncprocessfailed");
                                 string theErr1 = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "Exception Proc 1," + ex.Message + " " + theErr1, ex.StackTrace);
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Exception Proc 1," + ex.Message + " " + theErr1, ex.StackTrace);
                                 stream.WriteByte(ErrorFlag);
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "Sending error flag to server");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Sending error flag to server");
                             }
                             finally
                             {
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "Closing Sql Express connection");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Closing Sql Express connection");
                                 ConnControl.CloseSqlExpressConnection();
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread", "enabling all HDC dialogues");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "enabling all HDC dialogues");
                                 HDC.Invoke(HDC.enableAllDialogue);
 
                                 MessageBox.Show(MsgBody, Language.GetString("SyncProcess"), MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
@@ -292,33 +292,33 @@ namespace HDC
                         }
                         else if (direction == 4)
                         {
-                            DataAccessLayer.log.log2file("Communication", "ListenerThread proc4", "Sending success flag to server");
+                            DataAccessLayer.Logger.log2file("Communication", "ListenerThread proc4", "Sending success flag to server");
                             stream.WriteByte(SuccessFlag);
-                            DataAccessLayer.log.log2file("Communication", "ListenerThread proc4 ", "Success after stream.writebyte");
+                            DataAccessLayer.Logger.log2file("Communication", "ListenerThread proc4 ", "Success after stream.writebyte");
                         }
                         else if(direction == 7) 
                         {
                             if (!BusinessLayer.Synchronization.HasHsfBeenImportedOnHDM())
                             {
                                 stream.WriteByte((byte)(1)); //1 for not imported
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread proc4", "Sending success flag to server");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread proc4", "Sending success flag to server");
                             }
                             else
                             {
                                 stream.WriteByte((byte)(2)); //2 for imported
-                                DataAccessLayer.log.log2file("Communication", "ListenerThread proc4", "Sending success flag to server");
+                                DataAccessLayer.Logger.log2file("Communication", "ListenerThread proc4", "Sending success flag to server");
                             }
                         }
                         else
                         {
-                            DataAccessLayer.log.log2file("Communication", "ListenerThread proc no", "Sending error flag to server");
+                            DataAccessLayer.Logger.log2file("Communication", "ListenerThread proc no", "Sending error flag to server");
                             stream.WriteByte(ErrorFlag);
                         }
                     }
                     catch (Exception ex)
                     {
                         string theErr1 = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                        DataAccessLayer.log.log2file("Communication", "new catch block", "Error: " + ex.Message + " - " + theErr1, ex.StackTrace);
+                        DataAccessLayer.Logger.log2file("Communication", "new catch block", "Error: " + ex.Message + " - " + theErr1, ex.StackTrace);
                     }
                     finally
                     {
@@ -332,8 +332,8 @@ namespace HDC
                 }
                 catch (SocketException socketEx)
                 {
-                    DataAccessLayer.log.log2file("Communication", "ListenerThread", "Exception before outer most", socketEx.StackTrace);
-                    DataAccessLayer.log.log2file("Communication", "SocketException", "socket error code & Message : " + socketEx.ErrorCode, socketEx.Message);
+                    DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Exception before outer most", socketEx.StackTrace);
+                    DataAccessLayer.Logger.log2file("Communication", "SocketException", "socket error code & Message : " + socketEx.ErrorCode, socketEx.Message);
                     currentSyncState = SyncState.Disconnected;
                     if (socketEx.ErrorCode != 10004)
                         MessageBox.Show("ListenerThread socketexception: \n" + socketEx.Message);
@@ -343,7 +343,7 @@ namespace HDC
                 catch (Exception ex)
                 {
                     string theErr1 = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                    DataAccessLayer.log.log2file("Communication", "ListenerThread", "Exception outer most, " + ex.Message + " - " + theErr1, ex.StackTrace);
+                    DataAccessLayer.Logger.log2file("Communication", "ListenerThread", "Exception outer most, " + ex.Message + " - " + theErr1, ex.StackTrace);
                     currentSyncState = SyncState.Disconnected;
                     MessageBox.Show("ListenerThread second try/catch error: \n" + ex.Message);
                     break;

@@ -20,7 +20,7 @@ namespace HDC
             catch (Exception ex)
             {
                 string theErr = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
-                log.log2file("Application", "Application", ex.Message + " - " + theErr, ex.StackTrace);
+                Logger.log2file("Application", "Application", ex.Message + " - " + theErr, ex.StackTrace);
                 Application.Exit();
                 MessageBox.Show(ex.Message, "Dorrilix Mobile");
             }

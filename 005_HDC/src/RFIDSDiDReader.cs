@@ -11,7 +11,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Threading;
-using Sdid121XManaged;
+using SDiD121X;
 
 namespace HDC
 {
@@ -184,7 +184,7 @@ namespace HDC
             ret = fdx.IsTagAvailable(uid);
             
 
-            if (ret == SDiD121X.ERR.OK)
+            if (ret == SDiD121X.ERR.NONE)
             {
                 fdx.GetLastCountryCode(ref ctryCode);
                 fdx.GetLastNIC(nic);
@@ -213,7 +213,7 @@ namespace HDC
             {
                 ret = hdx.IsTagAvailable(uid);
 
-                if (ret == SDiD121X.ERR.OK)
+                if (ret == SDiD121X.ERR.NONE)
                 {
                     hdx.GetLastCountryCode(ref ctryCode);
                     hdx.GetLastNIC(nic);
