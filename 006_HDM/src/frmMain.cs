@@ -305,12 +305,13 @@ namespace HDM
 
         private void tsbDeleteHandheld_Click(object sender, EventArgs e)
         {
-            // Removing the bound row also removes it from dsHHIdents. AcceptChanges then commits
+            // Deleting the selected row's data row removes it from dsHHIdents and the grid (Mono's
+            // grid does not pass a removed row on to its data source). AcceptChanges then commits
             // the deletion so WriteXml saves the list, with its schema, without that row. Finally
             // the tiles are rebuilt so its tile disappears.
             if (this.dataGridView1.SelectedRows.Count == 1)
             {
-                this.dataGridView1.Rows.Remove(this.dataGridView1.SelectedRows[0]);
+                ((DataRowView)this.dataGridView1.SelectedRows[0].DataBoundItem).Row.Delete();
                 this.dsHHIdents.HHIdents.AcceptChanges();
                 this.dsHHIdents.HHIdents.WriteXml(XmlSettings.hhIPsAndIdentsFile, System.Data.XmlWriteMode.WriteSchema);
 

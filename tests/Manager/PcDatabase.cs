@@ -1,0 +1,67 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DataAccessLayer;
+
+namespace Tests.Manager
+{
+    /// <summary>
+    /// Helpers of the HDM tests. The PC database is the SQL Server stand-in of the collection
+    /// "SQL Server stand-in" (tests/SqlServer), built by HDM's own start code.
+    /// </summary>
+    public static class PcDatabase
+    {
+        public static string NewFolder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "hdmtests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        public static object Scalar(string sql)
+        {
+            SqlCommand cmd = ConnControl.ExpressConnection.CreateCommand();
+            cmd.CommandText = sql;
+            return cmd.ExecuteScalar();
+        }
+
+        public static void Execute(string sql)
+        {
+            SqlCommand cmd = ConnControl.ExpressConnection.CreateCommand();
+            cmd.CommandText = sql;
+            cmd.ExecuteNonQuery();
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>Runs a form's event handler, as its button or menu item would.</summary>
+        public static void Click(object owner, string handler)
+        {
+            owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Runs code that ends with an information box (MessageBox.Show blocks under Mono): a
+        /// timer on this thread closes every modal form as soon as it opens.
+        /// </summary>
+        public static void ClosingMessageBoxes(Action action)
+        {
+            using (Timer timer = new Timer() { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                        f.Close();
+                };
+                timer.Start();
+                action();
+            }
+        }
+    }
+}

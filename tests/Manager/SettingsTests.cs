@@ -1,0 +1,93 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Windows.Forms;
+using DataAccessLayer;
+using HDM;
+using Xunit;
+using static Tests.Manager.PcDatabase;
+
+namespace Tests.Manager
+{
+    [Collection("SQL Server stand-in")]
+    public class SettingsTests : IDisposable
+    {
+        readonly string settingsFile = Application.StartupPath + "\\ExportFilePath.xml";
+        readonly string before;
+        readonly string dir = NewFolder();
+
+        readonly Tests.SqlServer.SqlServerFixture server;
+
+        public SettingsTests(Tests.SqlServer.SqlServerFixture server)
+        {
+            this.server = server;
+            before = File.Exists(settingsFile) ? File.ReadAllText(settingsFile) : null;
+        }
+
+        public void Dispose()
+        {
+            if (before == null) File.Delete(settingsFile); else File.WriteAllText(settingsFile, before);
+        }
+
+        static dlgMaintenanceTool Loaded()
+        {
+            dlgMaintenanceTool tool = new dlgMaintenanceTool();
+            Click(tool, "dlgMaintenanceTool_Load");
+            return tool;
+        }
+
+        void SaveAutoExportTo(string folder)
+        {
+            dlgMaintenanceTool tool = new dlgMaintenanceTool();
+            Field<RadioButton>(tool, "rdbautogenerate").Checked = true;
+            Field<CheckBox>(tool, "chkSaveTo").Checked = true;
+            Field<TextBox>(tool, "txtsave").Text = folder;
+            ClosingMessageBoxes(() => Click(tool, "btnSave_Click"));
+        }
+
+        [Fact]
+        public void SavedSynchronizationSettingsLoadBack()
+        {
+            string folder = Path.Combine(dir, "htf");
+            SaveAutoExportTo(folder);
+
+            dlgMaintenanceTool tool = Loaded();
+            Assert.True(Field<RadioButton>(tool, "rdbautogenerate").Checked);
+            Assert.True(Field<CheckBox>(tool, "chkSaveTo").Checked);
+            Assert.False(Field<CheckBox>(tool, "chkPostTo").Checked);
+            Assert.Equal(folder, Field<TextBox>(tool, "txtsave").Text);
+            Assert.True(Directory.Exists(folder));
+        }
+
+        [Fact]
+        public void AutoExportWritesTheFileToTheChosenFolder()
+        {
+            server.CreateHDMDatabase("1");
+            Execute("INSERT INTO FARM (number,name,zerodate,hsf_count,hsf_count_guid) VALUES ('1','Farm','20200101',1,'6F9619FF-8B86-D011-B42D-00C04FC964FF')");
+            Execute("INSERT INTO BH_EVENTS (identity_id,is_female,event_date,event_type,status,is_deleted,is_updated,creation_date,xml_event_fields) VALUES ('S1',1,'20240210',287,1,0,0,'20240210','<Event><Note>Thin</Note></Event>')");
+            string folder = Path.Combine(dir, "htf");
+            SaveAutoExportTo(folder);
+
+            // What a sync runs after processing the received events.
+            ClosingMessageBoxes(() => new dlgMaintenanceTool().ExportHTF(0));
+
+            string[] files = Directory.GetFiles(folder, "Farm*.htf");
+            Assert.Single(files);
+            Assert.Equal("S1,287,20240210,\"Thin\",\"\",\"\"", File.ReadAllText(files[0]).Trim());
+        }
+
+        [Fact]
+        public void ASyncWithAutoExportToFtpOnlyIsNotStoppedByTheEmptySavePath()
+        {
+            server.CreateHDMDatabase("1");
+            Execute("INSERT INTO BH_ORIG_EVENTS (transaction_id,is_female,event_date,event_type,status,is_deleted,is_updated,creation_date,xml_event_fields) VALUES (1,1,'20240210',287,1,0,0,'20240210','<Event/>')");
+            File.WriteAllText(settingsFile, "<htf><AutoGenerateHTF>1</AutoGenerateHTF><Save>0</Save><SavePath></SavePath><Post>1</Post><PostType>0</PostType></htf>");
+
+            using (frmMain main = new frmMain())
+                ClosingMessageBoxes(() => Click(main, "synchronizeAll_Click"));
+
+            // The sync went past the folder step: it emptied the previous sync's table.
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM BH_ORIG_EVENTS")));
+        }
+    }
+}
