@@ -22,7 +22,7 @@ namespace DataAccessLayer
         /// check it.
         /// </summary>
         static bool isLogEnable = true;
-        static String filePathMobilePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Dorrilix IDS"+fileName;
+        static String filePathMobilePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DorriLix IDS"+fileName;
         /// <summary>
         /// The log sits beside the running assembly: the directory of the CodeBase URI with its
         /// file:\ (file: on Unix) prefix removed.
