@@ -1,0 +1,132 @@
+using System;
+using System.Data;
+using BusinessLayer.Events;
+using BusinessLayer.Pigs;
+using Xunit;
+using static CommonLibrary.Enumerations;
+
+namespace Tests.Business
+{
+    [Collection("Handheld database")]
+    public class SowEventTests
+    {
+        static readonly DateTime Today = DateTime.Today;
+
+        static string FarrowingXml(string identity)
+        {
+            return Herd.Query("select xml_event_fields from BH_EVENTS where identity_id = @p0 and event_type = 170",
+                              new Sow(identity).IdentityKey).Rows[0][0].ToString();
+        }
+
+        [Fact]
+        public void SowLifeFromArrivalToWeaningKeepsTheHeader()
+        {
+            string boar = Herd.Boar(Today.AddDays(-300));
+            string a = Herd.Id("GA"), b = Herd.Id("SA");
+
+            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, a, Today.AddDays(-200), null);
+            DataRow h = Herd.Sow(a);
+            Assert.Equal((int)Status.stMaidenGilt, Herd.Status(h));
+            Assert.Equal(0, Convert.ToInt32(h["current_parity"]));
+            Assert.Equal(Today.AddDays(-200), Herd.Date(h, "date_arrived"));
+            Assert.Equal(Today.AddDays(-200), Herd.Date(h, "date_gilt_arrived"));
+
+            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, a, Today.AddDays(-150), m => m.MaleIdentity = boar);
+            h = Herd.Sow(a);
+            Assert.Equal((int)Status.stInPig, Herd.Status(h));
+            Assert.Equal(Today.AddDays(-150), Herd.Date(h, "date_last_served"));
+            Assert.Equal(Today.AddDays(-150), Herd.Date(h, "date_gilt_service"));
+            Assert.Equal(1, Convert.ToInt32(h["current_cycle"]));
+
+            Herd.Save<PregnancyCheck>(EventCode.PREGNANCY_CHECK, a, Today.AddDays(-120), p => p.Result = "Positive");
+            Assert.Equal((int)Status.stInPig, Herd.Status(Herd.Sow(a)));
+
+            // A second sow, bought in served, to foster on to.
+            Herd.Save<SowArrival>(EventCode.SOW_ARRIVAL, b, Today.AddDays(-100), s => { s.Parity = "2"; s.ServiceDate = BusinessLayer.Farm.DateToStr(Today.AddDays(-120)); });
+            h = Herd.Sow(b);
+            Assert.Equal((int)Status.stInPig, Herd.Status(h));
+            Assert.Equal(2, Convert.ToInt32(h["current_parity"]));
+            Assert.Equal(Today.AddDays(-120), Herd.Date(h, "date_last_served"));
+
+            Herd.Save<Farrowing>(EventCode.FARROWING, a, Today.AddDays(-36), f => { f.Liveborn = "12"; f.Stillborn = "1"; });
+            h = Herd.Sow(a);
+            Assert.Equal((int)Status.stLactating, Herd.Status(h));
+            Assert.Equal(1, Convert.ToInt32(h["current_parity"]));
+            Assert.Equal(Today.AddDays(-36), Herd.Date(h, "date_last_farrowed"));
+            Herd.Save<Farrowing>(EventCode.FARROWING, b, Today.AddDays(-6), f => f.Liveborn = "8");
+            Assert.Equal(3, Convert.ToInt32(Herd.Sow(b)["current_parity"]));
+
+            // Fostering 2 piglets from A to B counts them off A's litter and on to B's.
+            Herd.Save<Fostering>(EventCode.FOSTERING, a, Today.AddDays(-5), f => { f.IdentityOn = b; f.Piglets = "2"; });
+            Assert.Contains("<OF>2</OF>", FarrowingXml(a));
+            Assert.Contains("<ON>2</ON>", FarrowingXml(b));
+
+            Herd.Save<PartWeaning>(EventCode.PART_WEANING, a, Today.AddDays(-4), w => w.TotalWeaned = "4");
+            Assert.Equal((int)Status.stLactating, Herd.Status(Herd.Sow(a)));
+
+            // 12 born, 2 fostered off, 4 part weaned: the last 6 reconcile without a warning.
+            CompleteWeaning cw = Herd.Save<CompleteWeaning>(EventCode.COMPLETE_WEANING, a, Today.AddDays(-2), w => w.TotalWeaned = "6");
+            Assert.Empty(cw.DictOfWarnings);
+            h = Herd.Sow(a);
+            Assert.Equal((int)Status.stDry, Herd.Status(h));
+            Assert.Equal(Today.AddDays(-2), Herd.Date(h, "date_last_weaned"));
+            Assert.Equal(1, Convert.ToInt32(h["current_parity"]));
+        }
+
+        [Fact]
+        public void DeletingTheLastEventPutsTheHeaderBack()
+        {
+            string boar = Herd.Boar(Today.AddDays(-100));
+            string g = Herd.Id("GD");
+            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, Today.AddDays(-50), null);
+            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, Today.AddDays(-10), m => m.MaleIdentity = boar);
+            Assert.Equal((int)Status.stInPig, Herd.Status(Herd.Sow(g)));
+
+            // As the edit/delete screen does it: the sow by identity, then CanDeleteEvent and DeleteEvent.
+            Sow sow = new Sow(g);
+            int mating = Convert.ToInt32(Herd.Query("select transaction_id from BH_EVENTS where identity_id = @p0 and event_type = 270", sow.IdentityKey).Rows[0][0]);
+            Assert.True(sow.CanDeleteEvent(mating));
+            Assert.True(sow.DeleteEvent(mating));
+
+            DataRow h = Herd.Sow(g);
+            Assert.Equal((int)Status.stMaidenGilt, Herd.Status(h));
+            Assert.Null(Herd.Date(h, "date_last_served"));
+            Assert.Equal(0, Convert.ToInt32(h["current_cycle"]));
+        }
+
+        [Fact]
+        public void FarrowingASowNeverServedIsRefused()
+        {
+            string g = Herd.Id("GF");
+            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, Today.AddDays(-150), null);
+            Farrowing f = Herd.Check<Farrowing>(EventCode.FARROWING, g, Today.AddDays(-1), x => x.Liveborn = "10");
+            Assert.True(f.DictOfErrors.ContainsKey("Gestating"));
+        }
+
+        [Fact]
+        public void PigletDeathWithAnEmptyCountIsRefused()
+        {
+            string boar = Herd.Boar(Today.AddDays(-300));
+            string g = Herd.Id("GL");
+            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, Today.AddDays(-200), null);
+            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, Today.AddDays(-120), m => m.MaleIdentity = boar);
+            Herd.Save<Farrowing>(EventCode.FARROWING, g, Today.AddDays(-5), f => f.Liveborn = "9");
+
+            PigletDeath d = Herd.Check<PigletDeath>(EventCode.PIGLET_LOSS, g, Today, x => x.Piglets = "");
+            Assert.True(d.DictOfErrors.ContainsKey("Piglets"));
+        }
+
+        [Fact]
+        public void PartWeaningCannotWeanEveryPiglet()
+        {
+            string boar = Herd.Boar(Today.AddDays(-300));
+            string g = Herd.Id("GP");
+            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, Today.AddDays(-200), null);
+            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, Today.AddDays(-120), m => m.MaleIdentity = boar);
+            Herd.Save<Farrowing>(EventCode.FARROWING, g, Today.AddDays(-5), f => f.Liveborn = "9");
+
+            PartWeaning w = Herd.Check<PartWeaning>(EventCode.PART_WEANING, g, Today, x => x.TotalWeaned = "9");
+            Assert.True(w.DictOfErrors.ContainsKey("Piglets Weaned"));
+        }
+    }
+}
