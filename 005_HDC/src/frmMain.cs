@@ -1,7 +1,7 @@
 /*
  * The handheld's main screen. On load it makes this program the handheld, creates or upgrades the
- * handheld database and signs the operator on; Start then sets the sync listener (Communications)
- * and the RFID reader going. The screen lists Current and Past entries above the event picker (the
+ * handheld database, starts the sync listener (Communications), signs the operator on and then
+ * sets the RFID reader going. The screen lists Current and Past entries above the event picker (the
  * categories of CustomListviewItems, or KeyboardEventSelection, as Configurations.EventSelection
  * says); the menu holds Reports, Settings and Exit. A tag read goes into the open data-entry or
  * past-entries screen. Closing stops the reader and the listener.
@@ -73,25 +73,24 @@ namespace HDC
             DataAccessLayer.Database.dbSqlCePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DorriLix IDS";
             new DataAccessLayer.Database().CreateHDCDatabase();
 
+            // The listener runs during sign-on too: the operators come from the PC by a sync,
+            // and dlgOperator refreshes its list when one ends.
+            StartListener();
             using (dlgOperator signOn = new dlgOperator())
                 if (signOn.ShowDialog() != DialogResult.OK)
                 {
                     Close();
                     return;
                 }
-            Start();
+            ApplySettings();
         }
 
-        /// <summary>
-        /// Sets the sync listener and the RFID reader going and fills the screen.
-        /// </summary>
-        internal void Start()
+        internal void StartListener()
         {
             Communications.HDC = this;
             Communications.NetworkConState = new SystemState(SystemProperty.ConnectionsNetworkCount);
             Communications.ModemConState = new SystemState(SystemProperty.ConnectionsModemCount);
             Communications.Start();
-            ApplySettings();
         }
 
         private void frmMain_Closing(object sender, CancelEventArgs e)
@@ -140,7 +139,7 @@ namespace HDC
         /// <summary>
         /// Follows the settings: texts in the current language, the reader and the picker mode.
         /// </summary>
-        private void ApplySettings()
+        internal void ApplySettings()
         {
             mnuiOpen.Text = Language.GetString("OpenEvent");
             mnuiMenu.Text = Language.GetString("Menu");
