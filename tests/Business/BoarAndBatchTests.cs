@@ -53,14 +53,7 @@ namespace Tests.Business
         [Fact]
         public void BatchWeaningWeansEverySowOfTheList()
         {
-            string boar = Herd.Boar(Today.AddDays(-300));
-            string a = Herd.Id("BW"), b = Herd.Id("BW");
-            foreach (string sow in new[] { a, b })
-            {
-                Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, sow, Today.AddDays(-200), null);
-                Herd.Save<MatingNaturalAI>(EventCode.MATINGS, sow, Today.AddDays(-140), m => m.MaleIdentity = boar);
-                Herd.Save<Farrowing>(EventCode.FARROWING, sow, Today.AddDays(-25), f => f.Liveborn = "10");
-            }
+            string a = Herd.FarrowedSow("BW", Today.AddDays(-25), "10"), b = Herd.FarrowedSow("BW", Today.AddDays(-25), "10");
             // 20 piglets over the two sows: a complete weaning of 10 on each.
             Herd.Save<BatchWeaning>(EventCode.BATCH_WEANING, "", Today, w => { w.FemaleIdentities = a + "," + b; w.Piglets = "20"; });
             foreach (string sow in new[] { a, b })

@@ -107,6 +107,17 @@ namespace Tests.Business
             return id;
         }
 
+        /// <summary>A gilt arrived, served by a new boar 114 days before farrowing, farrowed.</summary>
+        public static string FarrowedSow(string prefix, DateTime farrowed, string liveborn)
+        {
+            string boar = Boar(farrowed.AddDays(-300));
+            string sow = Id(prefix);
+            Save<GiltArrival>(EventCode.GILT_ARRIVAL, sow, farrowed.AddDays(-200), null);
+            Save<MatingNaturalAI>(EventCode.MATINGS, sow, farrowed.AddDays(-114), m => m.MaleIdentity = boar);
+            Save<Farrowing>(EventCode.FARROWING, sow, farrowed, f => f.Liveborn = liveborn);
+            return sow;
+        }
+
         /// <summary>A boar on the farm since the given date, for matings.</summary>
         public static string Boar(DateTime arrived)
         {

@@ -137,11 +137,7 @@ namespace Tests.Business
             ProductionSummary summary = new ProductionSummary { StartDate = day, EndDate = day };
             DataTable before = Run(summary, ProductionSummary.SetDataGridStyle);
 
-            string boar = Herd.Boar(day.AddDays(-300));
-            string g = Herd.Id("PS");
-            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, day.AddDays(-200), null);
-            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, day.AddDays(-114), m => m.MaleIdentity = boar);
-            Herd.Save<Farrowing>(EventCode.FARROWING, g, day, f => { f.Liveborn = "11"; f.Stillborn = "2"; });
+            string g = Herd.FarrowedSow("PS", day, "11");
             Herd.Save<PigletDeath>(EventCode.PIGLET_LOSS, g, day.AddDays(1), d => d.Piglets = "3");
 
             DataTable after = Run(new ProductionSummary { StartDate = day, EndDate = day }, ProductionSummary.SetDataGridStyle);

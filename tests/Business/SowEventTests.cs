@@ -106,11 +106,7 @@ namespace Tests.Business
         [Fact]
         public void PigletDeathWithAnEmptyCountIsRefused()
         {
-            string boar = Herd.Boar(Today.AddDays(-300));
-            string g = Herd.Id("GL");
-            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, Today.AddDays(-200), null);
-            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, Today.AddDays(-120), m => m.MaleIdentity = boar);
-            Herd.Save<Farrowing>(EventCode.FARROWING, g, Today.AddDays(-5), f => f.Liveborn = "9");
+            string g = Herd.FarrowedSow("GL", Today.AddDays(-5), "9");
 
             PigletDeath d = Herd.Check<PigletDeath>(EventCode.PIGLET_LOSS, g, Today, x => x.Piglets = "");
             Assert.True(d.DictOfErrors.ContainsKey("Piglets"));
@@ -119,11 +115,7 @@ namespace Tests.Business
         [Fact]
         public void PartWeaningCannotWeanEveryPiglet()
         {
-            string boar = Herd.Boar(Today.AddDays(-300));
-            string g = Herd.Id("GP");
-            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, Today.AddDays(-200), null);
-            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, Today.AddDays(-120), m => m.MaleIdentity = boar);
-            Herd.Save<Farrowing>(EventCode.FARROWING, g, Today.AddDays(-5), f => f.Liveborn = "9");
+            string g = Herd.FarrowedSow("GP", Today.AddDays(-5), "9");
 
             PartWeaning w = Herd.Check<PartWeaning>(EventCode.PART_WEANING, g, Today, x => x.TotalWeaned = "9");
             Assert.True(w.DictOfErrors.ContainsKey("Piglets Weaned"));
