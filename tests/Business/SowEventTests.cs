@@ -120,5 +120,23 @@ namespace Tests.Business
             PartWeaning w = Herd.Check<PartWeaning>(EventCode.PART_WEANING, g, Today, x => x.TotalWeaned = "9");
             Assert.True(w.DictOfErrors.ContainsKey("Piglets Weaned"));
         }
+
+        [Fact]
+        public void BatchLocationChangeMovesEverySowOfTheRoom()
+        {
+            string barn = Herd.Id("X"), to = Herd.Id("Y");
+            string a = Herd.Id("LA"), b = Herd.Id("LB");
+            foreach (string sow in new[] { a, b })
+                Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, sow, Today.AddDays(-20), g => { g.Barn = barn; g.Room = "1"; });
+            Assert.Equal(barn, Herd.Sow(a)["barn"]);
+
+            Herd.Save<FemaleLocToLocMovement>(EventCode.BATCH_LOCATION_CHANGE, "", Today, m => { m.FromBarn = barn; m.FromRoom = "1"; m.ToBarn = to; m.ToRoom = "2"; });
+            foreach (string sow in new[] { a, b })
+            {
+                DataRow h = Herd.Sow(sow);
+                Assert.Equal(to, h["barn"]);
+                Assert.Equal("2", h["room"]);
+            }
+        }
     }
 }
