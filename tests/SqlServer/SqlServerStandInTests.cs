@@ -8,6 +8,7 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using BusinessLayer;
 using DataAccessLayer;
 using SqlServerStandIn;
 using Xunit;
@@ -110,6 +111,65 @@ namespace Tests.SqlServer
                 Assert.Equal(new object[] { 1, 1, 1, 5, "" }, new[] { r[0], r[1], r[2], r[3], r[4] });
                 Assert.False(r.Read());
             }
+        }
+
+        // Inserts an event row as the handheld's sync does (status 0, date as yyyyMMdd text).
+        static void SentEvent(string identityKey, short eventType, DateTime date, string xml)
+        {
+            SqlCommand cmd = new SqlCommand(@"INSERT INTO [BH_EVENTS] (identity_id, is_female, status, event_date, event_type, creation_date, xml_event_fields, is_deleted, is_updated)
+                                              VALUES (@key, 1, 0, @date, @type, @created, @xml, 0, 0)", ConnControl.ExpressConnection);
+            cmd.Parameters.AddWithValue("@key", identityKey);
+            cmd.Parameters.AddWithValue("@date", date.ToString("yyyyMMdd"));
+            cmd.Parameters.AddWithValue("@type", eventType);
+            cmd.Parameters.AddWithValue("@created", DateTime.Now);
+            cmd.Parameters.AddWithValue("@xml", xml);
+            cmd.ExecuteNonQuery();
+        }
+
+        [Fact]
+        public void LogBLCounts_ComeBackAsInt()
+        {
+            server.CreateHDMDatabase("1");
+            Assert.Equal(0, LogBL.maxTransactionIdHDM());
+
+            SentEvent("K1", (short)EventCode.SOW_NOTE, DateTime.Today, "<E></E>");
+            SentEvent("K1", (short)EventCode.SOW_NOTE, DateTime.Today, "<E></E>");
+            new SqlCommand("UPDATE BH_EVENTS SET status = 1 WHERE transaction_id = 2", ConnControl.ExpressConnection).ExecuteNonQuery();
+
+            Assert.Equal(2, LogBL.maxTransactionIdHDM());
+            Assert.Equal(1, LogBL.checkIfAllTransHasNotBeenExported());
+            Assert.Equal(1, LogBL.numTransactionRecFromHDC(1));
+        }
+
+        [Fact]
+        public void ProcessEventsOnHDM_DropsSameDayDuplicates_AndReplaysSentSowEventsIntoTheHeader()
+        {
+            server.CreateHDMDatabase("1");
+            DateTime arrived = DateTime.Today.AddDays(-30);
+            SentEvent("N1", (short)EventCode.GILT_ARRIVAL, arrived,
+                      "<E><Identity>N1</Identity><VI>G77</VI><Transponder></Transponder><Barn>B1</Barn><Room>R1</Room><EventDate>" + arrived.ToString("yyyyMMdd") + "</EventDate><Supervisor></Supervisor></E>");
+            // The same movement sent twice on one day: only the later one is kept.
+            foreach (string barn in new[] { "B9", "B2" })
+                SentEvent("N1", (short)EventCode.SOW_LOCATION_CHANGE, DateTime.Today,
+                          "<E><Identity>N1</Identity><Transponder></Transponder><Barn>" + barn + "</Barn><Room>R2</Room><EventDate>" + DateTime.Today.ToString("yyyyMMdd") + "</EventDate><Supervisor></Supervisor></E>");
+
+            Assert.True(Synchronization.ProcessEventsOnHDM());
+
+            Assert.Equal(new object[] { 1, 3 }, Column("SELECT transaction_id FROM BH_EVENTS WHERE status = 1 ORDER BY transaction_id"));
+            Assert.Equal(2, Column("SELECT transaction_id FROM BH_EVENTS").Length);
+            using (SqlDataReader r = new SqlCommand("SELECT primary_identity, barn, room, date_arrived FROM HDR_SOWS WHERE identity_id = 'N1'", ConnControl.ExpressConnection).ExecuteReader())
+            {
+                Assert.True(r.Read());
+                Assert.Equal(new object[] { "G77", "B2", "R2", arrived }, new[] { r[0], r[1], r[2], r[3] });
+            }
+        }
+
+        static object[] Column(string sql)
+        {
+            System.Collections.Generic.List<object> values = new System.Collections.Generic.List<object>();
+            using (SqlDataReader r = new SqlCommand(sql, ConnControl.ExpressConnection).ExecuteReader())
+                while (r.Read()) values.Add(r[0]);
+            return values.ToArray();
         }
 
         [Fact]
