@@ -1770,13 +1770,14 @@ namespace ControlLibrary
                                 mnuiExit.Dispose();
                                 menuItem1.Dispose();
                                 menuItem2.Dispose();
+                                // Before panel1, whose disposal drops the image on Mono.
+                                pbHeader.Image.Dispose();
                                 panel1.Dispose();
                                 lblTitle.Dispose();
                                 lblFarm.Dispose();
                                 lblOperator.Dispose();
                                 lblMatingNo.Dispose();
                                 inputPanel1.Dispose();
-                                pbHeader.Image.Dispose();
                                 pbHeader.Dispose();
                         }
                         base.Dispose(disposing);
