@@ -138,5 +138,20 @@ namespace Tests.Business
                 Assert.Equal("2", h["room"]);
             }
         }
+
+        [Fact]
+        public void NurseSowWeaningCountsItsPigletsOnTheLitterUntilDeleted()
+        {
+            string g = Herd.FarrowedSow("NU", Today.AddDays(-20), "9");
+            Herd.Save<NurseSowWeaning>(EventCode.NURSE_SOW, g, Today, n => { n.TotalWeaned = "9"; n.FosteredOn = "3"; });
+            Assert.Contains("<ON>3</ON>", FarrowingXml(g));
+            Assert.Equal((int)Status.stLactatingNurse, Herd.Status(Herd.Sow(g)));
+
+            Sow sow = new Sow(g);
+            int nurse = Convert.ToInt32(Herd.Query("select transaction_id from BH_EVENTS where identity_id = @p0 and event_type = 260", sow.IdentityKey).Rows[0][0]);
+            Assert.True(sow.CanDeleteEvent(nurse) && sow.DeleteEvent(nurse));
+            Assert.Contains("<ON>0</ON>", FarrowingXml(g));
+            Assert.Equal((int)Status.stLactating, Herd.Status(Herd.Sow(g)));
+        }
     }
 }
