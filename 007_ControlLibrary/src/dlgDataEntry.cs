@@ -1162,7 +1162,7 @@ namespace ControlLibrary
                                                                 validatedControl = new ValidatedLabelTextBox();
                                                                 // Date text rows take their length and default text
                                                                 // from the same columns as plain text rows.
-                                                                validatedControl.MaxLength = (int)dr[9];
+                                                                validatedControl.MaxLength = (short)dr[9];
                                                                 validatedControl.Text = (string)dr[14];
 
                                                                 break;
