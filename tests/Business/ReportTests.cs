@@ -16,6 +16,17 @@ namespace Tests.Business
     {
         static readonly DateTime Today = DateTime.Today;
 
+        /// <summary>
+        /// The reports read every header. An arrival always writes genetics and the arrival date;
+        /// header rows other tests insert by hand may lack them, so they get them here.
+        /// </summary>
+        public ReportTests()
+        {
+            Tests.Screens.HandheldDb.Run("update HDR_SOWS set genetics = '' where genetics is null");
+            Tests.Screens.HandheldDb.Run("update HDR_BOARS set genetics = '' where genetics is null");
+            Tests.Screens.HandheldDb.Run("update HDR_SOWS set date_arrived = @p0 where date_arrived is null", Today.AddDays(-400).ToString("yyyyMMdd"));
+        }
+
         /// <summary>As dlgReports.GenerateReport: CheckEvent, RunReport, then the report's grid style.</summary>
         static DataTable Run(boReports report, Func<DataGridTableStyle> style)
         {
