@@ -196,7 +196,7 @@ namespace System.Data.SqlServerCe
                         string type = string.Concat(t.GetRange(i + 2, comma - i - 2).Select(y => y.Kind == K.Ident ? y.Text : y.ToString()));
                         t.RemoveRange(i + 2, comma - i - 2);
                         t.Insert(i + 2, new Tok(K.Str, type));
-                        t[i] = new Tok(K.Word, "TSQL_CONVERT");
+                        t[i] = new Tok(K.Word, dateTypes.Contains(type.Split('(')[0]) ? "TSQL_CONVERT_DATE" : "TSQL_CONVERT");
                     }
                     else if (x.Is("CAST") && call)
                     {
@@ -228,6 +228,15 @@ namespace System.Data.SqlServerCe
                         t.InsertRange(end, new[] { new Tok(K.Word, "LIMIT") }.Concat(count));
                         i--;
                     }
+                    // A date a function gives compares as a date with the text it meets, as T-SQL
+                    // converts that text to datetime.
+                    if ((t[i].Is("DATEADD") || t[i].Is("GETDATE") || t[i].Is("TSQL_DATE") || t[i].Is("TSQL_CONVERT_DATE")) && i + 1 < t.Count && t[i + 1].Kind == K.LParen)
+                    {
+                        if (t[i].Is("TSQL_CONVERT_DATE")) t[i] = new Tok(K.Word, "TSQL_CONVERT");
+                        int close = Close(t, i + 1);
+                        if (!(close + 1 < t.Count && t[close + 1].Is("COLLATE")))
+                            t.InsertRange(close + 1, new[] { new Tok(K.Word, "COLLATE"), new Tok(K.Word, "TSQLDATE") });
+                    }
                 }
                 return Additions(t);
             }
@@ -239,7 +248,7 @@ namespace System.Data.SqlServerCe
                 "SELECT", "FROM", "WHERE", "AND", "OR", "NOT", "AS", "ON", "JOIN", "INNER", "LEFT", "RIGHT", "OUTER", "CROSS", "FULL",
                 "WHEN", "THEN", "ELSE", "END", "BETWEEN", "IN", "IS", "LIKE", "ESCAPE", "ORDER", "GROUP", "BY", "HAVING", "SET",
                 "VALUES", "UNION", "ALL", "EXCEPT", "INTERSECT", "DISTINCT", "INTO", "INSERT", "UPDATE", "DELETE", "ASC", "DESC",
-                "LIMIT", "EXISTS", "WITH", "COLLATE", "OFFSET"
+                "LIMIT", "EXISTS", "WITH", "OFFSET"
             };
 
             static List<Tok> Additions(List<Tok> t)
