@@ -70,6 +70,20 @@ namespace Tests.Business
         }
 
         [Fact]
+        public void BatchGiltArrivalEntersEveryGiltOfTheRange()
+        {
+            string prefix = Herd.Id("R") + "-";
+            BatchGiltArrival batch = Herd.Save<BatchGiltArrival>(EventCode.BATCH_GILT_ARRIVAL, "", Today.AddDays(-3), b => { b.Prefix = prefix; b.IdentityStart = "1"; b.IdentityEnd = "8"; });
+            Assert.Empty(batch.ListOfFailedIDs);
+            for (int i = 1; i <= 8; i++)
+            {
+                DataRow h = Herd.Sow(prefix + i);
+                Assert.Equal((int)Status.stMaidenGilt, Herd.Status(h));
+                Assert.Equal(Today.AddDays(-3), Herd.Date(h, "date_arrived"));
+            }
+        }
+
+        [Fact]
         public void EveryEventThePickersOfferHasABusinessObject()
         {
             EventCode[] offered =

@@ -16,18 +16,6 @@ namespace Tests.Business
     static class Herd
     {
         static int count;
-        static string lastKeySecond = "";
-
-        /// <summary>
-        /// A new animal's key is "N", the time to the second and a random number below 99, so two
-        /// animals entered in the same second may get the same key: wait for the next second.
-        /// </summary>
-        static void NewKeySecond()
-        {
-            while (DateTime.Now.ToString("yyMMddHHmmss") == lastKeySecond)
-                System.Threading.Thread.Sleep(50);
-            lastKeySecond = DateTime.Now.ToString("yyMMddHHmmss");
-        }
 
         /// <summary>An identity no earlier run or test has used.</summary>
         public static string Id(string prefix)
@@ -50,8 +38,6 @@ namespace Tests.Business
         {
             T ev = Check(code, identity, date, fill);
             Assert.Empty(ev.DictOfErrors);
-            if (ev is ArrivalBase || ev is SemenCollection || ev is BoarGroupCreation)
-                NewKeySecond();
             ev.Save();
             return ev;
         }

@@ -107,6 +107,10 @@ namespace BusinessLayer.Events
         /// dictionary contiaining custom fields
         /// </summary>
         private Dictionary<string,string> customFields = new Dictionary<string,string>();
+        /// <summary>
+        /// Last number put at the end of a new animal's key
+        /// </summary>
+        private static int keySequence = new Random().Next(99);
 
         /// <summary>
         /// default constructor for boBase. it initialises three collection objects
@@ -481,11 +485,12 @@ namespace BusinessLayer.Events
                     // Applies only when the app is not running on the PC, the event is new (id 0),
                     // the pig has no key yet, and the event creates an animal or batch. In that
                     // case a key is generated: "N", then the current time as twelve yyMMddHHmmss
-                    // digits, then rand.Next(99), which gives a value from 0 to 98.
+                    // digits, then a number from 0 to 98 that steps on from a random start, so
+                    // animals entered in the same second (a batch) get different keys.
                     if ((!DataAccessLayer.Database.isPC) && (eventId == 0) && (pig.IdentityKey == "" && (this is ArrivalBase || this is SemenPurchase || this is BoarGroupCreation  || this is SemenCollection)))
                     {
-                        Random rand = new Random();
-                        pig.IdentityKey = "N" + DateTime.Now.ToString("yyMMddHHmmss") + rand.Next(99);
+                        keySequence = (keySequence + 1) % 99;
+                        pig.IdentityKey = "N" + DateTime.Now.ToString("yyMMddHHmmss") + keySequence;
                     }
                     
                     // Semen collection events are saved without the Identity element.
