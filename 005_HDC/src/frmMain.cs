@@ -335,7 +335,8 @@ namespace HDC
                     report = new WarningListNotWeaned { DueDate = options.DueDate, Days = options.Days };
             }
             else
-                report = new OpenSowList();
+                // No options panel: every kind of open sow.
+                report = new OpenSowList { IncludeAborted = true, IncludePregCheckNeg = true, IncludeGilts = true, IncludeWeaned = true };
 
             if (report == null)
                 return;

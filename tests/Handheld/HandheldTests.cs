@@ -112,7 +112,6 @@ namespace Tests.Handheld
                     Thread.Sleep(50);
                 }
                 Assert.Equal(identity, dlg.Identity);
-                dlg.Close();
                 dlg.DisposeControls();
             }
         }
