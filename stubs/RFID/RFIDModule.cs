@@ -40,12 +40,13 @@ namespace RFID
         public void BeginOpen()
         {
             Connected = true;
-            Background(() => ModuleOpenedEvent?.Invoke(this, new ModuleOpenEventArgs { Connected = true }));
+            new Thread(() => ModuleOpenedEvent?.Invoke(this, new ModuleOpenEventArgs { Connected = true })) { IsBackground = true }.Start();
         }
 
         public void BeginReceiving()
         {
-            receiver = Background(Receive);
+            receiver = new Thread(Receive) { IsBackground = true };
+            receiver.Start();
         }
 
         public void Close()
@@ -70,13 +71,6 @@ namespace RFID
             {
                 ModuleReceiveThreadExceptionOccurredEvent?.Invoke(new ReceiveThreadExceptionsEventargs());
             }
-        }
-
-        static Thread Background(ThreadStart start)
-        {
-            Thread t = new Thread(start) { IsBackground = true };
-            t.Start();
-            return t;
         }
     }
 
