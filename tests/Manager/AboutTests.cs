@@ -8,7 +8,7 @@ using static Tests.Manager.PcDatabase;
 namespace Tests.Manager
 {
     [Collection("SQL Server stand-in")]
-    public class AboutTests : System.IDisposable
+    public class AboutTests : HdmTest
     {
         readonly string licenseFile = About.licenseFile;
 
@@ -17,8 +17,9 @@ namespace Tests.Manager
             About.licenseFile = Path.Combine(NewFolder(), "license.key");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
+            base.Dispose();
             About.licenseFile = licenseFile;
         }
 

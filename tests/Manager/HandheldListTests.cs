@@ -10,7 +10,7 @@ using static Tests.Manager.PcDatabase;
 namespace Tests.Manager
 {
     [Collection("SQL Server stand-in")]
-    public class HandheldListTests : System.IDisposable
+    public class HandheldListTests : HdmTest
     {
         readonly string listFile = XmlSettings.hhIPsAndIdentsFile;
         readonly frmMain form = new frmMain();
@@ -20,8 +20,9 @@ namespace Tests.Manager
             XmlSettings.hhIPsAndIdentsFile = Path.Combine(NewFolder(), "hhIPsAndIdents.xml");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
+            base.Dispose();
             form.Dispose();
             XmlSettings.hhIPsAndIdentsFile = listFile;
         }

@@ -15,7 +15,7 @@ using static Tests.Manager.PcDatabase;
 namespace Tests.Manager
 {
     [Collection("SQL Server stand-in")]
-    public class ImportExportTests
+    public class ImportExportTests : HdmTest
     {
         readonly string dir = NewFolder();
 
@@ -25,7 +25,7 @@ namespace Tests.Manager
         }
 
         /// <summary>A small summary file in the layout ImportExport.ImportHSFFile reads.</summary>
-        string WriteHsf(int version)
+        public static string WriteHsf(string dir, int version)
         {
             string file = Path.Combine(dir, "farm.hsf");
             File.WriteAllLines(file, new[]
@@ -60,7 +60,7 @@ namespace Tests.Manager
         [Fact]
         public void ImportedSummaryRowsAreInThePcDatabase()
         {
-            Assert.Equal(0, ImportExport.ImportHSFFile(WriteHsf(253)));
+            Assert.Equal(0, ImportExport.ImportHSFFile(WriteHsf(dir, 253)));
 
             Assert.Equal("Test Farm", Scalar("SELECT name FROM FARM"));
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT hsf_count FROM FARM")));
@@ -79,8 +79,8 @@ namespace Tests.Manager
         [Fact]
         public void ASecondImportReplacesTheFirstAndCountsIt()
         {
-            ImportExport.ImportHSFFile(WriteHsf(253));
-            ImportExport.ImportHSFFile(WriteHsf(254));
+            ImportExport.ImportHSFFile(WriteHsf(dir, 253));
+            ImportExport.ImportHSFFile(WriteHsf(dir, 254));
 
             Assert.Equal(2, Count("HDR_SOWS"));
             Assert.Equal(2, Convert.ToInt32(Scalar("SELECT hsf_count FROM FARM")));
@@ -89,10 +89,10 @@ namespace Tests.Manager
         [Fact]
         public void AFileOlderThanVersion253IsRefusedAndChangesNothing()
         {
-            ImportExport.ImportHSFFile(WriteHsf(253));
+            ImportExport.ImportHSFFile(WriteHsf(dir, 253));
             Execute("DELETE FROM HDR_BOARS");
 
-            Assert.Equal(1, ImportExport.ImportHSFFile(WriteHsf(252)));
+            Assert.Equal(1, ImportExport.ImportHSFFile(WriteHsf(dir, 252)));
             Assert.Equal(0, Count("HDR_BOARS"));
             Assert.Equal(2, Count("HDR_SOWS"));
         }
@@ -113,7 +113,7 @@ namespace Tests.Manager
         [Fact]
         public void ExportWritesTheReceivedEventsAndMarksThemExported()
         {
-            ImportExport.ImportHSFFile(WriteHsf(253));
+            ImportExport.ImportHSFFile(WriteHsf(dir, 253));
             Receive("S1", 287, "20240210", "<Event><Note>Thin</Note><Supervisor>Ann</Supervisor><udf1>7</udf1></Event>");
             List<string> lines = new List<string>();
 

@@ -40,6 +40,11 @@ namespace Tests.Manager
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
+        public static T Call<T>(object owner, string method)
+        {
+            return (T)owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, null);
+        }
+
         /// <summary>Runs a form's event handler, as its button or menu item would.</summary>
         public static void Click(object owner, string handler)
         {
@@ -62,6 +67,21 @@ namespace Tests.Manager
                 timer.Start();
                 action();
             }
+        }
+    }
+
+    /// <summary>
+    /// Puts back what HDM's start changes for the whole process (Database.isPC, the shared PC
+    /// connection), for the tests of the handheld that share this process.
+    /// </summary>
+    public abstract class HdmTest : IDisposable
+    {
+        readonly bool isPC = Database.isPC;
+
+        public virtual void Dispose()
+        {
+            Database.isPC = isPC;
+            ConnControl.CloseSqlExpressConnection();
         }
     }
 }

@@ -10,7 +10,7 @@ using static Tests.Manager.PcDatabase;
 namespace Tests.Manager
 {
     [Collection("SQL Server stand-in")]
-    public class SettingsTests : IDisposable
+    public class SettingsTests : HdmTest
     {
         readonly string settingsFile = Application.StartupPath + "\\ExportFilePath.xml";
         readonly string before;
@@ -24,8 +24,9 @@ namespace Tests.Manager
             before = File.Exists(settingsFile) ? File.ReadAllText(settingsFile) : null;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
+            base.Dispose();
             if (before == null) File.Delete(settingsFile); else File.WriteAllText(settingsFile, before);
         }
 
