@@ -42,9 +42,11 @@ namespace Tests.Manager
             {
               try
               {
-                // What HDC's start sets before its listener runs (frmMain_Load).
+                // What HDC's start sets before its listener runs (frmMain_Load): the handheld's
+                // folder, which its log file names too.
                 Database.isPC = false;
-                Database.dbSqlCePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DorriLix IDS";
+                string log = (string)typeof(Logger).GetField("filePathMobilePath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                Database.dbSqlCePath = log.Substring(0, log.LastIndexOf('\\'));
                 new Database().CreateHDCDatabase();
                 main = new HDC.frmMain();
                 main.Handle.ToString();
