@@ -14,7 +14,7 @@ namespace Tests.Manager
 
         public AboutTests()
         {
-            About.licenseFile = Path.Combine(NewFolder(), "license.key");
+            About.licenseFile = Path.Combine(folder, "license.key");
         }
 
         public override void Dispose()

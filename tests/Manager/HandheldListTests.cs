@@ -17,7 +17,7 @@ namespace Tests.Manager
 
         public HandheldListTests()
         {
-            XmlSettings.hhIPsAndIdentsFile = Path.Combine(NewFolder(), "hhIPsAndIdents.xml");
+            XmlSettings.hhIPsAndIdentsFile = Path.Combine(folder, "hhIPsAndIdents.xml");
         }
 
         public override void Dispose()

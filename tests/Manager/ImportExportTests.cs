@@ -17,7 +17,6 @@ namespace Tests.Manager
     [Collection("SQL Server stand-in")]
     public class ImportExportTests : HdmTest
     {
-        readonly string dir = NewFolder();
 
         public ImportExportTests(Tests.SqlServer.SqlServerFixture server)
         {
@@ -25,9 +24,9 @@ namespace Tests.Manager
         }
 
         /// <summary>A small summary file in the layout ImportExport.ImportHSFFile reads.</summary>
-        public static string WriteHsf(string dir, int version)
+        public static string WriteHsf(string folder, int version)
         {
-            string file = Path.Combine(dir, "farm.hsf");
+            string file = Path.Combine(folder, "farm.hsf");
             File.WriteAllLines(file, new[]
             {
                 "#Version",
@@ -60,7 +59,7 @@ namespace Tests.Manager
         [Fact]
         public void ImportedSummaryRowsAreInThePcDatabase()
         {
-            Assert.Equal(0, ImportExport.ImportHSFFile(WriteHsf(dir, 253)));
+            Assert.Equal(0, ImportExport.ImportHSFFile(WriteHsf(folder, 253)));
 
             Assert.Equal("Test Farm", Scalar("SELECT name FROM FARM"));
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT hsf_count FROM FARM")));
@@ -79,8 +78,8 @@ namespace Tests.Manager
         [Fact]
         public void ASecondImportReplacesTheFirstAndCountsIt()
         {
-            ImportExport.ImportHSFFile(WriteHsf(dir, 253));
-            ImportExport.ImportHSFFile(WriteHsf(dir, 254));
+            ImportExport.ImportHSFFile(WriteHsf(folder, 253));
+            ImportExport.ImportHSFFile(WriteHsf(folder, 254));
 
             Assert.Equal(2, Count("HDR_SOWS"));
             Assert.Equal(2, Convert.ToInt32(Scalar("SELECT hsf_count FROM FARM")));
@@ -89,10 +88,10 @@ namespace Tests.Manager
         [Fact]
         public void AFileOlderThanVersion253IsRefusedAndChangesNothing()
         {
-            ImportExport.ImportHSFFile(WriteHsf(dir, 253));
+            ImportExport.ImportHSFFile(WriteHsf(folder, 253));
             Execute("DELETE FROM HDR_BOARS");
 
-            Assert.Equal(1, ImportExport.ImportHSFFile(WriteHsf(dir, 252)));
+            Assert.Equal(1, ImportExport.ImportHSFFile(WriteHsf(folder, 252)));
             Assert.Equal(0, Count("HDR_BOARS"));
             Assert.Equal(2, Count("HDR_SOWS"));
         }
@@ -113,18 +112,18 @@ namespace Tests.Manager
         [Fact]
         public void ExportWritesTheReceivedEventsAndMarksThemExported()
         {
-            ImportExport.ImportHSFFile(WriteHsf(dir, 253));
+            ImportExport.ImportHSFFile(WriteHsf(folder, 253));
             Receive("S1", 287, "20240210", "<Event><Note>Thin</Note><Supervisor>Ann</Supervisor><udf1>7</udf1></Event>");
             List<string> lines = new List<string>();
 
             // What File > Export runs once the folder is chosen.
-            int n = ImportExport.ExportHTFFile("local|" + dir + "\\" + "farm1.htf", ref lines);
+            int n = ImportExport.ExportHTFFile("local|" + folder + "\\" + "farm1.htf", ref lines);
 
             Assert.Equal(1, n);
-            Assert.Equal(new[] { "S1,287,20240210,\"Thin\",\"\",\"Ann\",\"udf1=7\"" }, File.ReadAllLines(Path.Combine(dir, "farm1.htf")));
+            Assert.Equal(new[] { "S1,287,20240210,\"Thin\",\"\",\"Ann\",\"udf1=7\"" }, File.ReadAllLines(Path.Combine(folder, "farm1.htf")));
             Assert.Equal(2, Convert.ToInt32(Scalar("SELECT status FROM BH_EVENTS WHERE identity_id='S1' and event_type=287")));
             Assert.Equal("farm1.htf", Scalar("SELECT htf_filename FROM BH_EVENTS WHERE identity_id='S1' and event_type=287"));
-            Assert.Equal(0, ImportExport.ExportHTFFile("local|" + dir + "\\" + "farm2.htf", ref lines));
+            Assert.Equal(0, ImportExport.ExportHTFFile("local|" + folder + "\\" + "farm2.htf", ref lines));
         }
 
         [Fact]

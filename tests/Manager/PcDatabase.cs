@@ -77,11 +77,14 @@ namespace Tests.Manager
     public abstract class HdmTest : IDisposable
     {
         readonly bool isPC = Database.isPC;
+        /// <summary>A temporary folder of the test's own, removed afterwards.</summary>
+        protected readonly string folder = PcDatabase.NewFolder();
 
         public virtual void Dispose()
         {
             Database.isPC = isPC;
             ConnControl.CloseSqlExpressConnection();
+            Directory.Delete(folder, true);
         }
     }
 }

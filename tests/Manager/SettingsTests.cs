@@ -14,7 +14,6 @@ namespace Tests.Manager
     {
         readonly string settingsFile = Application.StartupPath + "\\ExportFilePath.xml";
         readonly string before;
-        readonly string dir = NewFolder();
 
         readonly Tests.SqlServer.SqlServerFixture server;
 
@@ -37,27 +36,27 @@ namespace Tests.Manager
             return tool;
         }
 
-        void SaveAutoExportTo(string folder)
+        void SaveAutoExportTo(string path)
         {
             dlgMaintenanceTool tool = new dlgMaintenanceTool();
             Field<RadioButton>(tool, "rdbautogenerate").Checked = true;
             Field<CheckBox>(tool, "chkSaveTo").Checked = true;
-            Field<TextBox>(tool, "txtsave").Text = folder;
+            Field<TextBox>(tool, "txtsave").Text = path;
             ClosingMessageBoxes(() => Click(tool, "btnSave_Click"));
         }
 
         [Fact]
         public void SavedSynchronizationSettingsLoadBack()
         {
-            string folder = Path.Combine(dir, "htf");
-            SaveAutoExportTo(folder);
+            string htf = Path.Combine(folder, "htf");
+            SaveAutoExportTo(htf);
 
             dlgMaintenanceTool tool = Loaded();
             Assert.True(Field<RadioButton>(tool, "rdbautogenerate").Checked);
             Assert.True(Field<CheckBox>(tool, "chkSaveTo").Checked);
             Assert.False(Field<CheckBox>(tool, "chkPostTo").Checked);
-            Assert.Equal(folder, Field<TextBox>(tool, "txtsave").Text);
-            Assert.True(Directory.Exists(folder));
+            Assert.Equal(htf, Field<TextBox>(tool, "txtsave").Text);
+            Assert.True(Directory.Exists(htf));
         }
 
         [Fact]
@@ -66,13 +65,13 @@ namespace Tests.Manager
             server.CreateHDMDatabase("1");
             Execute("INSERT INTO FARM (number,name,zerodate,hsf_count,hsf_count_guid) VALUES ('1','Farm','20200101',1,'6F9619FF-8B86-D011-B42D-00C04FC964FF')");
             Execute("INSERT INTO BH_EVENTS (identity_id,is_female,event_date,event_type,status,is_deleted,is_updated,creation_date,xml_event_fields) VALUES ('S1',1,'20240210',287,1,0,0,'20240210','<Event><Note>Thin</Note></Event>')");
-            string folder = Path.Combine(dir, "htf");
-            SaveAutoExportTo(folder);
+            string htf = Path.Combine(folder, "htf");
+            SaveAutoExportTo(htf);
 
             // What a sync runs after processing the received events.
             ClosingMessageBoxes(() => new dlgMaintenanceTool().ExportHTF(0));
 
-            string[] files = Directory.GetFiles(folder, "Farm*.htf");
+            string[] files = Directory.GetFiles(htf, "Farm*.htf");
             Assert.Single(files);
             Assert.Equal("S1,287,20240210,\"Thin\",\"\",\"\"", File.ReadAllText(files[0]).Trim());
         }

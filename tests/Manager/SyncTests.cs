@@ -108,7 +108,6 @@ namespace Tests.Manager
     [Collection("SQL Server stand-in")]
     public class SyncTests : HdmTest
     {
-        readonly string folder = NewFolder();
         readonly string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
         readonly string listFile = XmlSettings.hhIPsAndIdentsFile;
         readonly AppDomain domain;
@@ -136,12 +135,12 @@ namespace Tests.Manager
 
         public override void Dispose()
         {
-            base.Dispose();
             handheld.Stop();
             AppDomain.Unload(domain);
             form.Dispose();
             XmlSettings.hhIPsAndIdentsFile = listFile;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+            base.Dispose();
         }
 
         static int FreePort()
@@ -240,6 +239,19 @@ namespace Tests.Manager
 
             Assert.Equal(0, Sync());
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM BH_EVENTS WHERE identity_id='S1' and event_type=287")));
+        }
+
+        [Fact]
+        public void TwoEntriesOfOneEventOnOneDayKeepOnlyTheLaterOnThePc()
+        {
+            Sync();
+            handheld.EnterNote("S1", new DateTime(2024, 2, 10), "Thin");
+            handheld.EnterNote("S1", new DateTime(2024, 2, 10), "Lame");
+
+            Sync();
+
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM BH_EVENTS WHERE identity_id='S1' and event_type=287")));
+            Assert.Contains("Lame", (string)Scalar("SELECT xml_event_fields FROM BH_EVENTS WHERE identity_id='S1' and event_type=287"));
         }
 
         [Fact]
