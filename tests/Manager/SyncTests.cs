@@ -213,7 +213,8 @@ namespace Tests.Manager
             Assert.Equal(2, Convert.ToInt32(handheld.Scalar("SELECT COUNT(*) FROM HDR_SOWS")));
             Assert.Equal(1, Convert.ToInt32(handheld.Scalar("SELECT COUNT(*) FROM HDR_BOARS")));
             Assert.Equal("Ann", handheld.Scalar("SELECT operator_name FROM SUPERVISORS"));
-            Assert.Equal(1, Ask(7));
+            Assert.Equal(0, Call<int>(form, "VerifyHandheldsHSFTStatus"));
+            Assert.Equal(System.Drawing.Color.Green, Tile("H1").BackColor);
         }
 
         [Fact]
@@ -261,7 +262,8 @@ namespace Tests.Manager
             handheld.EnterNote("S1", new DateTime(2024, 2, 10), "Thin");
             ImportExport.ImportHSFFile(ImportExportTests.WriteHsf(folder, 254));
 
-            Assert.Equal(2, Ask(7));
+            Assert.Equal(1, Call<int>(form, "VerifyHandheldsHSFTStatus"));
+            Assert.Equal(System.Drawing.Color.DarkGray, Tile("H1").BackColor);
             Assert.Equal(5, Ask(0));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM BH_EVENTS WHERE identity_id='S1' and event_type=287")));
         }
