@@ -4,6 +4,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using DataAccessLayer;
 
+// Windows under Mono belong to one UI thread at a time, and the stand-ins read process-wide
+// environment variables: test classes must not run side by side.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests.Screens
 {
     /// <summary>
