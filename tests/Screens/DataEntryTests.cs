@@ -17,15 +17,18 @@ namespace Tests.Screens
             HandheldDb.Run("delete from DATA_ENTRY_ITEMS where event_code = @p0", (int)Enumerations.EventCode.SOW_ARRIVAL);
             object[][] rows =
             {
-                new object[] { "Identity", (int)Enumerations.ControlType.identity, "Identity", 1, true, (short)15 },
-                new object[] { "EventDate", (int)Enumerations.ControlType.diarydate, "EventDate", 2, true, (short)8 },
-                new object[] { "ServiceDate", (int)Enumerations.ControlType.date, "ServiceDate", 3, true, (short)8 },
-                new object[] { "Parity", (int)Enumerations.ControlType.numeric, "Parity", 4, true, (short)2 },
+                new object[] { "Identity", (int)Enumerations.ControlType.identity, "Identity", 1, true, (short)15, 0 },
+                new object[] { "EventDate", (int)Enumerations.ControlType.diarydate, "EventDate", 2, true, (short)8, 0 },
+                new object[] { "ServiceDate", (int)Enumerations.ControlType.date, "ServiceDate", 3, true, (short)8, 0 },
+                new object[] { "Parity", (int)Enumerations.ControlType.numeric, "Parity", 4, true, (short)2, 0 },
+                new object[] { "Genetics", (int)Enumerations.ControlType.options, "Genetics", 5, false, (short)30, 1 },
             };
+            if (Convert.ToInt32(HandheldDb.Run("select count(*) from COMMON_LOOKUPS where long_name = 'Large White'")) == 0)
+                HandheldDb.Run("insert into COMMON_LOOKUPS (long_name, lookup_type, sex, synonym) values ('Large White', 1, '', 'LW')");
             foreach (object[] r in rows)
                 HandheldDb.Run("insert into DATA_ENTRY_ITEMS (data_item_key, event_code, data_type, lookup_code, label, userdefined, position, must_show, must_fill, number_chars, number_decs, min_value, max_value, options, default_value) " +
-                               "values (@p0, @p1, @p2, 0, @p3, 0, @p4, 1, @p5, @p6, 0, 0, 20, '', '')",
-                               r[0], (int)Enumerations.EventCode.SOW_ARRIVAL, r[1], r[2], r[3], r[4], r[5]);
+                               "values (@p0, @p1, @p2, @p7, @p3, 0, @p4, 1, @p5, @p6, 0, 0, 20, '', '')",
+                               r[0], (int)Enumerations.EventCode.SOW_ARRIVAL, r[1], r[2], r[3], r[4], r[5], r[6]);
         }
 
         static int Saved(string identity)
@@ -49,6 +52,9 @@ namespace Tests.Screens
             using (dlgDataEntry dlg = new dlgDataEntry("Sow arrival", Enumerations.EventCode.SOW_ARRIVAL))
             {
                 dlg.Show();
+                // The lookup list shows its names (Mono kept a DisplayMember that .NET refuses).
+                ComboBox genetics = HandheldDb.Field<Panel>(dlg, "pnlEntryScreen").Controls.OfType<ValidatedComboBox>().Single().ComboBox;
+                Assert.Contains(genetics.Items.Cast<object>(), i => genetics.GetItemText(i).StartsWith("Large White"));
                 dlg.Identity = sow;
                 Enter(dlg, "ServiceDate", Farm.DateToStr(DateTime.Today.AddDays(-20)));
                 Enter(dlg, "Parity", "2");
