@@ -150,8 +150,8 @@ namespace HDC
             this.Text = Language.GetString("DorriLixMobile");
 
             mnuiReports.MenuItems.Clear();
-            foreach (string report in new string[] { ReportNames.ACTIVE_ANIMAL_LIST, ReportNames.GILT_POOL, ReportNames.OPEN_SOW_LIST,
-                ReportNames.PRODUCTION_SUMMARY, ReportNames.DUE_TO_FARROW, ReportNames.DUE_TO_BE_SERVED, ReportNames.DUE_TO_BE_WEANED })
+            foreach (string report in new string[] { ReportNames.ANIMAL_STATUS, ReportNames.SOW_STATUS, ReportNames.ACTIVE_ANIMAL_LIST,
+                ReportNames.GILT_POOL, ReportNames.OPEN_SOW_LIST, ReportNames.PRODUCTION_SUMMARY, ReportNames.DUE_TO_FARROW, ReportNames.DUE_TO_BE_SERVED, ReportNames.DUE_TO_BE_WEANED })
                 mnuiReports.MenuItems.Add(report, new EventHandler(mnuiReport_Click));
 
             lvEntries.Items.Clear();
@@ -298,7 +298,13 @@ namespace HDC
         {
             string name = ((MenuItem)sender).Text;
             boReports report = null;
-            if (name == ReportNames.ACTIVE_ANIMAL_LIST)
+            if (name == ReportNames.ANIMAL_STATUS || name == ReportNames.SOW_STATUS)
+            {
+                SowStatusReportOptions options = new SowStatusReportOptions();
+                if (ShowOptions(name, options))
+                    report = name == ReportNames.SOW_STATUS ? (boReports)new SowStatus { Identity = options.Identity } : new AnimalStatus { Identity = options.Identity };
+            }
+            else if (name == ReportNames.ACTIVE_ANIMAL_LIST)
             {
                 ActiveAnimalListOptions options = new ActiveAnimalListOptions();
                 if (ShowOptions(name, options))
