@@ -79,7 +79,8 @@ namespace HDC
             using (dlgOperator signOn = new dlgOperator())
                 if (signOn.ShowDialog() != DialogResult.OK)
                 {
-                    Close();
+                    // Closed once shown: a form closed inside its Load fails on Mono.
+                    BeginInvoke(new MethodInvoker(Close));
                     return;
                 }
             ApplySettings();
