@@ -350,7 +350,8 @@ namespace HDC
             using (dlgReports dlg = new dlgReports(name))
             {
                 dlg.ReportName = name;
-                if (dlg.GenerateReport(ref report, ref dlg.dgReports) == 1)
+                DataGrid grid = dlg.dgReports;
+                if (dlg.GenerateReport(ref report, ref grid) == 1)
                     dlg.ShowDialog();
             }
         }
