@@ -1697,6 +1697,8 @@ namespace ControlLibrary
                         // properties set after construction apply. Sizing runs afterwards so that
                         // the panel matches the current input panel state.
                         LayoutControls();
+                        // A shown form gets no Resize here as it does on the handheld's full screen.
+                        dlgDataEntry_Resize(sender, e);
                         inputPanel1_EnabledChanged_1(sender, e);
                 }
 
@@ -1751,7 +1753,7 @@ namespace ControlLibrary
                         // The entry panel starts at Y 28, so a form height of 268 leaves 240 for
                         // it. That value is what the input panel handler shrinks from and
                         // restores.
-                        dlgOriginalHeight = this.Height - pnlEntryScreen.Location.Y;
+                        dlgOriginalHeight = this.ClientSize.Height - pnlEntryScreen.Location.Y;
                 }
 
                 protected override void Dispose(bool disposing)

@@ -48,6 +48,8 @@ namespace ControlLibrary
 		{
 			InitializeComponent();
 			AssignHandlers();
+			// A shown form gets no Resize as it does on the handheld's full screen.
+			dlgReprotsResize(this, EventArgs.Empty);
 			lblFarm.Text=" " + Farm.Description;
 			lblOperator.Text=DataAccessLayer.Operator.SignOnOperator + " ";
 
@@ -448,7 +450,7 @@ namespace ControlLibrary
 		private void dlgReprotsResize(object sender, EventArgs e)
 		{
             // Measured from panel2's top edge to the bottom of the form.
-            dlgOriginalHeight = this.Height - panel2.Location.Y;
+            dlgOriginalHeight = this.ClientSize.Height - panel2.Location.Y;
 		}
 
         private void dgReports_MouseUp(object sender, MouseEventArgs e)

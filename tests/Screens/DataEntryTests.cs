@@ -52,6 +52,7 @@ namespace Tests.Screens
             using (dlgDataEntry dlg = new dlgDataEntry("Sow arrival", Enumerations.EventCode.SOW_ARRIVAL))
             {
                 dlg.Show();
+                Assert.Equal(dlg.ClientSize.Height, HandheldDb.Field<Panel>(dlg, "pnlEntryScreen").Bottom);
                 // The lookup list shows its names (Mono kept a DisplayMember that .NET refuses).
                 ComboBox genetics = HandheldDb.Field<Panel>(dlg, "pnlEntryScreen").Controls.OfType<ValidatedComboBox>().Single().ComboBox;
                 Assert.Contains(genetics.Items.Cast<object>(), i => genetics.GetItemText(i).StartsWith("Large White"));

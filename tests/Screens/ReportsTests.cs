@@ -29,6 +29,7 @@ namespace Tests.Screens
                 dlg.Show();
 
                 Assert.Equal(1, dlg.GenerateReport(ref report, ref dlg.dgReports));
+                Assert.Equal(dlg.ClientSize.Height, dlg.dgReports.Parent.Bottom);
                 DataView rows = (DataView)dlg.dgReports.DataSource;
                 Assert.Contains(rows.Cast<DataRowView>(), r => (string)r["Identity"] == sow);
                 Assert.Equal("WarningListNotServed", dlg.dgReports.TableStyles[0].MappingName);
