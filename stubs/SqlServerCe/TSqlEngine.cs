@@ -274,7 +274,7 @@ namespace System.Data.SqlServerCe
                         {
                             set = new TSqlResultSet { Names = new string[r.FieldCount] };
                             string[] declared = new string[r.FieldCount];
-                            for (int i = 0; i < r.FieldCount; i++) { set.Names[i] = r.GetName(i); declared[i] = r.GetDataTypeName(i); }
+                            for (int i = 0; i < r.FieldCount; i++) { set.Names[i] = Unnamed(r.GetName(i)) ? "" : r.GetName(i); declared[i] = r.GetDataTypeName(i); }
                             while (r.Read())
                             {
                                 var row = new object[r.FieldCount];
@@ -297,6 +297,10 @@ namespace System.Data.SqlServerCe
             }
 
             public void Exec(string sql) => Query(sql);
+
+            // SQLite names a column without an alias after its expression; SQL Server leaves it unnamed.
+            static bool Unnamed(string name) =>
+                name.Length == 0 || name.IndexOf('(') >= 0 || name[0] == '@' || name[0] == '\'' || name[0] == '-' || char.IsDigit(name[0]);
 
             public void NoteInsert(string table)
             {
