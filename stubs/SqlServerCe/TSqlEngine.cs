@@ -22,10 +22,7 @@
 //    run here; every other statement is rewritten (functions, '+', TOP, INFORMATION_SCHEMA, DDL)
 //    and handed to SQLite.
 using System.Collections.Generic;
-using System.Globalization;
-using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Text;
 using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe

@@ -20,6 +20,8 @@ namespace Tests.DataAccess
         public HandheldFile()
         {
             Directory.CreateDirectory(Folder);
+            // Logger fixes its handheld log path from ApplicationData once: let it do so before.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Logger).TypeHandle);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
             DropConnection();
             // What the handheld start sets (SetHardwareType's handheld branch).
