@@ -108,23 +108,31 @@ namespace Tests.Manager
     [Collection("SQL Server stand-in")]
     public class SyncTests : HdmTest
     {
+        // One handheld for the whole run: its domain is never unloaded, because the native
+        // window and drawing libraries it started keep callbacks into it for the process.
+        static Handheld handheld;
+        static readonly string handheldHome = NewFolder();
+        static readonly int port = FreePort();
         readonly string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
         readonly string listFile = XmlSettings.hhIPsAndIdentsFile;
-        readonly AppDomain domain;
-        readonly Handheld handheld;
         readonly frmMain form = new frmMain();
-        readonly int port = FreePort();
 
         public SyncTests(Tests.SqlServer.SqlServerFixture server)
         {
             server.CreateHDMDatabase("1");
             ConnControl.CloseSqlExpressConnection();
             Configurations.portToSendData = port;
-            // The handheld keeps its database in the user's application data: a folder of this test's.
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
-            domain = AppDomain.CreateDomain("handheld", null, AppDomain.CurrentDomain.SetupInformation);
-            handheld = (Handheld)domain.CreateInstanceAndUnwrap(typeof(Handheld).Assembly.FullName, typeof(Handheld).FullName);
-            handheld.Start(Field<int>(Field<TdsServer>(server, "server"), "port"), port);
+            // The handheld keeps its database in the user's application data: a folder of these tests'.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", handheldHome);
+            if (handheld == null)
+            {
+                AppDomain domain = AppDomain.CreateDomain("handheld", null, AppDomain.CurrentDomain.SetupInformation);
+                handheld = (Handheld)domain.CreateInstanceAndUnwrap(typeof(Handheld).Assembly.FullName, typeof(Handheld).FullName);
+                handheld.Start(Field<int>(Field<TdsServer>(server, "server"), "port"), port);
+                AppDomain.CurrentDomain.DomainUnload += delegate { handheld.Stop(); };
+            }
+            // Events an earlier test left on the handheld.
+            handheld.Scalar("DELETE FROM BH_EVENTS");
 
             XmlSettings.hhIPsAndIdentsFile = Path.Combine(folder, "hhIPsAndIdents.xml");
             Field<dsHHIdents>(form, "dsHHIdents").HHIdents.Rows.Add("H1", "127.0.0.1");
@@ -135,8 +143,6 @@ namespace Tests.Manager
 
         public override void Dispose()
         {
-            handheld.Stop();
-            AppDomain.Unload(domain);
             form.Dispose();
             XmlSettings.hhIPsAndIdentsFile = listFile;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);

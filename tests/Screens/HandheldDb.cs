@@ -4,9 +4,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using DataAccessLayer;
 
-// Windows under Mono belong to one UI thread at a time, and the stand-ins read process-wide
-// environment variables: test classes must not run side by side.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+// Windows under Mono belong to one UI thread, and the stand-ins read process-wide environment
+// variables: test classes run one after another, all on one thread.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true, MaxParallelThreads = 1)]
 
 namespace Tests.Screens
 {

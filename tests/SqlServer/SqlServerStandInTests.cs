@@ -57,7 +57,7 @@ namespace Tests.SqlServer
     }
 
     [Collection("SQL Server stand-in")]
-    public class SqlServerStandInTests
+    public class SqlServerStandInTests : Tests.Manager.HdmTest
     {
         readonly SqlServerFixture server;
 
