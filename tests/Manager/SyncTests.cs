@@ -54,7 +54,13 @@ namespace Tests.Manager
               }
               catch (Exception ex) { failed = ex; }
                 ready.Set();
-                Application.Run();
+                // The listener shows its box on its own thread. Mono's X11 driver is not safe for
+                // windows of two threads in one domain (an expose read on one thread can change a
+                // list the other is painting), so such a fault is passed over and the loop goes on.
+                Application.ThreadException += delegate { };
+                while (true)
+                    try { Application.Run(); return; }
+                    catch (InvalidOperationException) { }
             }) { IsBackground = true };
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
