@@ -7,7 +7,8 @@ dotnet build HerdRecords.slnx -nologo -v q || exit 1
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 xml=tests/bin/results.xml
 rm -f "$xml"
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -xml "$xml"
+# The handheld keeps its database under the user's application data: the tests use a folder of their own.
+XDG_CONFIG_HOME=$(mktemp -d) xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -xml "$xml"
 code=$?
 attr() { grep -o "<assembly [^>]*" "$xml" | grep -o " $1=\"[0-9]*\"" | grep -o "[0-9]*"; }
 echo "$(attr passed) passed, $(( $(attr failed) + $(attr errors) )) failed"
