@@ -224,10 +224,11 @@ namespace BusinessLayer.Pigs
         /// </summary>
         private static void AddToFarrowing(IDbCommand cmd, string identityKey, DateTime date, string tag, string count)
         {
-            cmd.CommandText = "SELECT transaction_id, xml_event_fields FROM BH_EVENTS WHERE identity_id = @identity_id AND event_type = "
-                + (short)Enumerations.EventCode.FARROWING + " AND event_date <= @event_date ORDER BY event_date DESC";
+            cmd.CommandText = "SELECT transaction_id, xml_event_fields FROM BH_EVENTS WHERE identity_id = @identity_id AND event_type = @event_type"
+                + " AND event_date <= @event_date ORDER BY event_date DESC";
             cmd.Parameters.Clear();
             AddParameter(cmd, "@identity_id", identityKey);
+            AddParameter(cmd, "@event_type", (short)Enumerations.EventCode.FARROWING);
             AddParameter(cmd, "@event_date", date.ToString("yyyyMMdd"));
             int transactionId = 0;
             string xml = "";
@@ -245,9 +246,10 @@ namespace BusinessLayer.Pigs
             XmlNode node = doc.GetElementsByTagName(tag)[0];
             if (node == null) return;
             node.InnerText = (Int32.Parse(node.InnerText) + Int32.Parse(count)).ToString();
-            cmd.CommandText = "UPDATE BH_EVENTS SET xml_event_fields = @xml_event_fields WHERE transaction_id = " + transactionId;
+            cmd.CommandText = "UPDATE BH_EVENTS SET xml_event_fields = @xml_event_fields WHERE transaction_id = @transaction_id";
             cmd.Parameters.Clear();
             AddParameter(cmd, "@xml_event_fields", doc.OuterXml);
+            AddParameter(cmd, "@transaction_id", transactionId);
             cmd.ExecuteNonQuery();
             cmd.Parameters.Clear();
         }
