@@ -79,7 +79,7 @@ namespace HDM
                     {
                         flag = false;
                     }
-                    if (!flag)
+                    if (!flag1)
                     {
                         System.Windows.Forms.MessageBox.Show("Invalid Path", "DorriLix Mobile");
                     }

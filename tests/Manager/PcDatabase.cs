@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -53,20 +54,31 @@ namespace Tests.Manager
 
         /// <summary>
         /// Runs code that ends with an information box (MessageBox.Show blocks under Mono): a
-        /// timer on this thread closes every modal form as soon as it opens.
+        /// timer on this thread closes every modal form as soon as it opens. Returns the titles of
+        /// the forms it closed.
         /// </summary>
-        public static void ClosingMessageBoxes(Action action)
+        public static List<string> ClosingMessageBoxes(Action action)
         {
+            List<Form> closed = new List<Form>();
+            List<string> titles = new List<string>();
             using (Timer timer = new Timer() { Interval = 50 })
             {
                 timer.Tick += delegate
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        if (!closed.Contains(f))
+                        {
+                            closed.Add(f);
+                            titles.Add(f.Text);
+                        }
                         f.Close();
+                    }
                 };
                 timer.Start();
                 action();
             }
+            return titles;
         }
     }
 

@@ -60,6 +60,21 @@ namespace Tests.Manager
         }
 
         [Fact]
+        public void AValidSavePathIsNotCalledInvalidWhenTheFtpDetailsAreRefused()
+        {
+            dlgMaintenanceTool tool = new dlgMaintenanceTool();
+            Field<RadioButton>(tool, "rdbautogenerate").Checked = true;
+            Field<CheckBox>(tool, "chkPostTo").Checked = true;
+            Field<CheckBox>(tool, "chkSaveTo").Checked = true;
+            Field<TextBox>(tool, "txtsave").Text = Path.Combine(folder, "htf");
+
+            bool valid = true;
+            // The one box is the FTP site's: its details are empty.
+            Assert.Single(ClosingMessageBoxes(() => valid = Call<bool>(tool, "Check_Form")));
+            Assert.False(valid);
+        }
+
+        [Fact]
         public void AutoExportWritesTheFileToTheChosenFolder()
         {
             server.CreateHDMDatabase("1");
