@@ -33,6 +33,16 @@ namespace Tests.Manager
             ClosingMessageBoxes(() => form.Show());
         }
 
+        // Saves a handheld list of identifier and address pairs, then starts with it.
+        void StartWith(params string[] identifiersAndAddresses)
+        {
+            dsHHIdents list = new dsHHIdents();
+            for (int i = 0; i < identifiersAndAddresses.Length; i += 2)
+                list.HHIdents.Rows.Add(identifiersAndAddresses[i], identifiersAndAddresses[i + 1]);
+            XmlSettings.CreateXMLFile(list);
+            Start();
+        }
+
         List<string> Tiles()
         {
             return Field<FlowLayoutPanel>(form, "flpStatusLabels").Controls.Cast<Label>().Select(l => l.Text).ToList();
@@ -48,12 +58,7 @@ namespace Tests.Manager
         [Fact]
         public void StartLoadsTheListSortedWithOneGoldTileEachAndTheLicenceDisablesTheToolbar()
         {
-            dsHHIdents list = new dsHHIdents();
-            list.HHIdents.Rows.Add("B", "127.0.0.2");
-            list.HHIdents.Rows.Add("A", "127.0.0.1");
-            XmlSettings.CreateXMLFile(list);
-
-            Start();
+            StartWith("B", "127.0.0.2", "A", "127.0.0.1");
 
             Assert.Equal(new[] { "A", "B" }, Tiles());
             Assert.All(Field<FlowLayoutPanel>(form, "flpStatusLabels").Controls.Cast<Label>(), l => Assert.Equal(Color.Gold, l.BackColor));
@@ -96,6 +101,19 @@ namespace Tests.Manager
             Click(form, "tsbDeleteHandheld_Click");
             Assert.Empty(Tiles());
             Assert.Equal(0, SavedList().HHIdents.Rows.Count);
+        }
+
+        [Fact]
+        public void TestOnlineColoursAnAnsweringHandheldGreenAndAnUnreachableOneRed()
+        {
+            StartWith("A", "127.0.0.1", "B", "handheld.invalid");
+
+            Click(form, "testAllHandheldsOnline_Click");
+
+            Label[] tiles = Field<FlowLayoutPanel>(form, "flpStatusLabels").Controls.Cast<Label>().ToArray();
+            Assert.Equal(Color.Green, tiles[0].BackColor);
+            Assert.Equal(Color.Firebrick, tiles[1].BackColor);
+            Assert.Equal("One or more IPs are not online.", Field<ToolStripStatusLabel>(form, "toolStripStatusLabel1").Text);
         }
 
         [Theory]
