@@ -45,9 +45,8 @@ namespace DataAccessLayer
                     expressConnection = new SqlConnection(connString);
                 }
 
-                // An open connection is closed and then reopened on every access, so it is always
-                // handed out freshly opened.
-                if (expressConnection.State == System.Data.ConnectionState.Open) expressConnection.Close();
+                // A broken connection is closed and then reopened; an open one is handed out as is.
+                if (expressConnection.State == System.Data.ConnectionState.Broken) expressConnection.Close();
 
                 if (expressConnection.State == System.Data.ConnectionState.Closed)
                 {
@@ -111,9 +110,9 @@ namespace DataAccessLayer
 
         public static void CloseSqlExpressConnection()
         {
-            // Only an open connection is closed, disposed and cleared. A closed one stays cached
-            // and is reopened by the next ExpressConnection access.
-            if (!(expressConnection == null || expressConnection.State == System.Data.ConnectionState.Closed))
+            // Any cached connection is closed, disposed and cleared, so the next
+            // ExpressConnection access rebuilds the string.
+            if (expressConnection != null)
             {
                 expressConnection.Close();
                 expressConnection.Dispose();
