@@ -379,8 +379,10 @@ namespace DataAccessLayer
                 command.CommandText = @"DELETE FROM [PRODUCTION_SUMMARY]";
                 command.ExecuteNonQuery();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Logger.log2file("Database", "ClearAnimalDataFromHDCDatabase", "Exception : " + e.Message, e.StackTrace);
+                throw;
             }
             finally
             {
@@ -537,6 +539,8 @@ namespace DataAccessLayer
             }
 
 
+            try
+            {
             // Example: a first line of 1 drops any existing database; the count then returns 0, so
             // it is created again and the tables are built.
             if ( Convert.ToInt16(objVal) == 1)
@@ -564,8 +568,12 @@ namespace DataAccessLayer
             // The master connection is closed before any table work; everything after this uses
             // ConnControl.ExpressConnection.
             cmdCheck.Dispose();
-            dbConn.Close();
-            dbConn.Dispose();
+            }
+            finally
+            {
+                dbConn.Close();
+                dbConn.Dispose();
+            }
 
             // Any nonzero value builds the whole schema; only 0 runs the upgrade checks against
             // the existing database.
@@ -750,6 +758,7 @@ namespace DataAccessLayer
                       command.ExecuteNonQuery();
                     }
                     command.CommandText = "SELECT Data_Type FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME='BH_ORIG_EVENTS' and COLUMN_NAME='htf_filename'";
+                    ds.Clear();
                     dataAdapter = new SqlDataAdapter(command.CommandText, connection);
                     dataAdapter.Fill(ds);
 
@@ -802,7 +811,7 @@ namespace DataAccessLayer
 	                                    is_female [bit] NOT NULL,
 	                                    event_date [datetime] NOT NULL,
 	                                    event_type [smallint] NOT NULL,
-	                                    htf_filename [nvarchar](30) NULL, 
+	                                    htf_filename [nvarchar](70) NULL, 
                                         status [tinyint] NOT NULL,
 	                                    is_deleted [bit] NOT NULL,
 	                                    is_updated [bit] NOT NULL,
@@ -992,6 +1001,7 @@ namespace DataAccessLayer
                     SqlCeTransaction transaction = connection.BeginTransaction();
                     try
                     {
+                        command.Transaction = transaction;
                         command.CommandText = createSowsTable;
                         command.ExecuteNonQuery();
                         command.CommandText = createSowsTablePK;
