@@ -71,7 +71,7 @@ namespace DataAccessLayer
                     if (reader.Read())
                     {
                         isPasswordCorrect = (reader.GetSqlString(0).Value == password);
-                        isAllowDeletePastEntries = true;
+                        isAllowDeletePastEntries = !reader.IsDBNull(1) && reader.GetBoolean(1);
 
                         if (!reader.IsDBNull(2) && (reader.GetString(2) != ""))
                             signOnOperatorLang = reader.GetString(2);
@@ -93,7 +93,7 @@ namespace DataAccessLayer
                 //Parameterized Update SQL
                 cmd.CommandText = @"update SUPERVISORS 
                              set language=@language
-                             where name=@name";
+                             where operator_name=@name";
                 cmd.Parameters.AddWithValue("@language", signOnOperatorLang ?? "");
                 cmd.Parameters.AddWithValue("@name", signOnOperator ?? "");
 
