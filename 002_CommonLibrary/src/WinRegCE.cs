@@ -151,8 +151,13 @@ namespace CommonLibrary
         /// e.g. 4 for the Int32 form, and for the string form it counts every byte including the
         /// terminator.
         /// </summary>
+        public static int RegSetValueEx(IntPtr hKey, String lpValueName, Int32 Res1, REGTYPE dwType, ref IntPtr lpData, Int32 cbData)
+        {
+            return RegSetValueExPtr(hKey, lpValueName, Res1, dwType, lpData, cbData);
+        }
+
         [DllImport("CoreDLL.DLL", EntryPoint = "RegSetValueEx")]
-        public static extern int RegSetValueEx(IntPtr hKey, String lpValueName, Int32 Res1, REGTYPE dwType, ref IntPtr lpData, Int32 cbData);
+        private static extern int RegSetValueExPtr(IntPtr hKey, String lpValueName, Int32 Res1, REGTYPE dwType, IntPtr lpData, Int32 cbData);
 
         [DllImport("CoreDLL.DLL", EntryPoint = "RegSetValueEx")]
         public static extern int RegSetValueEx(IntPtr hKey, String lpValueName, Int32 Res1, REGTYPE dwType, ref Int32 piData, Int32 cbData);
