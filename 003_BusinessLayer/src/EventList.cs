@@ -314,7 +314,7 @@ namespace BusinessLayer
             // numeric event_type column with an integer literal.
             eventNames.Append(eventCode.ToString("D"));
             eventNames.Append(",'");
-            eventNames.Append(eventName);
+            eventNames.Append(eventName.Replace("'", "''"));
             eventNames.Append("'");
             eventNames.Append(",");
 
