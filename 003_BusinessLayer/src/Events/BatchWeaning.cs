@@ -148,7 +148,7 @@ namespace BusinessLayer.Events
       // sows leaves 1 and fails, while 21 gives 7 each. Repeated and per-sow results are only
       // reported once this passes.
       if (totalWeaned == "0") dictOfErrors.Add("Piglets Weaned", Language.GetString("WeanedZero"));
-      else if (Convert.ToInt16(totalWeaned) % femCount != 0) dictOfErrors.Add("Piglets Weaned", Language.GetString("DistributeEvently"));
+      else if (femCount == 0 || Convert.ToInt16(totalWeaned) % femCount != 0) dictOfErrors.Add("Piglets Weaned", Language.GetString("DistributeEvently"));
       else
       {
         foreach (string id in female)
