@@ -65,10 +65,10 @@ namespace BusinessLayer.Events
 
     public override void Save()
     {
-      // Single quotes are doubled in the field itself, so the object keeps the doubled text after
+      // Single quotes are doubled in a copy, so the object keeps the original text after
       // saving.
-      note = note.Replace("'", "''");
-      if (note != "") AddXmlField("Note", note);
+      string savedNote = note.Replace("'", "''");
+      if (savedNote != "") AddXmlField("Note", savedNote);
       base.Save();
     }
 
