@@ -81,7 +81,8 @@ namespace BusinessLayer.Events
         public override void CheckEvent()
         {
             base.CheckEvent();
-            if (quantity == "" || Convert.ToDouble(quantity) == 0)
+            double doses;
+            if (quantity == "" || !double.TryParse(quantity, out doses) || doses == 0)
                 dictOfErrors.Add("Doses", Language.GetString("DrugQuantity"));
         }
 
