@@ -146,7 +146,8 @@ namespace BusinessLayer.Events
                 }
             }
 
-            if (doses == "" || Convert.ToDouble(doses) == 0)
+            double parsedDoses;
+            if (doses == "" || !double.TryParse(doses, out parsedDoses) || parsedDoses == 0)
                 this.dictOfErrors.Add("Doses", Language.GetString("DrugQuantity"));
             else
             {
@@ -230,7 +231,7 @@ namespace BusinessLayer.Events
             {
                 // Skips the empty entries left by the commas that CheckEvent added, and any gaps
                 // between commas.
-                if (femaleID == "") continue;
+                if (femaleID.Trim() == "") continue;
                 treatment.Identity = femaleID;
                 // The event's Identity and its Pig's Identity are both set to the same sow.
                 treatment.Pig.Identity = femaleID;
@@ -381,7 +382,8 @@ namespace BusinessLayer.Events
                 }
             }
 
-            if (doses == "" || Convert.ToDouble(doses) == 0)
+            double parsedDoses;
+            if (doses == "" || !double.TryParse(doses, out parsedDoses) || parsedDoses == 0)
                 this.dictOfErrors.Add("Doses", Language.GetString("DrugQuantity"));
             else
             {
@@ -443,7 +445,7 @@ namespace BusinessLayer.Events
             foreach (string boarID in arrayBoarIDs)
             {
                 // Skips the empty entries from the added outer commas.
-                if (boarID == "") continue;
+                if (boarID.Trim() == "") continue;
                 treatment.Identity = boarID;
                 treatment.Pig.Identity = boarID;
                 treatment.EventDate = this.eventDate;
