@@ -42,6 +42,7 @@ namespace BusinessLayer.Events
         {
             // Destroyed defaults to NO before the base clears its own state.
             destroyed = "NO";
+            reason = "";
             base.Clear();
         }
 
