@@ -376,7 +376,7 @@ namespace BusinessLayer.Events
                 conn = ConnControl.ExpressConnection;
             else
                 conn = ConnControl.Connection;
-            DbTransaction transaction;
+            DbTransaction transaction = null;
             bool flag = false;
             cmd = conn.CreateCommand();
             try
@@ -433,6 +433,10 @@ namespace BusinessLayer.Events
                             string eventDate = string.Empty;
 
                             int transactionId = 0;
+
+                            // The farrowing updates and the delete below share one transaction.
+                            transaction = (DbTransaction)conn.BeginTransaction();
+                            cmd.Transaction = transaction;
 
                             if (IdentityOff != "")
                             {
@@ -656,18 +660,26 @@ namespace BusinessLayer.Events
 
 
 
-                        // These statements run outside any transaction, and each takes effect as
-                        // it executes; flag turns true only after all of them have run.
+                        // For BrisSemenDose these statements run in one transaction committed here;
+                        // otherwise each takes effect as it executes. flag turns true only after all
+                        // of them have run.
+                        if (transaction != null)
+                            transaction.Commit();
                         flag = true;
                     }
                     catch (Exception err)
                     {
                         // Any exception ends the delete with flag still false. The error is
-                        // neither logged nor rethrown.
+                        // logged but not rethrown.
+                        Logger.log2file("boBase(EventDB)", "DeleteEvent", "Exception : " + err.Message, err.StackTrace);
+                        if (transaction != null)
+                            transaction.Rollback();
                         cmd.Dispose();
                     }
                     finally
                     {
+                        if (transaction != null)
+                            transaction.Dispose();
                         cmd.Dispose();
                     }
                 }
@@ -675,6 +687,7 @@ namespace BusinessLayer.Events
 
             catch (Exception ex)
             {
+                Logger.log2file("boBase(EventDB)", "DeleteEvent", "Exception : " + ex.Message, ex.StackTrace);
             }
 
 
