@@ -46,8 +46,8 @@ namespace BusinessLayer.Events
         {            
             // Single quotes are doubled before the empty test, so "it's" is stored as "it''s".
             // Clear sets note to "", so Replace has a string to work on after a reset.
-            note = note.Replace("'", "''");
-            if (note != "") AddXmlField("Note", note);
+            string escaped = note.Replace("'", "''");
+            if (escaped != "") AddXmlField("Note", escaped);
             base.Save();
         }
         public override void LoadEventXml()
