@@ -132,7 +132,7 @@ namespace BusinessLayer.Events
             // Counts identities by splitting on commas. For example, piglets "3" with "A1,A2,A3"
             // gives 3 parts and passes, while "A1,A2" gives 2 and adds the error. Convert.ToByte
             // limits the count to 0–255 and throws an OverflowException above that.
-            if (pigletIdentities != "" && Convert.ToByte(piglets) != pigletIdentities.Split(',').Length)
+            if (pigletIdentities != "" && piglets != "" && Convert.ToByte(piglets) != pigletIdentities.Split(',').Length)
                     DictOfErrors.Add("Piglets Identities", Language.GetString("PigletNtMatchTatoo"));
         }
 
