@@ -70,7 +70,9 @@ namespace BusinessLayer.Events
         /// </summary>
         public override void Clear()
         {
-            // Only testType is reset here; result is not.
+            // Both result and testType are reset here. result goes back to null, as in a new
+            // check, so a check saved without a result still stores an empty Result element.
+            result = null;
             testType = "";
             base.Clear();
         }
