@@ -113,6 +113,7 @@ namespace BusinessLayer.Events
     public override void Clear()
     {
       batchIdentity = "";
+      batchIdentityKey = "";
       doses = "";
       expiryDate = "";
       cost = "";
