@@ -142,11 +142,11 @@ namespace BusinessLayer.Events
       // Earlier litter counts other than zero require a parity of at least one, and none may
       // exceed 999.
       if (p == 0 && previousLiveborn != "" && Convert.ToInt32(previousLiveborn) != 0) dictOfErrors.Add("Liveborn", Language.GetString("SowParityMinOneLB"));
-      if (previousLiveborn != "" && Convert.ToInt16(previousLiveborn) > 999) dictOfErrors.Add("Liveborn", Language.GetString("LivebornGrThanMax"));
+      if (previousLiveborn != "" && Convert.ToInt32(previousLiveborn) > 999) dictOfErrors.Add("Liveborn", Language.GetString("LivebornGrThanMax"));
       if (p == 0 && previousStillborn != "" && Convert.ToInt32(previousStillborn) != 0) dictOfErrors.Add("Stillborn", Language.GetString("SowParityMinOneSB"));
-      if (previousStillborn != "" && Convert.ToInt16(previousStillborn) > 999) dictOfErrors.Add("Stillborn", Language.GetString("StillbornGrThanMax"));
+      if (previousStillborn != "" && Convert.ToInt32(previousStillborn) > 999) dictOfErrors.Add("Stillborn", Language.GetString("StillbornGrThanMax"));
       if (p == 0 && previousWeaned != "" && Convert.ToInt32(previousWeaned) != 0) dictOfErrors.Add("Weaned", Language.GetString("SowParityMinOneWN"));
-      if (previousWeaned != "" && Convert.ToInt16(previousWeaned) > 999) dictOfErrors.Add("Weaned", Language.GetString("WeanedGrThanMax"));
+      if (previousWeaned != "" && Convert.ToInt32(previousWeaned) > 999) dictOfErrors.Add("Weaned", Language.GetString("WeanedGrThanMax"));
       
       // For a new event whose sow already exists, every other error is dropped so only the
       // existing-identity message is shown.
