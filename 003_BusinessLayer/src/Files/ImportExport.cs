@@ -1046,14 +1046,16 @@ namespace BusinessLayer.Files
 			if (exportedTransCount != 0 && filePath.Split('|')[0] != "ftp")
 			{
                 // Write the file
-                FileStream fout = new FileStream(filePath.Split('|')[1], FileMode.Create, FileAccess.Write);
-				StreamWriter sw = new StreamWriter(fout);
+                using (FileStream fout = new FileStream(filePath.Split('|')[1], FileMode.Create, FileAccess.Write))
+				using (StreamWriter sw = new StreamWriter(fout))
+                {
                 foreach (string htfLine in txnsToExport)
                 {
                     sw.WriteLine(htfLine);
                 }
                 sw.Close();
                 fout.Close();
+                }
                 Logger.log2file("ImportExport", "ExportHTFFile", "Total trans written to HTF file #" + exportedTransCount.ToString());
             }
             if (exportedTransCount != 0)
@@ -1265,13 +1267,13 @@ namespace BusinessLayer.Files
                                                          ,gilt_heat_checks
                                                          )
                                                   VALUES ('" 
-														 + currentSow + @"'
-                                                         ,'" + csvdata[2] + @"'
-                                                         ,'" + csvdata[3] + @"'
-                                                         ,'" + csvdata[4] + @"'
-                                                         ,'" + csvdata[5] + @"'
-                                                         ,'" + csvdata[6] + @"'
-                                                         ,'" + csvdata[7] + @"'
+														 + EscapeSqlText(currentSow) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[2]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[3]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[4]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[5]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[6]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[7]) + @"'
                                                          ," + csvdata[8] + @"
                                                          ," + csvdata[9] + @"
                                                          ," + csvdata[10] + @"
@@ -1354,13 +1356,13 @@ namespace BusinessLayer.Files
                                                          ,is_marked_for_cull
                                                          ,vasectomized
                                                          )
-                                                  VALUES ('" + currentSow + @"'
-                                                         ,'" + csvdata[2] + @"'
-                                                         ,'" + csvdata[3] + @"'
-                                                         ,'" + csvdata[4] + @"'
-                                                         ,'" + csvdata[5] + @"'
-                                                         ,'" + csvdata[6] + @"'
-                                                         ,'" + csvdata[7] + @"'
+                                                  VALUES ('" + EscapeSqlText(currentSow) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[2]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[3]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[4]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[5]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[6]) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[7]) + @"'
                                                          ," + csvdata[8] + @"
                                                          ," + csvdata[9] + @"
                                                          ," + csvdata[10] + @"
@@ -1419,8 +1421,8 @@ namespace BusinessLayer.Files
                                                          ,date_arrived
                                                          ,date_disposed
                                                          )
-                                                  VALUES ('" + currentSow + @"'
-                                                         ,'" + csvdata[2] + @"'
+                                                  VALUES ('" + EscapeSqlText(currentSow) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[2]) + @"'
                                                          ," + csvdata[3] + @"
                                                          ," + csvdata[4] + @"
                                                          )";
@@ -1444,8 +1446,8 @@ namespace BusinessLayer.Files
                                                          ,doses_collected
                                                          ,doses_used
                                                          )
-                                                  VALUES ('" + currentSow + @"'
-                                                         ,'" + csvdata[2] + @"'
+                                                  VALUES ('" + EscapeSqlText(currentSow) + @"'
+                                                         ,'" + EscapeSqlText(csvdata[2]) + @"'
                                                          ," + csvdata[3] + @"
                                                          ," + csvdata[4] + @"
                                                          ," + csvdata[5] + @"
@@ -1553,6 +1555,11 @@ namespace BusinessLayer.Files
             }
 			
 			return iReturn;
+        }
+
+        private static string EscapeSqlText(string value)
+        {
+            return value == null ? value : value.Replace("'", "''");
         }
 
         #endregion
