@@ -1,6 +1,6 @@
 /*
  * Caches the picker lists read through LookupItemsDB in one static dictionary that all callers
- * share. Sexed lookup types are keyed by sex plus type, other types by the type alone, and
+ * share. Lookup types, sexed or not, are keyed by sex plus type, and
  * location lists by barn/room paths. Each getter fills its key on first use and serves the stored
  * list after that. RefreshAllLookupItems empties the cache and preloads many keys. GetLookupItems
  * turns the cached colon-separated strings into DisplayMember/ValueMember tables, and
@@ -51,7 +51,7 @@ namespace BusinessLayer
         /// <summary>
         /// lookupType must be a numeric string, because Convert.ToInt32 throws FormatException
         /// otherwise. For a sexed type the key is sex plus type, so sex "S" with type "4" gives
-        /// "S4". Any other type uses the type alone as its key, so type "7" gives "7".
+        /// "S4". Any other type is keyed the same way, so sex "S" with type "7" gives "S7".
         /// </summary>
         public static DataTable GetLookupItems(string sex, string lookupType)
         {
@@ -68,7 +68,7 @@ namespace BusinessLayer
             }
             else
             {
-                key = lookupType;
+                key = sex + lookupType;
             }
 
             // On a miss the list is read once and stored, so later calls with the same key see the
