@@ -178,9 +178,9 @@ namespace BusinessLayer.Pigs
                         BoarLeaveGroup group = new BoarLeaveGroup(((BoarLeavingGroup)ev).Identity, ((BoarLeavingGroup)ev).BoarGroup);
                         if (!group.Exists()) group.LeaveGroup(ev);
                     }
-                }
 
-                result = true;
+                    result = true;
+                }
             }
             finally
             {
@@ -384,11 +384,12 @@ namespace BusinessLayer.Pigs
             BoarDB.ReadHeader(this);
             this.events = PigDB.ReadEvents(this);
 
-            // These three are reset so that a deleted arrival, disposal or cull no longer shows.
+            // These four are reset so that a deleted arrival, disposal, death or cull no longer shows.
             // The replay sets them again from the remaining rows.
             arrivalDate = DateTime.MinValue;
             disposalDate = DateTime.MaxValue;
             isMarkedForCull = false;
+            died = false;
 
             XmlDocument xmlDoc = new XmlDocument();
             XmlNodeList nodeList;
