@@ -91,7 +91,7 @@ namespace BusinessLayer.Pigs
                                                         , null
                                                         )";
                     AddParameter(command, "@identityKey", ev.Pig.IdentityKey);
-                    AddParameter(command, "@primaryIdentity", ((BoarGroupCreation)ev).Identity);
+                    AddParameter(command, "@primaryIdentity", ev is BoarGroupCreation ? ((BoarGroupCreation)ev).Identity : null);
                     // If it is a new Group... Insert a new row in the header
                     // This only applies to Creation events.. As we always have an entry
                     // in the database (as the identity_id) to link newly created groups to
