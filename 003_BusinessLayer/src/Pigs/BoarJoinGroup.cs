@@ -249,14 +249,14 @@ namespace BusinessLayer.Pigs
       using (IDbCommand command = myConnection.CreateCommand())
       {
         command.CommandType = CommandType.Text;
-        // When the row exists, every row of the boar is set to this group, so a boar with rows for
-        // G1 and G2 ends with both rows on G2 after a save for G2; otherwise a DELETE is run for
-        // the boar and group.
+        // When the row exists, only the boar's row for this group is updated, so rows for other
+        // groups are kept; otherwise a DELETE is run for the boar and group.
         if (group.Exists())
         {
           command.CommandText = @"UPDATE [HDR_BOAR_GROUP_JOIN]
                                            SET boarGroupID = @groupId
-                                          WHERE   identity_id = @identity";
+                                          WHERE   identity_id = @identity
+                                              AND  boarGroupID = @groupId";
         }
         else 
         {
