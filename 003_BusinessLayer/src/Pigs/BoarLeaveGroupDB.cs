@@ -94,7 +94,7 @@ namespace BusinessLayer.Pigs
                                                     UPDATE [HDR_BOAR_GROUP_LEAVE]                                                        
                                                        SET boarGroupID = @group,
                                                            date_left = @dateLeft
-                                                       WHERE identity_id = @identity  
+                                                       WHERE identity_id = @identity AND boarGroupID = @group
                                                                                                          
                                                   END";
                             // The existence check matches on @pigKey, taken from the event's pig,
