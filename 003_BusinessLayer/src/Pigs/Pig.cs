@@ -453,10 +453,9 @@ namespace BusinessLayer.Pigs
                 {
                     if ((short)newDr[1] == (short)EventCode.MATINGS)
                     {
-                        // The loop returns on its first pass, so only the row directly after the
-                        // mating decides the outcome. For example, mating, negative pregnancy
-                        // check, farrowing gives true, because the check comes first. Non-mating
-                        // events that are not last are refused.
+                        // The loop scans every row after the mating, and a farrowing or a positive
+                        // or unknown pregnancy check refuses the deletion. Non-mating events that
+                        // are not last are refused.
                         for (int i = row + 1; i < events.Rows.Count; i++)
                         {
                             if ((short)events.Rows[i][1] == (short)EventCode.FARROWING)
@@ -470,11 +469,12 @@ namespace BusinessLayer.Pigs
                                     || xNodeList[0].InnerText == "Unknown")
                                     return false;
                                 else
-                                    return true;
+                                    continue;
                             }
                             else
-                                return true;
+                                continue;
                         }
+                        return true;
                     }
                     else
                         return false;
