@@ -288,6 +288,7 @@ namespace BusinessLayer.Reports
                                              , date_last_served
                                           FROM HDR_SOWS";
                     SqlCeDataAdapter DataAdapter = new SqlCeDataAdapter(SQLCmd);
+                    dtFemaleInventory.Clear();
                     rows = DataAdapter.Fill(dtFemaleInventory);
                     SQLCmd.CommandText = "SELECT date_arrived\r\n" +
                                      @"             , date_disposed
@@ -295,6 +296,7 @@ namespace BusinessLayer.Reports
                                              , primary_identity
                                           FROM HDR_BOARS";
                     DataAdapter = new SqlCeDataAdapter(SQLCmd);
+                    dtMaleInventory.Clear();
                     rows = DataAdapter.Fill(dtMaleInventory);
 
                     // A SUM query without GROUP BY yields one row even when no PRODUCTION_SUMMARY
