@@ -104,9 +104,11 @@ namespace BusinessLayer.Reports
                                              , barn+CASE WHEN (room IS NULL) OR (room = '') THEN '' ELSE '-'+room END
                                                    +CASE WHEN (pen IS NULL) OR (pen = '') THEN '' ELSE '-'+pen END as [Location]
                                           FROM [HDR_SOWS] 
-                                         WHERE date_last_served between '" + this.startDate.AddDays(-this.days) + @"' and '" + this.endDate.AddDays(-this.days) + @"'
+                                         WHERE date_last_served between @fromServed and @toServed
                                            and current_status in (" + statusString + @")
                                          ORDER BY date_last_served, primary_identity";
+                    cmd.Parameters.Add("@fromServed", SqlDbType.DateTime).Value = this.startDate.AddDays(-this.days);
+                    cmd.Parameters.Add("@toServed", SqlDbType.DateTime).Value = this.endDate.AddDays(-this.days);
 
                     SqlCeDataAdapter da = new SqlCeDataAdapter(cmd);
                     // rows is the number of rows Fill added, and it feeds the heading.
