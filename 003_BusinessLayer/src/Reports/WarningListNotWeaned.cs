@@ -22,7 +22,7 @@ namespace BusinessLayer.Reports
         #region Fields
         /// <summary>
         /// DueDate is the reference day that the time since farrowing is measured against, and days
-        /// is the threshold in days. Both are written straight into the SQL text.
+        /// is the threshold in days. Days is written straight into the SQL text; DueDate is passed as a parameter.
         /// </summary>
         private DateTime dueDate;
         private int days;
@@ -63,14 +63,15 @@ namespace BusinessLayer.Reports
                     cmd.CommandText = @"SELECT Convert(nvarchar(10),DATEADD(day," + days + @", date_last_farrowed),1) as [Due]
                                              , primary_identity as [Identity]
                                              , current_parity as [Parity]
-                                             , COALESCE(DATEDIFF(day, date_last_farrowed, '" + dueDate + @"'),'') as [Days Since]
+                                             , COALESCE(DATEDIFF(day, date_last_farrowed, @dueDate),'') as [Days Since]
                                              , barn+CASE WHEN (room IS NULL) OR (room = '') THEN '' ELSE '-'+room END
                                                    +CASE WHEN (pen IS NULL) OR (pen = '') THEN '' ELSE '-'+pen END as [Location] 
                                           FROM HDR_SOWS 
-                                         WHERE DATEDIFF(day,  date_last_farrowed, '" + dueDate + @"') > " + days + @" 
+                                         WHERE DATEDIFF(day,  date_last_farrowed, @dueDate) > " + days + @" 
                                            and date_last_farrowed is not null 
                                            and current_status in (7,15)
                                          ORDER BY date_last_farrowed";
+                    cmd.Parameters.AddWithValue("@dueDate", dueDate);
                     SqlCeDataAdapter da = new SqlCeDataAdapter(cmd);
                     int rows = da.Fill(dtEvents);
 
