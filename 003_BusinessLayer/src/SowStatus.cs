@@ -321,7 +321,8 @@ namespace BusinessLayer
 															  Convert.ToString(sow.CurrentParityLastServiceDate));
 				else
 					dr["cParity"]= "";
-				if (sow.PastParityLastFarrowedDate != DateTime.MinValue)
+				if (sow.PastParityLastFarrowedDate != DateTime.MinValue &&
+					sow.PastParityLastServiceDate != DateTime.MinValue)
 					dr["pParity"]= this.ReturnDateDifference(Convert.ToString(sow.PastParityLastFarrowedDate),
 															   Convert.ToString(sow.PastParityLastServiceDate));
 				else
