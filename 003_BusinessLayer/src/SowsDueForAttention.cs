@@ -76,30 +76,30 @@ namespace BusinessLayer
                     if (this.eventType == Language.GetString("Arrived"))
                     {
                         sbSql.Append(" WHERE date_arrived is not null ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_arrived) >= '" + this.startDate + "' ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_arrived) <= '" + this.endDate + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_arrived) >= '" + this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_arrived) <= '" + this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
                         if (this.stillInStatus == true) sbSql.Append(" and current_status IN (1,3)");
                     }
                     else if (this.eventType == Language.GetString("Served"))
                     {
                         sbSql.Append(" WHERE date_last_served is not null  ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_served) >= '" + this.startDate + "' ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_served) <= '" + this.endDate + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_served) >= '" + this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_served) <= '" + this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
                         if (this.stillInStatus == true) sbSql.Append(" and current_status IN (4)");
 
                     }
                     else if (this.eventType == Language.GetString("Farrowed"))
                     {
                         sbSql.Append(" WHERE date_last_farrowed is not null ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_farrowed) >= '" + this.startDate + "' ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_farrowed) <= '" + this.endDate + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_farrowed) >= '" + this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_farrowed) <= '" + this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
                         if (this.stillInStatus == true) sbSql.Append(" and current_status IN (7, 15)");
                     }
                     else if (this.eventType == Language.GetString("Weaned"))
                     {
                         sbSql.Append(" WHERE date_last_weaned is not null ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_weaned) >= '" + this.startDate + "' ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_weaned) <= '" + this.endDate + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_weaned) >= '" + this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_weaned) <= '" + this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
                         if (this.stillInStatus == true) sbSql.Append(" and current_status IN (8)");
                     }
                     sbSql.Append(" And (date_disposed is null Or date_disposed = '') ORDER BY primary_identity ");
