@@ -460,10 +460,13 @@ namespace BusinessLayer
                     // cmdSQL.Transaction. A failure therefore undoes all server inserts and
                     // updates of this run together.
                     SqlTransaction tranSQL = connSQL.BeginTransaction();
+                    SqlCeTransaction tranCE = null;
 
                     try
                     {
                         cmdSQL.Transaction = tranSQL;
+                        tranCE = SSCEConnSync.BeginTransaction();
+                        cmdCEWrite.Transaction = tranCE;
 
                         while (readerCE.Read())
                         {
@@ -512,8 +515,8 @@ namespace BusinessLayer
 
                                 // Writing the server id back makes the next run take the update
                                 // branch for this row instead of inserting it again. This write
-                                // happens on the Compact connection, so rolling back the server
-                                // transaction does not undo it.
+                                // is made in a Compact transaction that is rolled back together
+                                // with the server transaction.
                                 cmdCEWrite.CommandText = @"UPDATE [BH_EVENTS] 
                                                           SET hdm_transaction_id = " + obj.ToString() + @"
                                                         WHERE transaction_id = " + readerCE.GetSqlInt32(0).Value;
@@ -569,20 +572,22 @@ namespace BusinessLayer
                         Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Total transactions sent to HDM " + eventCount.ToString());
 
                         // Removes deleted Compact rows of the listed event types once they are at
-                        // status 2 or 3. It runs on the Compact connection before Commit, so these
-                        // deletions remain even if the commit or a later step fails.
+                        // status 2 or 3. It runs in the Compact transaction, so a failure before
+                        // the commits undoes these deletions.
                         cmdCEWrite.CommandText = @"DELETE FROM [BH_EVENTS]    
                                  WHERE (status = 2 or status=3) and is_deleted=1
                                    and event_type IN (270,298,300,295)";
 
                         int deleted = cmdCEWrite.ExecuteNonQuery();
                         tranSQL.Commit();
+                        tranCE.Commit();
                         Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Past events deldted #" + deleted.ToString());
                     }
                     catch (Exception ex)
                     {
-                        // The rollback only reverts server changes. Any hdm_transaction_id values
-                        // and deletions already written to the Compact database stay as they are.
+                        // The rollbacks revert the server changes and the hdm_transaction_id values
+                        // and deletions written to the Compact database in this run.
+                        if (tranCE != null) tranCE.Rollback();
                         tranSQL.Rollback();
                         string msg = ex.GetType().GetProperty("Message").GetValue(ex, null).ToString();
                         Logger.log2file("Syncronization", "SendEventsFromHDCtoHDM", "Inner Sql Exception : "+msg, ex.StackTrace);
@@ -595,6 +600,7 @@ namespace BusinessLayer
                     finally
                     {
                         if (tranSQL != null) tranSQL.Dispose();
+                        if (tranCE != null) tranCE.Dispose();
                     }
                 }
                 catch (Exception ex)
@@ -684,6 +690,8 @@ namespace BusinessLayer
                 farmGUIDInHDM = cer.IsDBNull(1) ? Guid.Empty : cer.GetGuid(1);
                 totalHSFInHDM = cer.GetInt32(0);
             }
+            cer.Close();
+            cmdCe.Dispose();
             
             
             // If farmGUID is null it is "OldHSF"
@@ -944,6 +952,7 @@ namespace BusinessLayer
                     {
                         sqlDataReader.Close();
                         cerRs.Close();
+                        currentEventsrs.Close();
 
                     }
                 }
@@ -1128,6 +1137,7 @@ namespace BusinessLayer
             sqlCmd.CommandType = CommandType.Text;
 
             SqlDataAdapter da = new SqlDataAdapter(sqlCmd);
+            SqlCommandBuilder builder = new SqlCommandBuilder(da);
             DataSet tableData = new DataSet();
             da.Fill(tableData);
 
