@@ -14,6 +14,7 @@ namespace CustomListviewItems
     class HealthTreatmentsCategoryListViewItem : baseCategoryListViewItem, ICategoryListviewItem
     {
         private String name;
+        private String description;
 
         public HealthTreatmentsCategoryListViewItem()
         {
@@ -49,8 +50,8 @@ namespace CustomListviewItems
 
         public String Description
         {
-            get { return name; }
-            set { name = value; }
+            get { return description; }
+            set { description = value; }
         }
     }
 }
