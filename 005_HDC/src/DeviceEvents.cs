@@ -54,11 +54,11 @@ namespace HDC
                     {
                         if (m.WParam.ToInt32() == 0x8000) //DBT_DEVICEARRIVAL
                         {
-                            CardInsertedEvent(this, new EventArgs());
+                            if (CardInsertedEvent != null) CardInsertedEvent(this, new EventArgs());
                         }
                         else if (m.WParam.ToInt32() == 0x8004) // DBT_DEVICEREMOVECOMPLETE
                         {
-                            CardRemovedEvent(this, new EventArgs());
+                            if (CardRemovedEvent != null) CardRemovedEvent(this, new EventArgs());
                         }
                     }
                     break;
