@@ -88,10 +88,10 @@ namespace HDC
 			int position = 0;
 			int length = 0;
 
-			agridentReader.Read(receiveBuffer, 0, 58);
+			int bytesRead = agridentReader.Read(receiveBuffer, 0, 58);
 
 			// Each byte represents a character.
-			for (int i = 0; i < receiveBuffer.Length - 1; i++)
+			for (int i = 0; i < bytesRead; i++)
 			{
 				if (!packetStarted)
 				{
