@@ -89,7 +89,18 @@ namespace HDC
         {
             isRunnning = false;
 
+            ServiceStream streamToClose = serviceStream;
             serviceStream = null;
+            if (streamToClose != null)
+            {
+                try
+                {
+                    streamToClose.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
             myService = null;
             myDevice = null;
 
@@ -137,6 +148,7 @@ namespace HDC
                     }
                     catch (Exception ex)
                     {
+                        currentReadData = "";
                         break;
                     }
 
@@ -180,7 +192,7 @@ namespace HDC
         private ServiceStream getServiceStream()
         {
             ServiceStream tempServiceStream = null;
-            while (tempServiceStream == null)
+            while (tempServiceStream == null && isRunnning)
             {
                 try
                 {
