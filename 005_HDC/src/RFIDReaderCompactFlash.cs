@@ -47,6 +47,10 @@ namespace HDC
         }
         void CompactFlashReaderInit()
         {
+            if (compactFlash != null && compactFlash.IsOpen)
+            {
+                return;
+            }
             compactFlash = new SerialPort("COM1", 9600, Parity.None, 8, StopBits.One);
             compactFlash.Handshake = Handshake.None;
             compactFlash.RtsEnable = true;
@@ -82,7 +86,7 @@ namespace HDC
             
             // Cleaned strings of 2 to 14 characters are dropped. A string longer than 15 drops a
             // leading '0' and keeps the next 15, e.g. "0982000123456789" gives "982000123456789";
-            // without a leading '0' it keeps the first 14. A string of exactly 15 passes
+            // without a leading '0' it keeps the first 15. A string of exactly 15 passes
             // unchanged.
             if (data_1.Length > 1)
             {
@@ -94,7 +98,7 @@ namespace HDC
                     }
                     else
                     {
-                        StoreRFID(data_1.Substring(0, 14));
+                        StoreRFID(data_1.Substring(0, 15));
                     }
                 }
                 else if (data_1.Length >= 15)
