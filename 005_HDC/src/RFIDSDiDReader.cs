@@ -154,6 +154,8 @@ namespace HDC
         public void StopReadingRFIDTag()
         {
             isRunning = false;
+            deviceEvents.CardInsertedEvent -= new DeviceEvents.CardInsertedHandler(deviceEvents_CardInsertedEvent);
+            deviceEvents.CardRemovedEvent -= new DeviceEvents.CardRemovedHandler(deviceEvents_CardRemovedEvent);
             fdx = null;
             hdx = null;
             CommonLibrary.Configurations.currentRFIDDevice = null;
