@@ -229,7 +229,7 @@ namespace ControlLibrary {
 					// When the existing decimal point lies inside the selection, it is treated as
 					// absent, because the typed key will replace it.
 					if(selectionLength > 0)
-						if(decimalPointLoc >= selectionStart && decimalPointLoc <= selectionStart + selectionLength)
+						if(decimalPointLoc >= selectionStart && decimalPointLoc < selectionStart + selectionLength)
 							decimalPointLoc = -1;
 					
 					// The selection length is added to the limit because selected characters will
@@ -243,7 +243,7 @@ namespace ControlLibrary {
 							// point at index 2 and length 5 > 4, so a further digit with the caret
 							// after the point is refused, while typing before the point is still
 							// allowed.
-							if(selectionStart >= decimalPointLoc && e.KeyChar != '\b' && numberDecPlaces > 0 && decimalPointLoc >= 0 && ((TextBox)sender).Text.Length > decimalPointLoc + numberDecPlaces) {
+							if(selectionStart > decimalPointLoc && e.KeyChar != '\b' && numberDecPlaces > 0 && decimalPointLoc >= 0 && ((TextBox)sender).Text.Length > decimalPointLoc + numberDecPlaces) {
 								e.Handled = true;
 							}
 							if(((ValidatedLabelTextBox)this).Minimum != null && ((ValidatedLabelTextBox)this).Minimum != "" && ((ValidatedLabelTextBox)this).Maximum != null && ((ValidatedLabelTextBox)this).Maximum != "") {
@@ -251,7 +251,7 @@ namespace ControlLibrary {
 								// Minimum parses below zero. It is then allowed only at position 0
 								// when no minus is already present. Otherwise this case never
 								// blocks '-'.
-								if(int.Parse(((ValidatedLabelTextBox)this).Minimum) < 0 && ((((TextBox)sender).SelectionStart > 0) || (((TextBox)sender).SelectionStart == 0 && ((TextBox)sender).Text.IndexOf('-') >= 0)) && (e.KeyChar == '-'))
+								if(decimal.Parse(((ValidatedLabelTextBox)this).Minimum) < 0 && ((((TextBox)sender).SelectionStart > 0) || (((TextBox)sender).SelectionStart == 0 && ((TextBox)sender).Text.IndexOf('-') >= 0)) && (e.KeyChar == '-'))
 									e.Handled = true;
 							}
 						} else {
@@ -277,7 +277,7 @@ namespace ControlLibrary {
 							if(selectionStart < dateString.Length)
 								dateString = dateString.Remove(selectionStart, 1);
 							dateString = dateString.Insert(selectionStart, e.KeyChar.ToString());
-						} else if (e.KeyChar == 8 && selectionStart > 0) {
+						} else if (e.KeyChar == 8 && selectionStart > 0 && selectionLength == 0) {
 							//Is Text Selected and it's not first character
 							String multipleSeperator = dateString.Substring(selectionStart - 1, 1);
 							//check if removing text in middle
@@ -291,6 +291,8 @@ namespace ControlLibrary {
 								dateString = dateString.Remove(selectionStart - 1, 1);
 								increment = -2;
 							}
+						} else {
+							increment = -1;
 						}
 						// The separator is stripped, then put back after the second digit. At most
 						// five digits are accepted; a longer result leaves the text unchanged.
