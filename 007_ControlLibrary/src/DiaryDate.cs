@@ -40,6 +40,8 @@ namespace ControlLibrary {
 					txtEventDate.Dispose();
 				if( lblLabel != null )
 					lblLabel.Dispose();
+				if( calendar != null )
+					calendar.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -142,15 +144,15 @@ namespace ControlLibrary {
 		#region Inherited Method Overrides
 
 		/// <summary>
-		/// Leaving the field with tomorrow's date matches no branch, so neither the colour nor the
-		/// background is reset.
+		/// Leaving the field with tomorrow's date is handled like a past date: shown in red, with
+		/// the base handling.
 		/// </summary>
 		protected override void ControlLostFocus(object sender, System.EventArgs e) {
 			DateTime date = Farm.StrToDate(this.txtEventDate.Text);
 			if (date == DateTime.Today) {
 				this.txtEventDate.ForeColor = SystemColors.WindowText;
 				base.ControlLostFocus (sender, e);
-			} else if (date < DateTime.Today) {
+			} else if (date <= DateTime.Today.AddDays(1)) {
 				this.txtEventDate.ForeColor = Color.Red;
 				base.ControlLostFocus (sender, e);
 			} else if (date > DateTime.Today.AddDays(1)) { // correct the future date
