@@ -110,8 +110,9 @@ namespace ControlLibrary
             // An index of -1 means no item is chosen, so there is no key to look up.
             if (cbConfigurations.SelectedIndex == -1)
                 return;
-            lblDescription.Text = catNamesAndDescs[cbConfigurations.Text];
-            Configurations.CurrentConfiguration = cbConfigurations.Text;
+            string selected = (string)cbConfigurations.SelectedItem;
+            lblDescription.Text = catNamesAndDescs[selected];
+            Configurations.CurrentConfiguration = selected;
         }
     }
 }
