@@ -70,7 +70,7 @@ namespace ControlLibrary.Reports
         /// </summary>
         protected void InitializeLabels()
         {
-            for (int i = 0; i < Controls.Count - 1; i++)
+            for (int i = 0; i < Controls.Count; i++)
             {
                 if (Controls[i] is Label)
                 {
