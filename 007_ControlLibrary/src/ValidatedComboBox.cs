@@ -67,6 +67,10 @@ namespace ControlLibrary
 		/// move focus.
 		/// </summary>
 		private bool enterPressed = false;
+		/// <summary>
+		/// Set once the label has been made taller for a long caption.
+		/// </summary>
+		private bool labelHeightIncreased = false;
 
 		public string SelectedText
 		{
@@ -76,7 +80,7 @@ namespace ControlLibrary
 
 		public string SelectedValue
 		{
-			get { return comboBox1.SelectedValue.ToString(); }
+			get { return comboBox1.SelectedValue == null ? null : comboBox1.SelectedValue.ToString(); }
 			set { comboBox1.SelectedValue = value; }
 		}
 
@@ -116,7 +120,11 @@ namespace ControlLibrary
 				// can break onto two lines.
 				if (ValidateRequiredField && (value.Length > 18) || (value.Length > 19 && !ValidateRequiredField))
 				{
-					label1.Height = Convert.ToInt32((double)label1.Height * 1.2);
+					if (!labelHeightIncreased)
+					{
+						label1.Height = Convert.ToInt32((double)label1.Height * 1.2);
+						labelHeightIncreased = true;
+					}
 					if (!ValidateRequiredField && value.Substring(0,18).IndexOf(" ")==-1)
 						label1.Text = value.Insert(18," ");
 					else if (ValidateRequiredField && value.Substring(0,17).IndexOf(" ")==-1)
