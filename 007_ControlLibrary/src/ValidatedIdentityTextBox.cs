@@ -15,6 +15,8 @@ namespace ControlLibrary
 {
     public partial class ValidatedIdentityTextBox : BaseValidatedControl
     {
+        private bool bLabelGrown = false;
+
         public ValidatedIdentityTextBox()
         {
             InitializeComponent();
@@ -47,7 +49,9 @@ namespace ControlLibrary
                 // character 18, and a 21-pixel label becomes 25 pixels tall.
                 if (((!ValidateRequiredField) && value.Length > 19) || (ValidateRequiredField && value.Length > 18))
                 {
-                    lblIdentity.Height = Convert.ToInt32(lblIdentity.Height * 1.2);
+                    if (!bLabelGrown)
+                        lblIdentity.Height = Convert.ToInt32(lblIdentity.Height * 1.2);
+                    bLabelGrown = true;
                     if ((!ValidateRequiredField) && value.Substring(0,18).IndexOf(' ') == -1)
                         lblIdentity.Text = value.Insert (18, " ");
                     else
@@ -86,8 +90,10 @@ namespace ControlLibrary
 
         private void pbSowHistory_Click(object sender, EventArgs e)
         {
-            dlgReports frmReports = new dlgReports();
-            frmReports.ShowDialog();
+            using (dlgReports frmReports = new dlgReports())
+            {
+                frmReports.ShowDialog();
+            }
         }
 
         public override void ForcePropertyChange()
