@@ -23,6 +23,7 @@ namespace ControlLibrary
 		private int numOfDecPlaces = 0;
 		private System.ComponentModel.IContainer components = null;
 		private Calendar calendar;
+		private int baseLabelHeight = 0;
 		System.Windows.Forms.Label label1;
 		protected string minimum;
 		protected string maximum;
@@ -45,7 +46,9 @@ namespace ControlLibrary
 				if ((!ValidateRequiredField && value.Length > 19) || (ValidateRequiredField && value.Length > 18))
 				{
 					//Remember to count the red asterisk at the beginning of the required field's label text
-					label1.Height = Convert.ToInt32((label1.Height) * 1.2);
+					if (baseLabelHeight == 0)
+						baseLabelHeight = label1.Height;
+					label1.Height = Convert.ToInt32((baseLabelHeight) * 1.2);
 					if (!ValidateRequiredField && value.Substring(0,18).IndexOf(" ") == -1)
 						label1.Text = value.Insert(18," ");
 					else if (ValidateRequiredField && value.Substring(0,17).IndexOf(" ") == -1)
@@ -247,6 +250,7 @@ namespace ControlLibrary
 			{
 				label1.Dispose();
 				maskedTextBox1.Dispose();
+				calendar.Dispose();
 			}
 			base.Dispose( disposing );
 		}
