@@ -234,14 +234,16 @@ namespace ControlLibrary
             SqlCeConnection conn = ConnControl.Connection;
             try
             {
-                SqlCeCommand cmd = conn.CreateCommand();
-                cmd.CommandText = "update SUPERVISORS " +
-                                 "set language=@language " +
-                                 "where operator_name=@operatorName";
-                // Null values are sent as empty strings so the parameters always carry a value.
-                cmd.Parameters.AddWithValue("@language", Configurations.CurrentLanguage ?? string.Empty);
-                cmd.Parameters.AddWithValue("@operatorName", Convert.ToString(Operator.SignOnOperator) ?? string.Empty);
-                cmd.ExecuteNonQuery();
+                using (SqlCeCommand cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = "update SUPERVISORS " +
+                                     "set language=@language " +
+                                     "where operator_name=@operatorName";
+                    // Null values are sent as empty strings so the parameters always carry a value.
+                    cmd.Parameters.AddWithValue("@language", Configurations.CurrentLanguage ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@operatorName", Convert.ToString(Operator.SignOnOperator) ?? string.Empty);
+                    cmd.ExecuteNonQuery();
+                }
             }
             catch (SqlCeException sqlE)
             {
