@@ -281,6 +281,7 @@ namespace ControlLibrary
                 else
                 {                   
                     mnuiLeft.Text = Language.GetString("Delete");                
+                    mnuiRight.Text = Language.GetString("Back");
                 }
             }
             else if (mnuiLeft.Text == Language.GetString("Delete"))
