@@ -202,11 +202,11 @@ namespace ControlLibrary
 				}
 				else if( txtIdentityBeginRange.Text != "" && txtIdentityEndRange.Text != "" )
 				{
-					// Begin A1 and end A9 give [Identity] < 'A9' AND [Identity] > 'A1'; each value
+					// Begin A1 and end A9 give [Identity] <= 'A9' AND [Identity] >= 'A1'; each value
 					// is quoted, with embedded quotes doubled.
-					filterString.Append("[Identity] < ");
+					filterString.Append("[Identity] <= ");
 					filterString.Append( "'" + txtIdentityEndRange.Text.Replace("'", "''") + "'" );
-					filterString.Append(" AND [Identity] > ");
+					filterString.Append(" AND [Identity] >= ");
 					filterString.Append( "'" + txtIdentityBeginRange.Text.Replace("'", "''") + "'" );
 				}// END ELSE
 			}
