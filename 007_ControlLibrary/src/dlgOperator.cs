@@ -85,9 +85,9 @@ namespace ControlLibrary {
 				// once without the dialog closing.
 				txtPassword.Text = "";
 			} else {
-				// The untrimmed combo text is stored as the signed-on operator, even though the
-				// check above used the trimmed form.
-				DataAccessLayer.Operator.SignOnOperator = cboxOperators.Text;
+				// The trimmed combo text is stored as the signed-on operator, matching the form
+				// the check above used.
+				DataAccessLayer.Operator.SignOnOperator = cboxOperators.Text.Trim();
 				this.DialogResult = DialogResult.OK;
 				this.Close();
 
