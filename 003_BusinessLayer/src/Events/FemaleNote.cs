@@ -35,8 +35,8 @@ namespace BusinessLayer.Events
         }
         public override void Save()
         {
-            note = note.Replace("'", "''");
-            if (note != "") AddXmlField("Note", note);
+            string savedNote = note.Replace("'", "''");
+            if (savedNote != "") AddXmlField("Note", savedNote);
  
             base.Save();
         }
