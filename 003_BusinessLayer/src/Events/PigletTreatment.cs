@@ -127,7 +127,8 @@ namespace BusinessLayer.Events
             // strings "" and "0" are rejected here.
             if (piglets == "" || piglets == "0") DictOfErrors.Add("Piglets", Language.GetString("PigletShdBeGrZero"));
 
-            if (quantity == "" || Convert.ToDouble(quantity) == 0) dictOfErrors.Add("Doses", Language.GetString("DrugQuantity"));
+            double doses;
+            if (quantity == "" || !double.TryParse(quantity, out doses) || doses == 0) dictOfErrors.Add("Doses", Language.GetString("DrugQuantity"));
 
             // Counts identities by splitting on commas. For example, piglets "3" with "A1,A2,A3"
             // gives 3 parts and passes, while "A1,A2" gives 2 and adds the error. Convert.ToByte
