@@ -1315,7 +1315,7 @@ namespace BusinessLayer.Files
                                                          ,creation_date
                                                          ,xml_event_fields
                                                          )
-                                                  VALUES ('" + currentSow + @"'                                                          
+                                                  VALUES ('" + EscapeSqlText(currentSow) + @"'                                                          
                                                          ,1
                                                          ," + csvdata[1] + @"
                                                          ," + csvdata[0] + @"
@@ -1394,7 +1394,7 @@ namespace BusinessLayer.Files
                                                          ,creation_date
                                                          ,xml_event_fields
                                                          )
-                                                  VALUES ('" + currentSow + @"'                                                          
+                                                  VALUES ('" + EscapeSqlText(currentSow) + @"'                                                          
                                                          ,0
                                                          ," + csvdata[1] + @"
                                                          ," + csvdata[0] + @"
