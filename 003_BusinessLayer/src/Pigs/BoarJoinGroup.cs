@@ -204,8 +204,8 @@ namespace BusinessLayer.Pigs
               {
                 AddParameter(command, "@identityKey", ((Boar)ev.Pig).IdentityKey);
                 // Insert-or-update on the PC database: when no row matches the boar's IdentityKey
-                // and the group, the row is inserted; otherwise the boar's rows are set to this
-                // group and join date.
+                // and the group, the row is inserted; otherwise the boar's row for this group gets
+                // this join date.
                 command.CommandText = @"IF NOT EXISTS (SELECT identity_id FROM [HDR_BOAR_GROUP_JOIN] WHERE identity_id = @identityKey AND boarGroupID= @groupId)
                                                   BEGIN " + commandText + @"
                                                   END
@@ -214,7 +214,7 @@ namespace BusinessLayer.Pigs
                                                     UPDATE [HDR_BOAR_GROUP_JOIN]                                                        
                                                        SET boarGroupID = @groupId,
                                                            date_joined = @dateJoined
-                                                       WHERE identity_id = @identity
+                                                       WHERE identity_id = @identity AND boarGroupID = @groupId
                                                                                                                          
                                                   END";
               }

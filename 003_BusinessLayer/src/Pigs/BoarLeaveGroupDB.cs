@@ -139,13 +139,13 @@ namespace BusinessLayer.Pigs
             try
             {
                 cmd.CommandType = CommandType.Text;
-                // A BoarLeaveGroup that still exists has its group number rewritten on every row
-                // for the boar. One that no longer exists has only the row matching both boar and
-                // group removed.
+                // Only the row matching both boar and group is touched, so the boar's rows for
+                // other groups are kept: updated while the BoarLeaveGroup exists, else removed.
                 if (group.Exists())
                     cmd.CommandText = @"UPDATE [HDR_BOAR_GROUP_LEAVE]
                                            SET boarGroupID = @group
-                                          WHERE   identity_id = @identity";
+                                          WHERE   identity_id = @identity
+                                              AND  boarGroupID = @group";
                 else
                     cmd.CommandText = @"DELETE FROM [HDR_BOAR_GROUP_LEAVE]
                                         WHERE   identity_id = @identity 
