@@ -67,6 +67,9 @@ namespace Tests.Business
             // A sow listed twice is refused.
             BatchWeaning twice = Herd.Check<BatchWeaning>(EventCode.BATCH_WEANING, "", Today, w => { w.FemaleIdentities = a + "," + a; w.Piglets = "20"; });
             Assert.True(twice.DictOfErrors.ContainsKey("SpcifiedMulti"));
+            // Piglets with no sow listed are refused.
+            BatchWeaning none = Herd.Check<BatchWeaning>(EventCode.BATCH_WEANING, "", Today, w => { w.FemaleIdentities = ""; w.Piglets = "20"; });
+            Assert.True(none.DictOfErrors.ContainsKey("Piglets Weaned"));
         }
 
         [Fact]

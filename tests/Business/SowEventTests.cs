@@ -95,6 +95,22 @@ namespace Tests.Business
         }
 
         [Fact]
+        public void AMatingWithAFarrowingAfterItIsNotDeleted()
+        {
+            string boar = Herd.Boar(Today.AddDays(-300));
+            string g = Herd.Id("GM");
+            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, Today.AddDays(-200), null);
+            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, Today.AddDays(-114), m => m.MaleIdentity = boar);
+            Herd.Save<FemaleNote>(EventCode.SOW_NOTE, g, Today.AddDays(-50), n => n.Note = "Lame");
+            Herd.Save<Farrowing>(EventCode.FARROWING, g, Today.AddDays(-1), f => f.Liveborn = "10");
+
+            // The note between them does not hide the farrowing.
+            Sow sow = new Sow(g);
+            int mating = Convert.ToInt32(Herd.Query("select transaction_id from BH_EVENTS where identity_id = @p0 and event_type = 270", sow.IdentityKey).Rows[0][0]);
+            Assert.False(sow.CanDeleteEvent(mating));
+        }
+
+        [Fact]
         public void FarrowingASowNeverServedIsRefused()
         {
             string g = Herd.Id("GF");
@@ -110,6 +126,15 @@ namespace Tests.Business
 
             PigletDeath d = Herd.Check<PigletDeath>(EventCode.PIGLET_LOSS, g, Today, x => x.Piglets = "");
             Assert.True(d.DictOfErrors.ContainsKey("Piglets"));
+        }
+
+        [Fact]
+        public void PigletTreatmentOfNamedPigletsWithAnEmptyCountIsRefused()
+        {
+            string g = Herd.FarrowedSow("GT", Today.AddDays(-5), "9");
+
+            PigletTreatment t = Herd.Check<PigletTreatment>(EventCode.PIGLET_TREATMENT, g, Today, x => { x.PigletIdentities = "P1"; x.Piglets = ""; x.Quantity = "2"; });
+            Assert.True(t.DictOfErrors.ContainsKey("Piglets"));
         }
 
         [Fact]

@@ -35,7 +35,7 @@ namespace Tests.Manager
                 "'0001','Test Farm','F-1','20200101'",
                 "#Sow,S1,S1,T1,,,,,'LW',null,null,null,'20230101',1,1,4,'20240101',null,null,'20240101','20230601',null,null,null,null,'B1','R1','P1',0,null",
                 "'20240101',270,<Event><Boar>B1</Boar></Event>",
-                "#Sow,S2,S2,T2,,,,,'LW',null,null,null,'20230201',0,1,1,null,null,null,null,'20230701',null,null,null,null,'B1','R1','P2',0,null",
+                "#Sow,S2,S2,T2,,O'Neill,,,'LW',null,null,null,'20230201',0,1,1,null,null,null,null,'20230701',null,null,null,null,'B1','R1','P2',0,null",
                 "'20240102',287,<Event><Note>Lame</Note></Event>",
                 "#Boar,B1,B1,TB1,,,,,'DU',null,null,null,'20220101',12,'20220601',null,null,0,0",
                 "'20240103',241,<Event></Event>",
@@ -65,6 +65,7 @@ namespace Tests.Manager
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT hsf_count FROM FARM")));
             Assert.Equal(2, Count("HDR_SOWS"));
             Assert.Equal("B1", Scalar("SELECT barn FROM HDR_SOWS WHERE identity_id='S1'"));
+            Assert.Equal("O'Neill", Scalar("SELECT alt_id_1 FROM HDR_SOWS WHERE identity_id='S2'"));
             Assert.Equal(1, Count("HDR_BOARS"));
             Assert.Equal(3, Count("BH_EVENTS"));
             Assert.Equal(2, Count("BH_EVENTS WHERE is_female=1 and status=3"));

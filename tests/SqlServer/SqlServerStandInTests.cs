@@ -75,6 +75,8 @@ namespace Tests.SqlServer
             insert.Parameters.AddWithValue("@zerodate", new DateTime(2024, 1, 5, 10, 30, 0));
             insert.Parameters.AddWithValue("@guid", guid);
             Assert.Equal(1, insert.ExecuteNonQuery());
+            // A database from before BH_ORIG_EVENTS gets the table from the upgrade.
+            new SqlCommand("DROP TABLE BH_ORIG_EVENTS", ConnControl.ExpressConnection).ExecuteNonQuery();
 
             Assert.Equal("0", server.CreateHDMDatabase("0"));
 
@@ -89,6 +91,7 @@ namespace Tests.SqlServer
             }
             object fosteredOff = new SqlCommand("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME='PRODUCTION_SUMMARY' and COLUMN_NAME='fostered_off'", ConnControl.ExpressConnection).ExecuteScalar();
             Assert.NotNull(fosteredOff);
+            Assert.NotNull(new SqlCommand("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME='BH_ORIG_EVENTS'", ConnControl.ExpressConnection).ExecuteScalar());
         }
 
         [Fact]
