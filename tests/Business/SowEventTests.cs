@@ -111,6 +111,28 @@ namespace Tests.Business
         }
 
         [Fact]
+        public void APregnancyCheckEnteredAfterAnotherKeepsNoResultOfIt()
+        {
+            string boar = Herd.Boar(Today.AddDays(-100));
+            string a = Herd.Id("PA"), b = Herd.Id("PB");
+            foreach (string sow in new[] { a, b })
+            {
+                Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, sow, Today.AddDays(-60), null);
+                Herd.Save<MatingNaturalAI>(EventCode.MATINGS, sow, Today.AddDays(-30), m => m.MaleIdentity = boar);
+            }
+
+            // As the entry screen does: one object, cleared after each save; no result entered for the second sow.
+            PregnancyCheck check = Herd.Save<PregnancyCheck>(EventCode.PREGNANCY_CHECK, a, Today, p => p.Result = "Negative");
+            check.Clear();
+            check.Identity = b;
+            check.EventDate = Today;
+            check.CheckEvent();
+            check.Save();
+            Assert.Equal((int)Status.stPregCheckNeg, Herd.Status(Herd.Sow(a)));
+            Assert.Equal((int)Status.stInPig, Herd.Status(Herd.Sow(b)));
+        }
+
+        [Fact]
         public void FarrowingASowNeverServedIsRefused()
         {
             string g = Herd.Id("GF");
