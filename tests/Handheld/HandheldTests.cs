@@ -1,5 +1,5 @@
 /*
- * Tests of the handheld program (issue 7) through frmMain and the classes it creates. Start runs
+ * Tests of the handheld program through frmMain and the classes it creates. Start runs
  * what HDC's start runs around the operator's sign-on (the sign-on dialog is modal, so it is left
  * out). Tags are presented to the device stand-ins through the file HDC_TAGS names; the
  * sync listener is asked as HDM asks it, one byte over TCP.

@@ -1,5 +1,5 @@
 /*
- * Sync between HDM and one HDC on this machine (issue 10). The handheld runs in its own
+ * Sync between HDM and one HDC on this machine. The handheld runs in its own
  * application domain of this test process (its statics - isPC, the connections, the settings -
  * are its own, as in its own program), with its main form on a thread of its own and its
  * Communications listener on 127.0.0.1. HDM's side begins behind the licence: the steps of

@@ -1,5 +1,5 @@
 /*
- * Tests of the PC database path (issue 8): the project's own SqlClient code against the SQL Server
+ * Tests of the PC database path: the project's own SqlClient code against the SQL Server
  * stand-in (stubs/SqlServer), started here on a free port with its own data folder. The instance
  * is reached as HDM reaches it, through the browser query for ConnControl.instanceName.
  */
