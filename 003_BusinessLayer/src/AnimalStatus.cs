@@ -263,7 +263,7 @@ namespace BusinessLayer
 
         }
         /// <summary>
-        /// Builds a boar's location from the first BoarLocToLoc row the query returns, joining
+        /// Builds a boar's location from the first BOAR_LOCATION_CHANGE row the query returns, joining
         /// Barn, Room and Pen with dashes in that order. For example, Barn "B1" and Room "2" with
         /// no Pen give "B1-2", and no rows give "".
         /// </summary>

@@ -36,8 +36,8 @@ namespace CustomListviewItems
                 returnValue.Add(new Miscellaneous_Category_Items.BoarMovementListViewItem());
                 returnValue.Add(new Miscellaneous_Category_Items.SowMovementListViewItem());
                 // This is the Miscellaneous_Category_Items class of that name, tagged
-                // BATCH_SOW_MOVEMENT and labelled from BatchMovement. It is not the Departures
-                // class tagged FEMALE_TRANSFER.
+                // BATCH_LOCATION_CHANGE and labelled from BatchMovement. It is not the Departures
+                // class tagged SOW_TRANSFER.
                 returnValue.Add(new Miscellaneous_Category_Items.SowTransferListViewItem());
                 returnValue.Add(new Miscellaneous_Category_Items.TransponderListViewItem());
                 

@@ -159,8 +159,8 @@ namespace CustomListviewItems
                 returnValue.Add(new Departures_Category_Items.BoarDeathListViewItem());
                 returnValue.Add(new Departures_Category_Items.SowSaleListViewItem());
                 returnValue.Add(new Departures_Category_Items.BoarSaleListViewItem());
-                // This is the Departures_Category_Items class, tagged FEMALE_TRANSFER. It is not
-                // the Miscellaneous class of the same name, which carries BATCH_SOW_MOVEMENT.
+                // This is the Departures_Category_Items class, tagged SOW_TRANSFER. It is not
+                // the Miscellaneous class of the same name, which carries BATCH_LOCATION_CHANGE.
                 returnValue.Add(new Departures_Category_Items.SowTransferListViewItem());
                 
                 return returnValue;

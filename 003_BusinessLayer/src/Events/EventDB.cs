@@ -393,7 +393,7 @@ namespace BusinessLayer.Events
                         //If event_type=157(Old identity bris transmis) then we need to UPDATE SEMEN_BATCHES primary identity
                         if (Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) == (short)Enumerations.EventCode.SEMEN_COLLECTION)
                         {
-                            // For OldIdentityBrisTrans, the BK tag of the event XML names a semen
+                            // For a semen collection, the BK tag of the event XML names a semen
                             // identity whose header is updated with DateCollected set to
                             // DateTime.MinValue.
                             XmlDocument xml = new XmlDocument();
@@ -412,7 +412,7 @@ namespace BusinessLayer.Events
                         }
                         else if (Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) == (short)Enumerations.EventCode.FOSTERING)
                         {
-                            // For BrisSemenDose, IdentityOff and IdentityOn name two sows, and the
+                            // For a fostering, IdentityOff and IdentityOn name two sows, and the
                             // PG tag holds a count. That count is subtracted from the OF value of
                             // IdentityOff's latest farrowing and from the ON value of IdentityOn's
                             // latest farrowing.
@@ -440,7 +440,7 @@ namespace BusinessLayer.Events
 
                             if (IdentityOff != "")
                             {
-                                // This finds the GestationFarrowing events of the sow dated on or
+                                // This finds the farrowing events of the sow dated on or
                                 // before the deleted event; with the descending order, the first
                                 // row read is the most recent one.
                                 cmd.CommandText =
@@ -608,7 +608,7 @@ namespace BusinessLayer.Events
                         else if (Convert.ToInt16(dt.Rows[0]["event_type"].ToString()) ==
                             (short)Enumerations.EventCode.MATINGS)
                         {
-                            // For OldIdentityBrisTransToBoarGroup, the BS tag names a semen
+                            // For a mating, the BS tag names a semen
                             // identity; UnUseDoses is called only when that semen exists.
                             XmlDocument xml = new XmlDocument();
                             xml.LoadXml(dt.Rows[0]["xml_event_fields"].ToString());
@@ -660,7 +660,7 @@ namespace BusinessLayer.Events
 
 
 
-                        // For BrisSemenDose these statements run in one transaction committed here;
+                        // For a fostering these statements run in one transaction committed here;
                         // otherwise each takes effect as it executes. flag turns true only after all
                         // of them have run.
                         if (transaction != null)

@@ -346,8 +346,8 @@ namespace BusinessLayer.Events
         {
             // Maps an event code to its business object. Batch events (BatchGiltArrival,
             // BatchWeaning and the two batch treatments) are built without the id, so they never
-            // load stored fields. AgedBoars yields the same DeletePastEntries object as
-            // DeletePastEntries. An unmatched code returns null.
+            // load stored fields. DELETE_PAST_REMOVAL yields the same DeletePastEntries object as
+            // DELETE_PAST_MATING. An unmatched code returns null.
             switch (eventCode)
             {
                 case EventCode.GILT_ARRIVAL:
