@@ -61,15 +61,7 @@ namespace BusinessLayer
 
             DataRow dr;
 
-            string key = "";
-            if ( IsSexed(Convert.ToInt32(lookupType)) )
-            {
-                key = sex + lookupType;
-            }
-            else
-            {
-                key = sex + lookupType;
-            }
+            string key = sex + lookupType;
 
             // On a miss the list is read once and stored, so later calls with the same key see the
             // stored list even if the table changes.
