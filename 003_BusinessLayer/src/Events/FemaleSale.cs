@@ -40,8 +40,8 @@ namespace BusinessLayer.Events
 
         public override void Clear()
         {
-            // Only the destination and cost are reset here; the reason and destroyed marker are reset by the base
-            // Clear.
+            // Only the destination and cost are reset here; the reason and destroyed marker are
+            // reset by the base Clear.
             destination = "";
             cost = "";
             base.Clear();
