@@ -59,6 +59,9 @@ namespace BusinessLayer
                     StringBuilder sbSql = new StringBuilder();
                     if (daysAfter == "") daysAfter = "0";
                     int days = Convert.ToInt32(daysAfter);
+                    // The period's bounds as culture-free date text for the SQL below.
+                    string fromDate = this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                    string toDate = this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                     if (this.eventType == Language.GetString("Arrived"))
                         sbSql.Append(" SELECT Convert(nvarchar(10),DateAdd(d," + days + ", date_arrived),1) as [Date] ");
                     else if (this.eventType == Language.GetString("Served"))
@@ -76,30 +79,30 @@ namespace BusinessLayer
                     if (this.eventType == Language.GetString("Arrived"))
                     {
                         sbSql.Append(" WHERE date_arrived is not null ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_arrived) >= '" + this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_arrived) <= '" + this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_arrived) >= '" + fromDate + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_arrived) <= '" + toDate + "' ");
                         if (this.stillInStatus == true) sbSql.Append(" and current_status IN (1,3)");
                     }
                     else if (this.eventType == Language.GetString("Served"))
                     {
                         sbSql.Append(" WHERE date_last_served is not null  ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_served) >= '" + this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_served) <= '" + this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_served) >= '" + fromDate + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_served) <= '" + toDate + "' ");
                         if (this.stillInStatus == true) sbSql.Append(" and current_status IN (4)");
 
                     }
                     else if (this.eventType == Language.GetString("Farrowed"))
                     {
                         sbSql.Append(" WHERE date_last_farrowed is not null ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_farrowed) >= '" + this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_farrowed) <= '" + this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_farrowed) >= '" + fromDate + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_farrowed) <= '" + toDate + "' ");
                         if (this.stillInStatus == true) sbSql.Append(" and current_status IN (7, 15)");
                     }
                     else if (this.eventType == Language.GetString("Weaned"))
                     {
                         sbSql.Append(" WHERE date_last_weaned is not null ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_weaned) >= '" + this.startDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
-                        sbSql.Append("   and DateAdd(d," + days + ",date_last_weaned) <= '" + this.endDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_weaned) >= '" + fromDate + "' ");
+                        sbSql.Append("   and DateAdd(d," + days + ",date_last_weaned) <= '" + toDate + "' ");
                         if (this.stillInStatus == true) sbSql.Append(" and current_status IN (8)");
                     }
                     sbSql.Append(" And (date_disposed is null Or date_disposed = '') ORDER BY primary_identity ");
