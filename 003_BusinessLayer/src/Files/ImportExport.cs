@@ -1234,6 +1234,7 @@ namespace BusinessLayer.Files
 						
 						string query_date = (csvdata[23] != "null" && csvdata[24] == "null") ? "0" : csvdata[24];
 						
+						cmd.Parameters.Clear();
 						cmd.CommandText = 
 							@"INSERT INTO [HDR_SOWS]
                                                          (identity_id
@@ -1274,28 +1275,28 @@ namespace BusinessLayer.Files
                                                          ,'" + EscapeSqlText(csvdata[5]) + @"'
                                                          ,'" + EscapeSqlText(csvdata[6]) + @"'
                                                          ,'" + EscapeSqlText(csvdata[7]) + @"'
-                                                         ," + csvdata[8] + @"
-                                                         ," + csvdata[9] + @"
-                                                         ," + csvdata[10] + @"
-                                                         ," + csvdata[11] + @"
-                                                         ," + csvdata[12] + @"
-                                                         ," + csvdata[13] + @"
-                                                         ," + csvdata[14] + @"
-                                                         ," + csvdata[15] + @"
-                                                         ," + csvdata[16] + @"
-                                                         ," + csvdata[17] + @"
-                                                         ," + csvdata[18] + @"
-                                                         ," + csvdata[19] + @"
-                                                         ," + csvdata[20] + @"
-                                                         ," + csvdata[21] + @"
-                                                         ," + csvdata[22] + @"
-                                                         ," + csvdata[23] + @"
-                                                         ," + query_date + @"
-                                                         ," + csvdata[25] + @"
-                                                         ," + csvdata[26] + @"
-                                                         ," + csvdata[27] + @"
-                                                         ," + csvdata[28] + @"
-                                                         ," + csvdata[29] + @"
+                                                         ," + SqlValue(cmd, csvdata[8]) + @"
+                                                         ," + SqlValue(cmd, csvdata[9]) + @"
+                                                         ," + SqlValue(cmd, csvdata[10]) + @"
+                                                         ," + SqlValue(cmd, csvdata[11]) + @"
+                                                         ," + SqlValue(cmd, csvdata[12]) + @"
+                                                         ," + SqlValue(cmd, csvdata[13]) + @"
+                                                         ," + SqlValue(cmd, csvdata[14]) + @"
+                                                         ," + SqlValue(cmd, csvdata[15]) + @"
+                                                         ," + SqlValue(cmd, csvdata[16]) + @"
+                                                         ," + SqlValue(cmd, csvdata[17]) + @"
+                                                         ," + SqlValue(cmd, csvdata[18]) + @"
+                                                         ," + SqlValue(cmd, csvdata[19]) + @"
+                                                         ," + SqlValue(cmd, csvdata[20]) + @"
+                                                         ," + SqlValue(cmd, csvdata[21]) + @"
+                                                         ," + SqlValue(cmd, csvdata[22]) + @"
+                                                         ," + SqlValue(cmd, csvdata[23]) + @"
+                                                         ," + SqlValue(cmd, query_date) + @"
+                                                         ," + SqlValue(cmd, csvdata[25]) + @"
+                                                         ," + SqlValue(cmd, csvdata[26]) + @"
+                                                         ," + SqlValue(cmd, csvdata[27]) + @"
+                                                         ," + SqlValue(cmd, csvdata[28]) + @"
+                                                         ," + SqlValue(cmd, csvdata[29]) + @"
                                                          )";
                                                   
             			cmd.ExecuteNonQuery();
@@ -1303,6 +1304,7 @@ namespace BusinessLayer.Files
       		    	else
       		    	{
 						csvdata = ln.Split(',');
+						cmd.Parameters.Clear();
 						cmd.CommandText= 
 							@"INSERT INTO [BH_EVENTS]
                                                          (identity_id
@@ -1317,13 +1319,13 @@ namespace BusinessLayer.Files
                                                          )
                                                   VALUES ('" + EscapeSqlText(currentSow) + @"'                                                          
                                                          ,1
-                                                         ," + csvdata[1] + @"
-                                                         ," + csvdata[0] + @"
+                                                         ," + SqlValue(cmd, csvdata[1]) + @"
+                                                         ," + SqlValue(cmd, csvdata[0]) + @"
                                                          ,3
                                                          ,0
                                                          ,0
                                                          ,getdate()
-                                                         ," + commonFunctions.replaceSpecialCharacterInGivenText(csvdata[2]) + @"
+                                                         ," + SqlValue(cmd, commonFunctions.replaceSpecialCharacterInGivenText(csvdata[2])) + @"
                                                          )";
                                         
 		            	cmd.ExecuteNonQuery();
@@ -1335,6 +1337,7 @@ namespace BusinessLayer.Files
       		    	{
 						csvdata = ln.Split(',');
 						currentSow=csvdata[1];
+						cmd.Parameters.Clear();
 						cmd.CommandText= 
 							@"INSERT INTO [HDR_BOARS]
                                                          (identity_id
@@ -1363,17 +1366,17 @@ namespace BusinessLayer.Files
                                                          ,'" + EscapeSqlText(csvdata[5]) + @"'
                                                          ,'" + EscapeSqlText(csvdata[6]) + @"'
                                                          ,'" + EscapeSqlText(csvdata[7]) + @"'
-                                                         ," + csvdata[8] + @"
-                                                         ," + csvdata[9] + @"
-                                                         ," + csvdata[10] + @"
-                                                         ," + csvdata[11] + @"
-                                                         ," + csvdata[12] + @"
-                                                         ," + csvdata[13] + @"
-                                                         ," + csvdata[14] + @"
-                                                         ," + csvdata[15] + @"
-                                                         ," + csvdata[16] + @"
-                                                         ," + csvdata[17] + @"
-                                                         ," + csvdata[18] + @"
+                                                         ," + SqlValue(cmd, csvdata[8]) + @"
+                                                         ," + SqlValue(cmd, csvdata[9]) + @"
+                                                         ," + SqlValue(cmd, csvdata[10]) + @"
+                                                         ," + SqlValue(cmd, csvdata[11]) + @"
+                                                         ," + SqlValue(cmd, csvdata[12]) + @"
+                                                         ," + SqlValue(cmd, csvdata[13]) + @"
+                                                         ," + SqlValue(cmd, csvdata[14]) + @"
+                                                         ," + SqlValue(cmd, csvdata[15]) + @"
+                                                         ," + SqlValue(cmd, csvdata[16]) + @"
+                                                         ," + SqlValue(cmd, csvdata[17]) + @"
+                                                         ," + SqlValue(cmd, csvdata[18]) + @"
                                                          )";
                                          
             			cmd.ExecuteNonQuery();
@@ -1382,6 +1385,7 @@ namespace BusinessLayer.Files
       		    	{
 						csvdata = ln.Split(',');
 						
+                        cmd.Parameters.Clear();
                         cmd.CommandText= 
 							@"INSERT INTO [BH_EVENTS]
                                                          (identity_id
@@ -1396,13 +1400,13 @@ namespace BusinessLayer.Files
                                                          )
                                                   VALUES ('" + EscapeSqlText(currentSow) + @"'                                                          
                                                          ,0
-                                                         ," + csvdata[1] + @"
-                                                         ," + csvdata[0] + @"
+                                                         ," + SqlValue(cmd, csvdata[1]) + @"
+                                                         ," + SqlValue(cmd, csvdata[0]) + @"
                                                          ,3
                                                          ,0
                                                          ,0
                                                          ,getdate()
-                                                         ," + commonFunctions.replaceSpecialCharacterInGivenText(csvdata[2]) + @"
+                                                         ," + SqlValue(cmd, commonFunctions.replaceSpecialCharacterInGivenText(csvdata[2])) + @"
                                                          )";
                                         
 		            	cmd.ExecuteNonQuery();
@@ -1414,6 +1418,7 @@ namespace BusinessLayer.Files
       		    	{
         			csvdata = ln.Split(',');
         			currentSow=csvdata[1];
+        			cmd.Parameters.Clear();
         			cmd.CommandText= 
 						@"INSERT INTO [HDR_BOAR_GROUPS]
                                                          (identity_id
@@ -1423,8 +1428,8 @@ namespace BusinessLayer.Files
                                                          )
                                                   VALUES ('" + EscapeSqlText(currentSow) + @"'
                                                          ,'" + EscapeSqlText(csvdata[2]) + @"'
-                                                         ," + csvdata[3] + @"
-                                                         ," + csvdata[4] + @"
+                                                         ," + SqlValue(cmd, csvdata[3]) + @"
+                                                         ," + SqlValue(cmd, csvdata[4]) + @"
                                                          )";
                                                            
             		cmd.ExecuteNonQuery();
@@ -1436,6 +1441,7 @@ namespace BusinessLayer.Files
       		    	{
         			csvdata = ln.Split(',');
         			currentSow=csvdata[1];
+        			cmd.Parameters.Clear();
         			cmd.CommandText= 
 						@"INSERT INTO [HDR_SEMEN_BATCHES]
                                                          (identity_id
@@ -1448,11 +1454,11 @@ namespace BusinessLayer.Files
                                                          )
                                                   VALUES ('" + EscapeSqlText(currentSow) + @"'
                                                          ,'" + EscapeSqlText(csvdata[2]) + @"'
-                                                         ," + csvdata[3] + @"
-                                                         ," + csvdata[4] + @"
-                                                         ," + csvdata[5] + @"
-                                                         ," + csvdata[6] + @"
-                                                         ," + csvdata[7] + @"
+                                                         ," + SqlValue(cmd, csvdata[3]) + @"
+                                                         ," + SqlValue(cmd, csvdata[4]) + @"
+                                                         ," + SqlValue(cmd, csvdata[5]) + @"
+                                                         ," + SqlValue(cmd, csvdata[6]) + @"
+                                                         ," + SqlValue(cmd, csvdata[7]) + @"
                                                          )";
                                                   
             		cmd.ExecuteNonQuery();
@@ -1486,7 +1492,7 @@ namespace BusinessLayer.Files
                                                             , sows_complete_weaned_with_zero
                                                             , transfered_off
                                                             ) 
-                                                     VALUES (" + ln + @")";
+                                                     VALUES (" + SqlValues(cmd, ln) + @")";
             			cmd.ExecuteNonQuery();
 					}
       		    }
@@ -1494,7 +1500,7 @@ namespace BusinessLayer.Files
       		    {
       		    	if (!ln.StartsWith("#Lookups"))
       		    	{
-            			cmd.CommandText= @"INSERT INTO COMMON_LOOKUPS ([long_name], [lookup_type], [sex], [synonym]) VALUES (" + ln + @")";
+            			cmd.CommandText= @"INSERT INTO COMMON_LOOKUPS ([long_name], [lookup_type], [sex], [synonym]) VALUES (" + SqlValues(cmd, ln) + @")";
             			cmd.ExecuteNonQuery();
       		    	}
       		    }
@@ -1502,7 +1508,7 @@ namespace BusinessLayer.Files
       		    {
       		    	if (!ln.StartsWith("#Locations")) 
       		    	{
-            			cmd.CommandText= @"INSERT INTO LOCATIONS ([barn], [room], [pen]) VALUES (" + ln + @")";
+            			cmd.CommandText= @"INSERT INTO LOCATIONS ([barn], [room], [pen]) VALUES (" + SqlValues(cmd, ln) + @")";
             			cmd.ExecuteNonQuery();
       		    	}
       		    }
@@ -1511,7 +1517,7 @@ namespace BusinessLayer.Files
       		    	if (!ln.StartsWith("#Farm")) 
       		    	{
             			cmd.CommandText = 
-							@"INSERT INTO FARM ([number], [name], [guid], [zerodate], [hsf_count],[hsf_count_guid]) VALUES (" + ln + @"," + farmCount + @",newID())";
+							@"INSERT INTO FARM ([number], [name], [guid], [zerodate], [hsf_count],[hsf_count_guid]) VALUES (" + SqlValues(cmd, ln) + @"," + farmCount + @",newID())";
             			cmd.ExecuteNonQuery();
             		}
       		    }
@@ -1519,7 +1525,7 @@ namespace BusinessLayer.Files
       		    {
       		    	if (!ln.StartsWith("#DataEntryItems")) 
       		    	{
-            			cmd.CommandText= @"INSERT INTO DATA_ENTRY_ITEMS (data_item_key,event_code,data_type,lookup_code,label,userdefined,position,must_show,must_fill,number_chars,number_decs,min_value,max_value,options,default_value) VALUES (" + ln + @")";
+            			cmd.CommandText= @"INSERT INTO DATA_ENTRY_ITEMS (data_item_key,event_code,data_type,lookup_code,label,userdefined,position,must_show,must_fill,number_chars,number_decs,min_value,max_value,options,default_value) VALUES (" + SqlValues(cmd, ln) + @")";
            				cmd.ExecuteNonQuery();
            			}
       		    }
@@ -1527,7 +1533,7 @@ namespace BusinessLayer.Files
       		    {
       		    	if (!ln.StartsWith("#Operators")) 
       		    	{
-            			cmd.CommandText= @"INSERT INTO SUPERVISORS (operator_name, password, allow_delete) VALUES (" + ln + @")";
+            			cmd.CommandText= @"INSERT INTO SUPERVISORS (operator_name, password, allow_delete) VALUES (" + SqlValues(cmd, ln) + @")";
            				cmd.ExecuteNonQuery();
            			}
       		    }
@@ -1555,6 +1561,51 @@ namespace BusinessLayer.Files
             }
 			
 			return iReturn;
+        }
+
+        /// <summary>
+        /// Binds one value of the file, written as T-SQL would write it ('text' or N'text' with
+        /// doubled quotes, null, or a number), to a new parameter of cmd and returns its name.
+        /// </summary>
+        private static string SqlValue(SqlCommand cmd, string literal)
+        {
+            string text = literal.Trim();
+            object value = text;
+            int number;
+            if (text.StartsWith("N'"))
+                text = text.Substring(1);
+            if (text.Equals("null", StringComparison.OrdinalIgnoreCase))
+                value = DBNull.Value;
+            else if (text.Length > 1 && text.StartsWith("'") && text.EndsWith("'"))
+                value = text.Substring(1, text.Length - 2).Replace("''", "'");
+            else if (int.TryParse(text, out number))
+                value = number;
+            string name = "@p" + cmd.Parameters.Count;
+            cmd.Parameters.AddWithValue(name, value);
+            return name;
+        }
+
+        /// <summary>
+        /// Binds each value of a line of the file (values separated by commas outside quotes) in
+        /// place of cmd's earlier parameters, and returns the parameter names as a values list.
+        /// </summary>
+        private static string SqlValues(SqlCommand cmd, string line)
+        {
+            cmd.Parameters.Clear();
+            List<string> names = new List<string>();
+            bool quoted = false;
+            int start = 0;
+            for (int i = 0; i <= line.Length; i++)
+            {
+                if (i == line.Length || (line[i] == ',' && !quoted))
+                {
+                    names.Add(SqlValue(cmd, line.Substring(start, i - start)));
+                    start = i + 1;
+                }
+                else if (line[i] == '\'')
+                    quoted = !quoted;
+            }
+            return string.Join(",", names.ToArray());
         }
 
         private static string EscapeSqlText(string value)
