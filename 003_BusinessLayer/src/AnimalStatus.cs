@@ -84,6 +84,8 @@ namespace BusinessLayer
 
             try
             {
+                cn = ConnControl.Connection;
+                cmd = cn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
                 // Sows are searched first, so an identity present in both tables is treated as a
                 // sow.
@@ -145,7 +147,7 @@ namespace BusinessLayer
             Int32 remain = 0;
             
             // IsOffFromMovement turns on at the first 260 row and stays on, so 185 rows before it
-            // are ignored. IsPigsOnOrOff comes from a 185 row's SingleIdentity flag.
+            // are ignored. IsPigsOnOrOff comes from each 185 row's SingleIdentity flag.
             bool IsPigsOnOrOff = false;
             bool IsOffFromMovement = false;
             
@@ -213,8 +215,8 @@ namespace BusinessLayer
                         else if (strEvtType == "185" && IsOffFromMovement)
                         {
 
-                            if (xmlControl.SelectSingleNode(".//SingleIdentity") != null)
-                                IsPigsOnOrOff = Convert.ToBoolean(xmlControl.SelectSingleNode(".//SingleIdentity").InnerText);
+                            IsPigsOnOrOff = xmlControl.SelectSingleNode(".//SingleIdentity") != null &&
+                                Convert.ToBoolean(xmlControl.SelectSingleNode(".//SingleIdentity").InnerText);
 
                             // To add, the row needs IdentityOn, or the single flag with a positive
                             // PG. This animal must then be IdentityOn, or IdentityOff when single,
@@ -234,13 +236,14 @@ namespace BusinessLayer
                                     {
                                         // Non-single rows subtract PG as it is, while single rows
                                         // first drop PG's leading character, its minus sign. The
-                                        // subtraction is kept only when the result stays above
+                                        // subtraction is kept only when the result is not below
                                         // zero: with a total of 10 and PG "-4" the total becomes
-                                        // 6, but with a total of 4 it stays 4.
-                                        remain = (remain - (!IsPigsOnOrOff ? Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText) : Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText.Substring(1)))) > 0 ?
+                                        // 6, with a total of 4 it becomes 0, but with a total of
+                                        // 3 it stays 3.
+                                        remain = (remain - (!IsPigsOnOrOff ? Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText) : Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText.Substring(1)))) >= 0 ?
                                             (remain - (!IsPigsOnOrOff ? Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText) : Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText.Substring(1)))) : remain;
-                                        // The single flag is reset only here; otherwise it carries
-                                        // over to later 185 rows that lack SingleIdentity.
+                                        // Each 185 row sets the single flag anew from its own
+                                        // SingleIdentity.
                                         IsPigsOnOrOff = false;
                                     }
 
@@ -263,7 +266,7 @@ namespace BusinessLayer
 
         }
         /// <summary>
-        /// Builds a boar's location from the first BOAR_LOCATION_CHANGE row the query returns, joining
+        /// Builds a boar's location from his latest BOAR_LOCATION_CHANGE row, joining
         /// Barn, Room and Pen with dashes in that order. For example, Barn "B1" and Room "2" with
         /// no Pen give "B1-2", and no rows give "".
         /// </summary>
@@ -279,7 +282,7 @@ namespace BusinessLayer
                 // The event type number comes from the EventCode enumeration and is written into
                 // the SQL text, while the identity goes in as a parameter.
                 cmd.CommandText = @"Select xml_event_fields from BH_EVENTS 
-                                where identity_id=@identity And event_type = " + Convert.ToInt16(EventCode.BOAR_LOCATION_CHANGE);
+                                where identity_id=@identity And event_type = " + Convert.ToInt16(EventCode.BOAR_LOCATION_CHANGE) + " Order by event_date desc";
                 cmd.Parameters.Clear();
                 cmd.Parameters.Add(new SqlCeParameter("@identity", identity));
                 da = new SqlCeDataAdapter(cmd);

@@ -166,5 +166,30 @@ namespace Tests.Business
             unknown.CheckEvent();
             Assert.True(unknown.DictOfErrors.ContainsKey("Identity"));
         }
+
+        [Fact]
+        public void AnimalStatusReplaysFosteringsAndShowsTheBoarsLatestPen()
+        {
+            // A nurse sow given 6 piglets gets 2 more (single identity), then 3 and 5 go off to
+            // another sow: none are left.
+            DateTime day = Today.AddDays(-30);
+            string a = Herd.FarrowedSow("AN", day, "10"), b = Herd.FarrowedSow("AB", day, "9");
+            Herd.Save<NurseSowWeaning>(EventCode.NURSE_SOW, a, day.AddDays(20), n => { n.TotalWeaned = "10"; n.FosteredOn = "6"; });
+            Herd.Save<Fostering>(EventCode.FOSTERING, a, day.AddDays(22), f => { f.SingleIdentity = "true"; f.Piglets = "2"; });
+            Herd.Save<Fostering>(EventCode.FOSTERING, a, day.AddDays(25), f => { f.IdentityOn = b; f.Piglets = "3"; });
+            Herd.Save<Fostering>(EventCode.FOSTERING, a, day.AddDays(27), f => { f.IdentityOn = b; f.Piglets = "5"; });
+            Assert.Equal("0", Value(Run(new AnimalStatus { Identity = a }, AnimalStatus.SetDataGridStyle), "Piglets"));
+
+            // The same report, checked again once the identity is corrected, finds the boar and
+            // shows where he was moved last.
+            string boar = Herd.Boar(day);
+            Herd.Save<BoarMovement>(EventCode.BOAR_LOCATION_CHANGE, boar, day.AddDays(10), m => m.Barn = "B1");
+            Herd.Save<BoarMovement>(EventCode.BOAR_LOCATION_CHANGE, boar, day.AddDays(20), m => { m.Barn = "B2"; m.Room = "3"; });
+            AnimalStatus status = new AnimalStatus { Identity = boar + "X" };
+            status.CheckEvent();
+            Assert.True(status.DictOfErrors.ContainsKey("Identity"));
+            status.Identity = boar;
+            Assert.Equal("B2-3", Value(Run(status, AnimalStatus.SetDataGridStyle), "Location"));
+        }
     }
 }
