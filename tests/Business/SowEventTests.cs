@@ -200,5 +200,32 @@ namespace Tests.Business
             Assert.Contains("<ON>0</ON>", FarrowingXml(g));
             Assert.Equal((int)Status.stLactating, Herd.Status(Herd.Sow(g)));
         }
+
+        [Fact]
+        public void EditingAMatingsDateTakesNoSecondDoseAndASecondMaleIsListedWithTheFirst()
+        {
+            string boar = Herd.Boar(Today.AddDays(-300)), batch = Herd.Id("SD");
+            Herd.Save<SemenCollection>(EventCode.SEMEN_COLLECTION, boar, Today.AddDays(-60), s => { s.BatchIdentity = batch; s.Doses = "10"; });
+            string g = Herd.Id("GS");
+            Herd.Save<GiltArrival>(EventCode.GILT_ARRIVAL, g, Today.AddDays(-100), null);
+            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, Today.AddDays(-20), m => m.MaleIdentity = batch);
+            Herd.Save<MatingNaturalAI>(EventCode.MATINGS, g, Today.AddDays(-19), m => m.MaleIdentity = boar);
+
+            // As the edit screen does: the mating loaded by its id, its date corrected, saved.
+            int id = Convert.ToInt32(Herd.Query("select transaction_id from BH_EVENTS where identity_id = @p0 and event_type = 270 order by event_date", new Sow(g).IdentityKey).Rows[0][0]);
+            MatingNaturalAI edit = (MatingNaturalAI)boBase.GetBusinessObject(EventCode.MATINGS, id);
+            edit.EventDate = Today.AddDays(-21);
+            edit.CheckEvent();
+            Assert.Empty(edit.DictOfErrors);
+            edit.Save();
+            Assert.Equal(1, Convert.ToInt32(Herd.Query("select doses_used from HDR_SEMEN_BATCHES where primary_identity = @p0", batch).Rows[0][0]));
+
+            BusinessLayer.SowStatus status = new BusinessLayer.SowStatus { Identity = g };
+            status.CheckEvent();
+            DataRow genetics = null;
+            foreach (DataRow r in status.RunReport().Table.Rows)
+                if (r["Name"].ToString() == CommonLibrary.Language.GetString("BoarSemenGenetics")) genetics = r;
+            Assert.Equal(boar + "," + batch, genetics["cParity"]);
+        }
     }
 }

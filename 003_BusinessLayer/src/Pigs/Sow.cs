@@ -986,14 +986,15 @@ namespace BusinessLayer.Pigs
             {
                 if (SowDB.SaveEvent(ev))
                 {
-                    // For a mating, a dose is taken from the semen record of the male on the event
-                    // when one exists. When an existing mating (non-zero EventId) is edited to a
-                    // different male, the old male's doses are handed back, so a male swap does
-                    // not count twice.
+                    // For a new mating, a dose is taken from the semen record of the male on the
+                    // event when one exists. When an existing mating (non-zero EventId) is edited
+                    // to a different male, the new male's dose is taken and the old male's doses
+                    // are handed back, so a male swap does not count twice; an edit that keeps the
+                    // male takes no dose.
                     if (ev is BusinessLayer.Events.MatingNaturalAI)
                     {
                         Semen s = new Semen(((BusinessLayer.Events.MatingNaturalAI)ev).MaleIdentity);
-                        if (s.Exists())
+                        if (s.Exists() && (ev.EventId == 0 || ((BusinessLayer.Events.MatingNaturalAI)ev).OldMaleIdentity != ((BusinessLayer.Events.MatingNaturalAI)ev).MaleIdentity))
                             s.UseDoses();
 
                         if(ev.EventId!=0 && ((BusinessLayer.Events.MatingNaturalAI)ev).OldMaleIdentity!= ((BusinessLayer.Events.MatingNaturalAI)ev).MaleIdentity)
@@ -1106,8 +1107,9 @@ namespace BusinessLayer.Pigs
             bool hasSwapped = false;
 
 
-            // Resets header dates, lifetime totals, counters, service numbers and location to
-            // their start values, so the replay that follows rebuilds them from the first event.
+            // Resets header dates, lifetime totals, counters, service numbers, current-parity
+            // figures and location to their start values, so the replay that follows rebuilds
+            // them from the first event.
             lastServiceDate = System.DateTime.MinValue;
             lastFarrowedDate = System.DateTime.MinValue;
             lastWeanedDate = System.DateTime.MinValue;
@@ -1138,6 +1140,14 @@ namespace BusinessLayer.Pigs
             ltmatingNumber = 0;
             cplastFarrowedDate = System.DateTime.MinValue;
             cplastServiceDate = System.DateTime.MinValue;
+            cplastWeanedDate = System.DateTime.MinValue;
+            cplastServiceNumber = 0;
+            cptotalLiveborn = 0;
+            cptotalStillborn = 0;
+            cptotalMummified = 0;
+            cptotalWeaned = 0;
+            cptotalSubStandard = 0;
+            cptotalPigletLosses = 0;
             pplastFarrowedDate = System.DateTime.MinValue;
             pplastServiceDate = System.DateTime.MinValue;
             cpNurseSow = false;
@@ -1416,7 +1426,8 @@ namespace BusinessLayer.Pigs
                                 // Adds the male to cpMaleGeneticsUsed depending on how many
                                 // comma-separated entries it already holds; a male already in the
                                 // list leaves it unchanged. When the list is empty, Split returns
-                                // one empty entry, so the first male simply replaces it.
+                                // one empty entry, so the first male simply replaces it; a second
+                                // male goes in front of the first.
                                 if (cpMaleGeneticsUsed.Split(',').Length == 3)
                                 {
                                     if (!(cpMaleGeneticsUsed.Split(',')[0].ToString() == maleObj.Identity || cpMaleGeneticsUsed.Split(',')[1].ToString() == maleObj.Identity || cpMaleGeneticsUsed.Split(',')[2].ToString() == maleObj.Identity))
@@ -1430,7 +1441,7 @@ namespace BusinessLayer.Pigs
                                     if (cpMaleGeneticsUsed.Split(',').Length == 1)
                                     { 
                                         if (cpMaleGeneticsUsed.Split(',')[0].ToString() != maleObj.Identity)
-                                            cpMaleGeneticsUsed = maleObj.Identity;
+                                            cpMaleGeneticsUsed = cpMaleGeneticsUsed == "" ? maleObj.Identity : maleObj.Identity + "," + cpMaleGeneticsUsed;
                                     }
                                     else
                                         if (cpMaleGeneticsUsed.Split(',').Length == 2)
