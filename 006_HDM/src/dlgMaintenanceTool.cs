@@ -172,7 +172,7 @@ namespace HDM
             sb.Append("<");
             sb.Append(tag);
             sb.Append(">");
-            sb.Append(value);
+            sb.Append(System.Security.SecurityElement.Escape(value));
             sb.Append("</");
             sb.Append(tag);
             sb.Append(">");

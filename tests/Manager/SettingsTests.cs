@@ -48,7 +48,7 @@ namespace Tests.Manager
         [Fact]
         public void SavedSynchronizationSettingsLoadBack()
         {
-            string htf = Path.Combine(folder, "htf");
+            string htf = Path.Combine(folder, "htf & pdf");
             SaveAutoExportTo(htf);
 
             dlgMaintenanceTool tool = Loaded();
