@@ -841,8 +841,11 @@ namespace HDM
             }
             catch (Exception ex) //to catch another kind of ActiveSync problem
             {
-                // Exceptions here are shown, but the toolbar and menu are left as they are.
+                // Exceptions here are shown. When no send thread is left to re-enable the toolbar
+                // and menu at its end, they are re-enabled here.
                 MessageBox.Show(ex.Message); 
+                if (threadLeft == 0)
+                    EnableToobarIcons();
             }
             toolStripStatusLabel1.Text = "";
             Application.DoEvents();
@@ -908,8 +911,9 @@ namespace HDM
         }
 
         /// <summary>
-        /// Installs the SQL client CAB only when \windows\dbnetlib.dll is missing. It then always
-        /// copies and runs the application CAB, overwriting any copy already on the device.
+        /// Installs the SQL client CAB only when \windows\dbnetlib.dll is missing. It then copies
+        /// and runs the application CAB, overwriting any copy already on the device, unless the user
+        /// stopped the SQL client's installation.
         /// </summary>
         private void InstallFiles(ref RAPI copyToDevice)
         {
@@ -920,18 +924,23 @@ namespace HDM
                 if (!copyToDevice.DeviceFileExists(@"\windows\dbnetlib.dll"))
                 {
                     copyToDevice.CopyFileToDevice(Path.Combine(assemblyDir, @"sql.ppc.wce5.armv4i.CAB"), @"sql.ppc.wce5.armv4i.CAB", true);
-                    // The next line polls the device until dbnetlib.dll appears, holding the UI
-                    // thread until the CAB has installed it.
+                    // The loop asks the user until dbnetlib.dll is on the device; Cancel stops the
+                    // installation there.
                     copyToDevice.CreateProcess(@"\windows\wceload.exe", @"\sql.ppc.wce5.armv4i.CAB");
-                    while (!copyToDevice.DeviceFileExists(@"\windows\dbnetlib.dll")) ;
+                    while (!copyToDevice.DeviceFileExists(@"\windows\dbnetlib.dll"))
+                        if (MessageBox.Show("SQL Client is not yet installed on the handheld. Press OK to look again, or Cancel to stop.", "Installing...", MessageBoxButtons.OKCancel) != DialogResult.OK)
+                            return;
                     MessageBox.Show("Press OK when SQL Client has completed installation on the handheld.", "Installing...", MessageBoxButtons.OK);
                 }
 
                 copyToDevice.CopyFileToDevice(Path.Combine(assemblyDir, @"pcmobile.CAB"), @"pcmobile.CAB", true);
-                // The following loop polls until HDC.exe exists in the install folder, so the
-                // completion message appears only after the CAB has placed it.
+                // The following loop asks the user until HDC.exe exists in the install folder, so
+                // the completion message appears only after the CAB has placed it; Cancel stops
+                // there.
                 copyToDevice.CreateProcess(@"\windows\wceload.exe", @"\pcmobile.CAB");
-                while (!copyToDevice.DeviceFileExists(@"\program files\dorrilix mobile\HDC.exe"));
+                while (!copyToDevice.DeviceFileExists(@"\program files\dorrilix mobile\HDC.exe"))
+                    if (MessageBox.Show("The application is not yet installed on the handheld. Press OK to look again, or Cancel to stop.", "Installing...", MessageBoxButtons.OKCancel) != DialogResult.OK)
+                        return;
                 MessageBox.Show("Completed installation", "Installing...", MessageBoxButtons.OK);
             }
             catch (Exception e)

@@ -21,6 +21,8 @@ namespace Tests.Manager
             base.Dispose();
             Environment.SetEnvironmentVariable("RAPI_DEVICE_FOLDER", deviceFolder);
             File.Delete(cab);
+            File.Delete(Path.Combine(Path.GetDirectoryName(cab), "sql.ppc.wce5.armv4i.CAB"));
+            File.Delete(Path.Combine(Path.GetDirectoryName(cab), "pcmobile.CAB"));
         }
 
         [Fact]
@@ -44,6 +46,28 @@ namespace Tests.Manager
 
             using (frmMain main = new frmMain())
                 Assert.Equal(new[] { "No Device Present" }, ClosingMessageBoxes(() => Click(main, "compactFrameworkToolStripMenuItem_Click")));
+        }
+
+        [Fact]
+        public void AnInstallThatNeverCompletesOnTheDeviceCanBeStopped()
+        {
+            string device = Path.Combine(folder, "device"), exeFolder = Path.GetDirectoryName(cab);
+            Directory.CreateDirectory(Path.Combine(device, "windows"));
+            File.WriteAllText(Path.Combine(device, "windows", "wceload.exe"), "");
+            File.WriteAllText(Path.Combine(exeFolder, "sql.ppc.wce5.armv4i.CAB"), "sql");
+            File.WriteAllText(Path.Combine(exeFolder, "pcmobile.CAB"), "app");
+            Environment.SetEnvironmentVariable("RAPI_DEVICE_FOLDER", device);
+
+            // Neither the SQL client nor, once it is there, the application ever gets installed:
+            // each wait ends when its question is cancelled.
+            using (frmMain main = new frmMain())
+            {
+                Assert.Equal(new[] { "Installing..." }, ClosingMessageBoxes(() => Click(main, "dorriLixMobileToolStripMenuItem_Click")));
+                Assert.False(File.Exists(Path.Combine(device, "pcmobile.CAB")));
+                File.WriteAllText(Path.Combine(device, "windows", "dbnetlib.dll"), "");
+                Assert.Equal(new[] { "Installing..." }, ClosingMessageBoxes(() => Click(main, "dorriLixMobileToolStripMenuItem_Click")));
+                Assert.Equal("app", File.ReadAllText(Path.Combine(device, "pcmobile.CAB")));
+            }
         }
     }
 }
