@@ -4,7 +4,7 @@
  * BuildFilterString, which checks the identity inputs and writes the clause into a shared
  * StringBuilder; if a check fails, the dialog stays open. The Range checkboxes swap between
  * single-value and begin/end controls. Choosing Time forces the date range on and remembers the
- * earlier checkbox state. The StringBuilder is created in the Load handler.
+ * earlier checkbox state. The StringBuilder is created in the constructor.
  */
 using System;
 using System.Text;
@@ -84,6 +84,7 @@ namespace ControlLibrary
 			// Item order matters: cbxDateDayTime_SelectedIndexChanged treats index 1 as Time, so
 			// Date must be added first.
 			cbxDateDayTime.Items.Add(Time);
+			filterString = new StringBuilder();
 		}//END Constructor
 
 		private void dlgFilterEvents_Load(object sender, System.EventArgs e)
@@ -91,7 +92,6 @@ namespace ControlLibrary
 			// Selecting index 0 raises SelectedIndexChanged, which takes the Date branch and
 			// restores dateState, initially Unchecked.
 			cbxDateDayTime.SelectedIndex = 0;
-			filterString = new StringBuilder();
 		}
 
 		/// <summary>

@@ -50,6 +50,8 @@ namespace ControlLibrary
 			AssignHandlers();
 			// A shown form gets no Resize as it does on the handheld's full screen.
 			dlgReprotsResize(this, EventArgs.Empty);
+            lblFarm.Text = Language.GetString("Farm");
+			lblOperator.Text = Language.GetString("Operator");
 			lblFarm.Text=" " + Farm.Description;
 			lblOperator.Text=DataAccessLayer.Operator.SignOnOperator + " ";
 
@@ -59,8 +61,6 @@ namespace ControlLibrary
 			pbHeader.Invalidate();
 
             menuItem1.Text = Language.GetString("Exit");
-            lblFarm.Text = Language.GetString("Farm");
-			lblOperator.Text = Language.GetString("Operator");
 			this.Text = Language.GetString("Reports");
 		}
 

@@ -33,6 +33,8 @@ namespace Tests.Screens
                 DataView rows = (DataView)dlg.dgReports.DataSource;
                 Assert.Contains(rows.Cast<DataRowView>(), r => (string)r["Identity"] == sow);
                 Assert.Equal("WarningListNotServed", dlg.dgReports.TableStyles[0].MappingName);
+                // The header draws the farm's description, not the caption's word.
+                Assert.Equal(" " + Farm.Description, HandheldDb.Field<System.Windows.Forms.Label>(dlg, "lblFarm").Text);
             }
         }
     }
