@@ -150,18 +150,19 @@ namespace HDC
             {
                 tcpCommunicator.Stop();
             }
-            listener.Join();
+            if (listener != null)
+                listener.Join();
         }
 
         /// <summary>
-        /// Listens to connection state changed, When the connection of wifi is on, setuplistener will be called.
-        /// When the wifi connection goes off, takedownListener will be called.
+        /// Listens to connection state changed, When the wifi or GPRS connection is on, setuplistener will be called.
+        /// When both go off, takedownListener will be called.
         /// </summary>
         /// <param name="sender">sender object</param>
         /// <param name="args">connection state change event</param>
         private static void ConnectionState_Changed(object sender, ChangeEventArgs args)
         {
-            if (SystemState.ConnectionsNetworkCount > 0)
+            if (SystemState.ConnectionsNetworkCount > 0 || SystemState.ConnectionsModemCount > 0)
             {
                 SetupListener();
             }
