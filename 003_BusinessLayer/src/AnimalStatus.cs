@@ -242,9 +242,6 @@ namespace BusinessLayer
                                         // 3 it stays 3.
                                         remain = (remain - (!IsPigsOnOrOff ? Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText) : Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText.Substring(1)))) >= 0 ?
                                             (remain - (!IsPigsOnOrOff ? Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText) : Convert.ToInt32(xmlControl.SelectSingleNode(".//PG").InnerText.Substring(1)))) : remain;
-                                        // Each 185 row sets the single flag anew from its own
-                                        // SingleIdentity.
-                                        IsPigsOnOrOff = false;
                                     }
 
                         }

@@ -28,7 +28,7 @@ namespace Tests.Business
         }
 
         /// <summary>As dlgReports.GenerateReport: CheckEvent, RunReport, then the report's grid style.</summary>
-        static DataTable Run(boReports report, Func<DataGridTableStyle> style)
+        internal static DataTable Run(boReports report, Func<DataGridTableStyle> style)
         {
             report.CheckEvent();
             Assert.Empty(report.DictOfErrors);
@@ -42,7 +42,7 @@ namespace Tests.Business
             return table.Rows.Cast<DataRow>().Any(r => r["Identity"].ToString() == identity);
         }
 
-        static string Value(DataTable table, string name, string column = "Value")
+        internal static string Value(DataTable table, string name, string column = "Value")
         {
             return table.Rows.Cast<DataRow>().Single(r => r["Name"].ToString().Trim() == Language.GetString(name))[column].ToString();
         }

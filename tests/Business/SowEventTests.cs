@@ -220,12 +220,8 @@ namespace Tests.Business
             edit.Save();
             Assert.Equal(1, Convert.ToInt32(Herd.Query("select doses_used from HDR_SEMEN_BATCHES where primary_identity = @p0", batch).Rows[0][0]));
 
-            BusinessLayer.SowStatus status = new BusinessLayer.SowStatus { Identity = g };
-            status.CheckEvent();
-            DataRow genetics = null;
-            foreach (DataRow r in status.RunReport().Table.Rows)
-                if (r["Name"].ToString() == CommonLibrary.Language.GetString("BoarSemenGenetics")) genetics = r;
-            Assert.Equal(boar + "," + batch, genetics["cParity"]);
+            DataTable status = ReportTests.Run(new BusinessLayer.SowStatus { Identity = g }, BusinessLayer.SowStatus.SetDataGridStyle);
+            Assert.Equal(boar + "," + batch, ReportTests.Value(status, "BoarSemenGenetics", "cParity"));
         }
     }
 }
